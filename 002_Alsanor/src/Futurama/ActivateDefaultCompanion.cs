@@ -1,0 +1,11 @@
+namespace Alsanor.Futurama
+{
+    public class ActivateDefaultCompanion : ActivateCompanion
+    {
+        public override void Execute()
+        {
+            ActivatedCompanion();
+            EnterRenderCompanionActivation();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Alsanor.Futurama
+{
+    public class BuyCurrencyEnvironment:IBuyCurrencyEnvironment
+    {
+        public Action<bool> completeHandler{get;set;}
+    }
+}

@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+	/// <summary>
+	/// Raised when the level is won; carries no data.
+	/// </summary>
+	public class GameWonSignal : Signal
+	{ }
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Carries a single int argument for the tap.
+    /// </summary>
+    public class HandleTapInputSignal : Signal<int>
+    {
+    }
+}

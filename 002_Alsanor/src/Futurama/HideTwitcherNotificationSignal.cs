@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+	/// <summary>
+	/// Hides the current notification; carries no data.
+	/// </summary>
+	public class HideTwitcherNotificationSignal : Signal
+	{ }
+}

@@ -1,0 +1,7 @@
+namespace Alsanor.Futurama
+{
+    public class LossReason:ILossReason
+    {
+        public LossReasonId lossReason{get;set;}
+    }
+}

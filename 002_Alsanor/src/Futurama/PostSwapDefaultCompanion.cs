@@ -1,0 +1,6 @@
+namespace Alsanor.Futurama
+{
+    internal class PostSwapDefaultCompanion : PostSwapCompanion
+    {
+    }
+}

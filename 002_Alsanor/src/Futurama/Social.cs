@@ -1,0 +1,7 @@
+namespace Alsanor.Futurama
+{
+    public class Social:ISocial
+    {
+        public bool showPlayWithFriends{get;set;}
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{	
+	/// <summary>
+	/// Asks listeners to refresh the events.
+	/// </summary>
+	public class UpdateEventsSignal : Signal
+	{}
+}

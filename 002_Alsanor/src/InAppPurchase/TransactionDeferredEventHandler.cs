@@ -1,0 +1,8 @@
+namespace Alsanor.InAppPurchase
+{
+	/// <summary>
+	/// Receives only the product id of the deferred purchase.
+	/// </summary>
+	public delegate void TransactionDeferredEventHandler(string productId);
+
+}

@@ -1,0 +1,8 @@
+namespace Alsanor.InAppPurchase
+{
+	/// <summary>
+	/// Only the product id is reported; no transaction details are passed.
+	/// </summary>
+	public delegate void TransactionSucceededEventHandler(string productId);
+
+}
