@@ -45,7 +45,6 @@ namespace Alsanor.Services.Identity {
                 // must handle null.
                 ReduceIdentityProviders(SecondaryIdentityProviders, result.ValueOr(null),
                     new List<Identity>());
-                return Unit.Default;
             });
 
             return Unit.Default;
@@ -73,7 +72,6 @@ namespace Alsanor.Services.Identity {
                 });
 
                 ReduceIdentityProviders(providers.Skip(1), primaryIdentity, validatedIdentities);
-                return Unit.Default;
             });
 
             return Unit.Default;
@@ -120,9 +118,11 @@ namespace Alsanor.Services.Identity {
             // A conflict is re-wrapped so the resolved continuation goes through this same method
             // and the secondaries are linked once the main identity succeeds.
             return associationResult.From(Either.Success<IdentityResult, IdentityConflict>,
-                b => Either.Failure<IdentityResult, IdentityConflict>(new IdentityConflict(b, continuation =>
+                b => Either.Failure<IdentityResult, IdentityConflict>(new IdentityConflict(b, continuation => {
 
-                    MakeGameHandleIdentityResult(HandleAssociationResult(continuation, secondaryIdentitites)))));
+                    MakeGameHandleIdentityResult(HandleAssociationResult(continuation, secondaryIdentitites));
+                    return Unit.Default;
+                })));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Alsanor.Services.Identity {
 
         public string Id => _identityProvider.Id;
 
-        public Unit Authenticate(AuthenticationResultHandler resultHandler) => 
+        public void Authenticate(AuthenticationResultHandler resultHandler) => 
             _identityProvider.Authenticate(resultHandler);
      }
 }

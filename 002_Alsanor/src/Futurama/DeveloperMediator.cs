@@ -80,7 +80,7 @@ namespace Alsanor.Futurama
         {
             user.progressMarkers.Reset();
             // Saves right away since the markers were cleared only in memory.
-            saveUser.Dispatch(preserveProgress: false);
+            saveUser.Dispatch(false);
         }
 
 

@@ -11,7 +11,7 @@ namespace Alsanor.Futurama
 
 		void DestroyEntity(Entity item);
 		
-		EntityCollection GetCollection(int[] typeIds);
+		EntityCollection GetCollection(params int[] typeIds);
 
 		EntityRepository repo { get; }
 	}

@@ -114,7 +114,7 @@ namespace Alsanor.Futurama
 			if (!user.progressMarkers.IsModalSet(user.GetCurrentHardMode(), levelDataProvider.currentWorldIndex, uiState.modal.modalData))
 			{
 				user.progressMarkers.AddModal(user.GetCurrentHardMode(), levelDataProvider.currentWorldIndex, uiState.modal.modalData);
-				saveUser.Dispatch(save: false);
+				saveUser.Dispatch(false);
 			}
 
 			this.TrackFunnel();

@@ -1,0 +1,26 @@
+using System;
+
+namespace Alsanor.Lambda.Control.Monad
+{
+	/// <summary>
+	/// Builds Either values, and folds them with the branch types named at the call.
+	/// </summary>
+	public static class Either
+	{
+		public static Either<TSuccess, TFailure> Success<TSuccess, TFailure>(TSuccess value)
+		{
+			return new Either<TSuccess, TFailure>(true, value, default(TFailure));
+		}
+
+		public static Either<TSuccess, TFailure> Failure<TSuccess, TFailure>(TFailure value)
+		{
+			return new Either<TSuccess, TFailure>(false, default(TSuccess), value);
+		}
+
+		public static TResult From<TSuccess, TFailure, TResult>(this Either<TSuccess, TFailure> either,
+			Func<TSuccess, TResult> onSuccess, Func<TFailure, TResult> onFailure)
+		{
+			return either.From(onSuccess, onFailure);
+		}
+	}
+}

@@ -1,0 +1,48 @@
+// Stand-in for Unity: float math helpers (clamping, interpolation, rounding, trigonometry).
+using System;
+
+namespace UnityEngine
+{
+	public static class Mathf
+	{
+		public const float PI = (float)Math.PI;
+		public const float Deg2Rad = PI / 180f;
+		public const float Rad2Deg = 180f / PI;
+
+		public static float Abs(float f) => Math.Abs(f);
+		public static int Abs(int value) => Math.Abs(value);
+		public static float Min(float a, float b) => a < b ? a : b;
+		public static int Min(int a, int b) => a < b ? a : b;
+		public static float Max(float a, float b) => a > b ? a : b;
+		public static int Max(int a, int b) => a > b ? a : b;
+		public static float Sqrt(float f) => (float)Math.Sqrt(f);
+		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+		public static float Sin(float f) => (float)Math.Sin(f);
+		public static float Cos(float f) => (float)Math.Cos(f);
+		public static float Acos(float f) => (float)Math.Acos(f);
+		public static float Floor(float f) => (float)Math.Floor(f);
+		public static int FloorToInt(float f) => (int)Math.Floor(f);
+		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+
+		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+
+		/// <summary>Interpolates with t clamped to [0, 1].</summary>
+		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+
+		/// <summary>Loops t into [0, length).</summary>
+		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
+
+		/// <summary>Interpolates angles in degrees the short way round (wrapping at 360).</summary>
+		public static float LerpAngle(float a, float b, float t)
+		{
+			float delta = Repeat(b - a, 360f);
+			if (delta > 180f)
+			{
+				delta -= 360f;
+			}
+			return a + delta * Clamp01(t);
+		}
+	}
+}

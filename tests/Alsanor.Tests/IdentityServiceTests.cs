@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Alsanor.Lambda.Control.Concurrent;
+using Alsanor.Lambda.Control.Monad;
+using Alsanor.Services.Identity;
+using Xunit;
+
+namespace Alsanor.Tests
+{
+	public class IdentityServiceTests : IDisposable
+	{
+		private readonly string _dir = Directory.CreateTempSubdirectory("passbook").FullName;
+
+		public void Dispose()
+		{
+			Directory.Delete(_dir, true);
+		}
+
+		/// <summary>A sign-in source that answers at once, with a passport or with Nothing.</summary>
+		private class Provider : IIdentityProvider
+		{
+			public readonly List<string> Log;
+			private readonly bool _succeeds;
+
+			public Provider(string id, bool succeeds, List<string> log)
+			{
+				Id = id;
+				_succeeds = succeeds;
+				Log = log;
+			}
+
+			public string Id { get; }
+
+			public void Authenticate(AuthenticationResultHandler resultHandler)
+			{
+				Log.Add("auth " + Id);
+				resultHandler(_succeeds
+					? Maybe.Just(new Identity { IdentityProvider = this, Passport = new Passport { ProviderId = Id, UserId = "u-" + Id } })
+					: Maybe.Nothing<Identity>());
+			}
+		}
+
+		/// <summary>Keeps each identity in the passbook; with a conflict, the primary asks for a decision first.</summary>
+		private class StateProvider : IStateProvider
+		{
+			public readonly List<string> Log;
+			public bool Conflict;
+
+			public StateProvider(List<string> log)
+			{
+				Log = log;
+			}
+
+			public Async<Either<IdentityResult, IdentityConflictWithContinuation>> AssociatePrimaryIdentity(PassBook passbook, Identity identity)
+			{
+				return new Async<Either<IdentityResult, IdentityConflictWithContinuation>>(() =>
+				{
+					Log.Add("primary " + identity.Passport.ProviderId);
+					if (!Conflict)
+					{
+						passbook.Add(identity.Passport);
+						return Either.Success<IdentityResult, IdentityConflictWithContinuation>(IdentityResult.IdentityVerified);
+					}
+					var newPassport = new Passport { ProviderId = identity.Passport.ProviderId, UserId = "other" };
+					return Either.Failure<IdentityResult, IdentityConflictWithContinuation>(new IdentityConflictWithContinuation(
+						ConflictType.OldIdStateVsNewIdState,
+						decision => new Async<Either<IdentityResult, IdentityConflictWithContinuation>>(() =>
+						{
+							passbook.Add(decision ? newPassport : identity.Passport);
+							return Either.Success<IdentityResult, IdentityConflictWithContinuation>(
+								decision ? IdentityResult.IdentityChanged : IdentityResult.IdentityVerified);
+						}),
+						Maybe.Just(identity.Passport), newPassport, Maybe.Just("state-2")));
+				});
+			}
+
+			public Async<Either<IdentityResult, IdentityConflictWithContinuation>> AssociateSecondaryIdentity(PassBook passbook, Identity identity)
+			{
+				return new Async<Either<IdentityResult, IdentityConflictWithContinuation>>(() =>
+				{
+					lock (Log)
+					{
+						Log.Add("secondary " + identity.Passport.ProviderId);
+					}
+					lock (passbook)
+					{
+						passbook.Add(identity.Passport);
+					}
+					return Either.Success<IdentityResult, IdentityConflictWithContinuation>(IdentityResult.IdentityVerified);
+				});
+			}
+		}
+
+		private static Either<IdentityResult, IdentityConflict> Next(Queue<Either<IdentityResult, IdentityConflict>> results, SemaphoreSlim arrived)
+		{
+			Assert.True(arrived.Wait(TimeSpan.FromSeconds(10)), "no identity result");
+			lock (results)
+			{
+				return results.Dequeue();
+			}
+		}
+
+		[Fact]
+		public void SignsInInOrderSkipsFailuresSavesPassbookAndResolvesConflicts()
+		{
+			var log = new List<string>();
+			var state = new StateProvider(log);
+			var results = new Queue<Either<IdentityResult, IdentityConflict>>();
+			var arrived = new SemaphoreSlim(0);
+			var service = new IdentityService(state, new PrimaryIdentityProvider(new Provider("main", true, log)),
+				new List<IIdentityProvider> { new Provider("broken", false, log), new Provider("second", true, log) },
+				result =>
+				{
+					lock (results)
+					{
+						results.Enqueue(result);
+					}
+					arrived.Release();
+				}, _dir);
+
+			service.ValidateIdentities();
+			var first = Next(results, arrived);
+
+			Assert.True(first.IsSuccess());
+			Assert.Equal(IdentityResult.IdentityVerified, first.From(r => r, c => IdentityResult.NoPrimaryIdentity));
+			Assert.Equal(new[] { "auth main", "auth broken", "auth second", "primary main", "secondary second" }, log);
+			var saved = PassBook.LoadPassbook(_dir).RunSynchronously();
+			Assert.Equal("u-main", saved.GetIdentityOf("main").ValueOr(null).UserId);
+			Assert.Equal("u-second", saved.GetIdentityOf("second").ValueOr(null).UserId);
+			Assert.Null(saved.GetIdentityOf("broken").ValueOr(null));
+
+			state.Conflict = true;
+			service.ValidateIdentities();
+			var conflict = Next(results, arrived).From(r => null, c => c);
+			Assert.Equal(ConflictType.OldIdStateVsNewIdState, conflict.ConflictType);
+			Assert.Equal("state-2", conflict.NewStateId.ValueOr(null));
+
+			conflict.ContinueWith(conflict.NewPassport);
+			var resolved = Next(results, arrived);
+			Assert.Equal(IdentityResult.IdentityChanged, resolved.From(r => r, c => IdentityResult.NoPrimaryIdentity));
+			Assert.Equal("other", PassBook.LoadPassbook(_dir).RunSynchronously().GetIdentityOf("main").ValueOr(null).UserId);
+		}
+
+		[Fact]
+		public void MissingOrBrokenPassbookYieldsAnEmptyOne()
+		{
+			Assert.Empty(PassBook.LoadPassbook(_dir).RunSynchronously().Identities);
+			File.WriteAllText(Path.Combine(_dir, "Alsanor.Identity.Passbook.json"), "{ \"Identities\": [ broken");
+			Assert.Empty(PassBook.LoadPassbook(_dir).RunSynchronously().Identities);
+		}
+
+		[Fact]
+		public void InterruptedAtomicWriteIsRecovered()
+		{
+			string path = Path.Combine(_dir, "Alsanor.Identity.Passbook.json");
+			var book = new PassBook();
+			book.Add(new Passport { ProviderId = "main", UserId = "old" });
+			PassBook.SavePassbook(book, _dir).RunSynchronously();
+
+			// A write that completed its ".new" file but was cut off before the rename wins on load;
+			// a half-written ".tmp" file is dropped.
+			File.WriteAllText(path + ".new", File.ReadAllText(path).Replace("old", "new"));
+			File.WriteAllText(path + ".tmp", "{ half");
+
+			Assert.Equal("new", PassBook.LoadPassbook(_dir).RunSynchronously().GetIdentityOf("main").ValueOr(null).UserId);
+			Assert.False(File.Exists(path + ".tmp"));
+			Assert.False(File.Exists(path + ".new"));
+		}
+	}
+}
