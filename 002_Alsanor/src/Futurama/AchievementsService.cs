@@ -76,7 +76,7 @@ namespace Alsanor.Futurama {
 							_persistentData.Write ();
 						}
 					};
-					Social.ReportProgress (id, 100, callback);
+					UnityEngine.Social.ReportProgress (id, 100, callback);
 				});
 			}
 		}

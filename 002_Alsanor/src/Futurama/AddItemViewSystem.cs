@@ -1,5 +1,4 @@
 using Alsanor.Futurama.Audio;
-using Alsanor.Futurama.Game;
 using Alsanor.Futurama.Model.Game;
 using Alsanor.Futurama;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.Scripting;
 using Alsanor.Futurama.UI.UIFlow;
-using Alsanor.Futurama.Tracking;
 using Alsanor.ThreadSafe;
 using Time = Alsanor.ThreadSafe.Time;
 

@@ -48,7 +48,7 @@ namespace Alsanor.Futurama
                 if (companion.state == CompanionState.Lose)
                 {
                     companion.state = companion.chargeLevel < 1
-                                          ? CompanionState.Idle : CompanionState.Ready;
+                                          ? CompanionState.Charging : CompanionState.Ready;
                     companionUpdated.Dispatch();
                 }
                 if (phases.currentType == PhaseType.Pausing)

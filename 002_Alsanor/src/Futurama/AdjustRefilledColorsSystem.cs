@@ -1,4 +1,3 @@
-using Alsanor.Futurama.Game.Board;
 using Alsanor.Futurama.Model.Game;
 
 namespace Alsanor.Futurama

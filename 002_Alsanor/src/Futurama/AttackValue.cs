@@ -1,5 +1,4 @@
 using UnityEngine;
-using Alsanor.Futurama.Game.Item;
 
 namespace Alsanor.Futurama
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Collection;
 using strange.extensions.command.impl;
 
 namespace Alsanor.Futurama
@@ -46,7 +45,7 @@ namespace Alsanor.Futurama
 		/// </summary>
 		private void HandleBuyBundle(ShopBundle bundle)
 		{
-			if (bundle.priceType == PriceType.Currency)
+			if (bundle.priceType == ShopBundle.PriceType.HardCurrency)
 			{
 				// The price is cast to int for both the check and the charge, so both use the same
 				// value.

@@ -71,9 +71,9 @@ namespace Alsanor.Futurama
 				// Shortfall passed to the shop, e.g. price 150 with 100 currency needs 50.
 				var amountCurrencyRequired = price - user.currency;
 
-				uiState.addCurrency.Reset();
-				uiState.addCurrency.amountCurrencyRequired = amountCurrencyRequired;
-				uiState.addCurrency.onPurchaseFinished = (success) => 
+				uiState.outOfCurrency.isActive = true;
+				uiState.outOfCurrency.amountCurrencyRequired = amountCurrencyRequired;
+				uiState.shop.onPurchaseFinished = (success) => 
 				{
 					// Runs whether or not the purchase succeeded. Passing false means a second
 					// shortfall shows "!AddCards" instead of reopening the shop.

@@ -77,9 +77,9 @@ namespace Alsanor.Futurama
 				// e.g. pack price 300 with 120 currency gives 180 required.
 				var amountCurrencyRequired = price - user.currency;
 
-				uiState.addCurrency.Reset();
-				uiState.addCurrency.amountCurrencyRequired = amountCurrencyRequired;
-				uiState.addCurrency.onPurchaseFinished = (success) => 
+				uiState.outOfCurrency.isActive = true;
+				uiState.outOfCurrency.amountCurrencyRequired = amountCurrencyRequired;
+				uiState.shop.onPurchaseFinished = (success) => 
 				{
 					// Retry with false, so a failed or short second attempt does not reopen the
 					// shop.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Collection;
 using Tacticsoft;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,5 @@
 namespace Alsanor.Futurama
 {
-  using Alsanor.Futurama.Data;
 
   /// <summary>
   /// Numbers are explicit and run without gaps from 0 to 48; Default is 0, the value of any unset

@@ -1,4 +1,3 @@
-using Alsanor.Futurama.GameLogic.Level;
 
 // ReSharper disable once CheckNamespace
 

@@ -1,4 +1,3 @@
-using Alsanor.Futurama.Game.Conveyor;
 
 namespace Alsanor.Futurama
 {

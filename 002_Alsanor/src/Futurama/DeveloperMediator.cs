@@ -2,7 +2,6 @@ using System;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using Alsanor.Futurama;
-using Alsanor.Futurama.Utils;
 
 namespace Alsanor.Futurama
 {

@@ -98,12 +98,12 @@ namespace Alsanor.Futurama
                 didClimb.value = false;
                 // Climbing and warp fields are handled only on a human turn; on other turns their
                 // flags stay false.
-                if(round.currentPlayerType == PlayerType.Human)
+                if(round.currentPlayerType == PlayerTypeId.User)
                     handleClimbing.Dispatch(didClimb);
 
                 ReturnValue<bool> didWarp = new ReturnValue<bool>();
                 didWarp.value = false;
-                if (round.currentPlayerType == PlayerType.Human)
+                if (round.currentPlayerType == PlayerTypeId.User)
                     handleWarpField.Dispatch(didWarp);
 
                 ReturnValue<bool> didSpawn = new ReturnValue<bool>();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Alsanor.Services.KeyValueStores.UserData;
 
 using UnityEngine;
 

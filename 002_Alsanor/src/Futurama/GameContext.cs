@@ -1,6 +1,4 @@
 using UnityEngine;
-using Alsanor.Futurama.Game;
-using Alsanor.Futurama.Game.Init;
 using Alsanor.Futurama.Model;
 
 namespace Alsanor.Futurama {

@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using Collection;
 using System;
 
 namespace Alsanor.Futurama

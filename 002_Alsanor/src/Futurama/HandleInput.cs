@@ -98,9 +98,9 @@ namespace Alsanor.Futurama
 			var itemEvents = item.EnsureComponent<ItemEvents>(CId.ItemEvents);
 			var data = new ItemEvents.Event()
 			{
-				id = active ? ItemEventId.EditLayerAdd : ItemEventId.EditLayerRemove,
+				id = active ? ItemEventId.SwapActive : ItemEventId.SwapPassive,
 			};
-			data.options["target_layer"] = active ? LayerId.Top : LayerId.Items;
+			data.options["target_layer"] = active ? LayerId.ItemsSwap : LayerId.Items;
 			data.delay = delay;
 			itemEvents.events.Add(data);
 		}

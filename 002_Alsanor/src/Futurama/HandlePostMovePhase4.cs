@@ -114,7 +114,7 @@ namespace Alsanor.Futurama
 				handleSpawnClimber.Dispatch();
 				phases.Enter(PhaseType.RenderResultingBoard);
 			}
-			else if (round.gameMode == GameMode.Tutorial && pregameBoost.activatedBoosts.Count > 0)
+			else if (round.gameMode == GameMode.Init && pregameBoost.activatedBoosts.Count > 0)
 			{
 				// No phase is entered here, so the boost handler must move the flow on itself.
 				handlePregameBoostsSignal.Dispatch();

@@ -1,4 +1,3 @@
-using Alsanor.Signal;
 using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Futurama

@@ -2,11 +2,6 @@ using Entitas;
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Futurama.Audio;
-using Alsanor.Futurama.Game;
-using Alsanor.Futurama.Game.Board;
-using Alsanor.Futurama.Game.Event;
-using Alsanor.Futurama.Game.Item;
-using Alsanor.Futurama.Game.Signals;
 using Alsanor.Futurama.Model;
 using Alsanor.Futurama.Model.Game;
 

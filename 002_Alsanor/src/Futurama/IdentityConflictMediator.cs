@@ -106,7 +106,7 @@ namespace Alsanor.Futurama
                 {
                     view.chooseNewText = localizationService.GetText("ui_identityconflict_switch_to_new", _identityConflict.NewPassport.UserName);
                 }
-                else if (_identityConflict.ConflictType == ConflictType.OldIdVsNewId)
+                else if (_identityConflict.ConflictType == ConflictType.OldIdStateVsNewIdState)
                 {
                     // "?" stands in for the level until the fetched conflict data arrives.
                     view.chooseNewText = localizationService.GetText("ui_identityconflict_switch_to_existing", _identityConflict.NewPassport.UserName, "?");
@@ -122,9 +122,9 @@ namespace Alsanor.Futurama
 
         private void OnIdConflictDataAvailable(IdConflictData idConflictData)
         {
-            // Only OldIdVsNewId shows a level in its text, so other conflict types ignore the
+            // Only OldIdStateVsNewIdState shows a level in its text, so other conflict types ignore the
             // data.
-            if (_identityConflict.ConflictType == ConflictType.OldIdVsNewId) view.chooseNewText = localizationService.GetText("ui_identityconflict_switch_to_existing", _identityConflict.NewPassport.UserName, idConflictData.newIdGlobalLevelIndex);
+            if (_identityConflict.ConflictType == ConflictType.OldIdStateVsNewIdState) view.chooseNewText = localizationService.GetText("ui_identityconflict_switch_to_existing", _identityConflict.NewPassport.UserName, idConflictData.newIdGlobalLevelIndex);
         }
 
         private void OnChooseCurrentId()

@@ -1,8 +1,6 @@
 using Alsanor.Futurama.Model;
 using Alsanor.Futurama.Model.Cross;
 using Alsanor.Futurama.Model.Game;
-using Alsanor.Futurama.Game.Signals;
-using Alsanor.Futurama.Game.Event;
 
 namespace Alsanor.Futurama
 {

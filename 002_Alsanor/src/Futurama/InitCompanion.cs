@@ -1,7 +1,6 @@
 using System;
 using Entitas;
 using strange.extensions.command.impl;
-using Alsanor.Futurama.Tutorial;
 
 namespace Alsanor.Futurama
 {

@@ -2,7 +2,6 @@ using strange.extensions.command.impl;
 
 namespace Alsanor.Futurama
 {
-	using Alsanor.Futurama.Tutorial;
 	using Alsanor.Strange.Mediators;
 
 	/// <summary>

@@ -32,7 +32,7 @@ namespace Alsanor.Futurama
 		{
 			// A tutorial round switches to running here and skips the tutorial advance; every
 			// other mode advances the tutorial.
-			if (round.gameMode == GameMode.Tutorial)
+			if (round.gameMode == GameMode.Init)
 			{
 				round.gameMode = GameMode.Running;
 			}
@@ -40,7 +40,7 @@ namespace Alsanor.Futurama
 			{
 				advanceTutorial.Dispatch();
 			}
-			if (companion.state == CompanionState.Inactive)
+			if (companion.state == CompanionState.None)
 			{
 				companion.state = CompanionState.Charging;
 			}

@@ -212,7 +212,7 @@ namespace Alsanor.Futurama
 
 			}
 
-			Alsanor.Utils.Log.Debug(string.Format("CREATED {0} OF {1} MATCHES/{2} COLORS!", matchCreatedCount, needed, amountOfColors));
+			Log.Debug(string.Format("CREATED {0} OF {1} MATCHES/{2} COLORS!", matchCreatedCount, needed, amountOfColors));
 			return matchCreatedCount;
 		}
 	}

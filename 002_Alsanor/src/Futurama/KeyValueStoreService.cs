@@ -106,8 +106,8 @@ namespace Alsanor.Futurama
                                 {
                                     var serverData = result.MergedSbsData != null ? JSON.Deserialize(result.MergedSbsData.Data) : null;
                                     // A server merge means local data is not yet what the server
-                                    // holds, so the state is Idle; without a merge it is Synced.
-                                    var newServerState = result.MergedSbsData != null ? ServiceState.Idle : ServiceState.Synced;
+                                    // holds, so the state is Idle; without a merge only the eTag is new.
+                                    var newServerState = result.MergedSbsData != null ? ServiceState.Idle : ServiceState.NewETagAvailable;
                                     UpdateComplete(serverData, result.ETag, newServerState);
                                 }
                             }

@@ -42,7 +42,7 @@ namespace Alsanor.Futurama
 			Timer.logHandler = _ => {}; // set to Debug.Log to see verbose timing logs 
 
 			Application.targetFrameRate = 30;
-			MainThreadDispatcher.Init();
+			Alsanor.Promises.MainThreadDispatcher.Init();
 
 			Timer.Mark("SETUP TRACKING");
 			SetupTracking();

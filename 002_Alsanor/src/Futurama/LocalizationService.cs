@@ -78,7 +78,7 @@ namespace Alsanor.Futurama
 
         public string GetSystemOrDefaultLanguage()
         {
-            string language = Language.SystemLanguageISOCode(Application.systemLanguage);
+            string language = Alsanor.Tracking.Parameters.Language.SystemLanguageISOCode(Application.systemLanguage);
             language = !string.IsNullOrEmpty(language) ? language : "en";
 
             return language;

@@ -12,7 +12,6 @@ using Alsanor.Utils;
 using Alsanor.InAppPurchase;
 using Alsanor.Services.InAppPurchase;
 using Alsanor.Services.InAppPurchase.Configuration;
-using Alsanor.Services.SBS;
 using BackendData;
 
 namespace Alsanor.Futurama

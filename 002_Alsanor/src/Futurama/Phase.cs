@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Entitas;
-using Alsanor.Futurama.Game.Signals;
 
 namespace Alsanor.Futurama {
     /// <summary>

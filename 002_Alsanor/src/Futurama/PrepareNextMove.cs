@@ -134,11 +134,11 @@ namespace Alsanor.Futurama
 				{
 					// The player flips only when the previous turn asked for it, so the first turn
 					// after a boss level starts stays with the current player.
-					round.currentPlayerType = round.currentPlayerType == PlayerTypeId.Boss ? PlayerTypeId.Human : PlayerTypeId.Boss;
+					round.currentPlayerType = round.currentPlayerType == PlayerTypeId.Boss ? PlayerTypeId.User : PlayerTypeId.Boss;
 				}
 				// Without a boss this is always false, so the human keeps every turn.
 				round.shouldSwitchPlayer = level.hasBoss;
-				if (round.currentPlayerType == PlayerTypeId.Human)
+				if (round.currentPlayerType == PlayerTypeId.User)
 				{
 					enterReceivingInput.Dispatch();
 				}
@@ -148,7 +148,7 @@ namespace Alsanor.Futurama
 				}
 
 				updateBossBattleUI.Dispatch();
-				if (round.currentPlayerType == PlayerTypeId.Human)
+				if (round.currentPlayerType == PlayerTypeId.User)
 				{
 					// Viral spread is checked only on human turns.
 					checkForViralSpreading.Dispatch();
@@ -184,7 +184,7 @@ namespace Alsanor.Futurama
 
 			// Messages are shown only to the human player, but they are reset either way so none
 			// carries over to a later turn.
-			if (gameMessage.type != GameMessageType.None && round.currentPlayerType == PlayerTypeId.Human)
+			if (gameMessage.type != GameMessageType.None && round.currentPlayerType == PlayerTypeId.User)
 			{
 				showGameMessage.Dispatch(gameMessage.type, gameMessage.messageLevel);
 			}

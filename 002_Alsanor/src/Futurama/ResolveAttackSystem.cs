@@ -36,7 +36,7 @@ namespace Alsanor.Futurama
 				int attackValue = item.GetComponent<AttackValue>(CId.AttackValue).amount;
 				// Damage is credited to the player who is not current, so the current player's
 				// attack hurts the opponent.
-				PlayerTypeId playerType = round.currentPlayerType == PlayerTypeId.Boss ? PlayerTypeId.Player : PlayerTypeId.Boss;
+				PlayerTypeId playerType = round.currentPlayerType == PlayerTypeId.Boss ? PlayerTypeId.User : PlayerTypeId.Boss;
 				bossBattle.players[playerType].damage += attackValue;
 
 				// Zero or negative values still change the damage total, but they do not update

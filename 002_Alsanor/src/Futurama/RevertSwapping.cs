@@ -42,7 +42,7 @@ namespace Alsanor.Futurama {
 		private void AddItemEventSwapping(Entity item, bool active) {
 			ItemEvents itemEvents = item.EnsureComponent<ItemEvents>(CId.ItemEvents);
 			
-			ItemEvents.Event itemEventSwapping = new ItemEvents.Event { id = active ? ItemEventId.MoveToTargetLayer : ItemEventId.MoveToMainLayer };
+			ItemEvents.Event itemEventSwapping = new ItemEvents.Event { id = active ? ItemEventId.SwapActive : ItemEventId.SwapPassive };
 			// The originally moved item travels on the Fields layer and the other on Items.
 			itemEventSwapping.options["target_layer"] = active ? LayerId.Fields : LayerId.Items;
 			itemEvents.events.Add(itemEventSwapping);

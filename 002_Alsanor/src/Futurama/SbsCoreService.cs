@@ -5,7 +5,6 @@ using Alsanor.Lambda.Control.Monad;
 using Alsanor.Services;
 using Alsanor.Services.Authentication;
 using Alsanor.Services.ErrorAnalytics;
-using Alsanor.Services.SBS;
 using Alsanor.Utils;
 
 namespace Alsanor.Futurama

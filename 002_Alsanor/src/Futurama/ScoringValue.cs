@@ -1,6 +1,5 @@
 using Entitas;
 using UnityEngine;
-using Alsanor.Futurama.Game.Cmd;
 
 namespace Alsanor.Futurama
 {

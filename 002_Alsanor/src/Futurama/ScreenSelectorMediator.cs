@@ -170,7 +170,7 @@ namespace Alsanor.Futurama
                 case "IdentityConflict":
                     // Placeholder passports and a callback that does nothing, so resolving the
                     // conflict here changes nothing.
-                    uiState.identityConflict.identityConflict = new IdentityConflict(new IdentityConflictWithContinuation(ConflictType.UserConflict, null, Maybe.Just(new Passport{UserName = "John Doe"}), new Passport{UserName = "Jane Doe"}, Maybe.Just(string.Empty)), 
+                    uiState.identityConflict.identityConflict = new IdentityConflict(new IdentityConflictWithContinuation(ConflictType.OldIdStateVsNewIdState, null, Maybe.Just(new Passport{UserName = "John Doe"}), new Passport{UserName = "Jane Doe"}, Maybe.Just(string.Empty)), 
                                                                                      result => { });
                     break;
                 default:

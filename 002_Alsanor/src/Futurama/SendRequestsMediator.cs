@@ -1,5 +1,4 @@
 using System;
-using Alsanor.Signal;
 
 namespace Alsanor.Futurama
 {

@@ -26,7 +26,7 @@ namespace Alsanor.Futurama
 
 				var evt = new ItemEvents.Event()
 				{
-					id = selected ? ItemEventId.FieldEnter : ItemEventId.FieldExit,
+					id = selected ? ItemEventId.Selected : ItemEventId.Idle,
 				};
 
 				var itemEvents = field.EnsureComponent<ItemEvents>(CId.ItemEvents);

@@ -198,7 +198,7 @@ namespace Alsanor.Futurama {
             // When not logged in, this only starts identity validation. The achievements UI is not
             // opened afterwards here, so the player has to tap again.
             if (socialIdentityService.loginState == SocialIdentityService.LoginState.LoggedIn) {
-                Social.ShowAchievementsUI();
+                UnityEngine.Social.ShowAchievementsUI();
             } else {
                 socialIdentityService.ForceValidateIdentities();
             }

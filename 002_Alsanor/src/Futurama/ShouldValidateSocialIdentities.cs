@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using Alsanor.SBS.Unity;
 using Alsanor.Futurama;
 
 namespace Alsanor.Futurama

@@ -222,7 +222,6 @@ namespace Alsanor.Futurama
 					return ResultId.IdentityChangedToNew;
 				    case Alsanor.Services.Identity.IdentityResult.IdentityChangedFromNone:
 					return ResultId.IdentityChangedFromNone;
-				    case Alsanor.Services.Identity.IdentityResult.None:
 				    default:
 					return ResultId.None;
 				}
@@ -241,7 +240,6 @@ namespace Alsanor.Futurama
 					return ConflictTypeId.OldIdStateVsNewId;
 				    case Alsanor.Services.Identity.ConflictType.OldStateVsNewIdState:
 					return ConflictTypeId.OldStateVsNewIdState;
-				    case Alsanor.Services.Identity.ConflictType.None:
 				    default:
 					return ConflictTypeId.None;
 				}

@@ -5,7 +5,6 @@ namespace Alsanor.Futurama
     using System.Linq;
     using Alsanor.Foundation.Json;
     using Alsanor.Foundation.Json.Mutable;
-    using Alsanor.Futurama.Utils;
 
     public class TwitcherUserFeed : IUpdateable, ITwitcherUserFeed
     {

@@ -1,5 +1,3 @@
-using Alsanor.Futurama.Game.Event;
-using Alsanor.Futurama.Game.Signals;
 using Alsanor.Futurama.Model;
 using Alsanor.Futurama.Model.Cross;
 using Alsanor.Futurama.Model.Game;

@@ -1,4 +1,3 @@
-using Alsanor.Services.Core.Communication;
 using Alsanor.Services.Core.Data;
 using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Mutable;

@@ -1,4 +1,3 @@
-using Alsanor.Futurama.Game;
 using Alsanor.Futurama.Model.Game;
 using Alsanor.Futurama.Model;
 

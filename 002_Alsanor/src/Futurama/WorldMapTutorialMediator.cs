@@ -3,7 +3,6 @@ using strange.extensions.command.api;
 using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
 using Alsanor.Futurama;
-using Alsanor.Futurama.Utils;
 using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Futurama {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Log = Alsanor.Foundation.Log;
 
 namespace Alsanor.Futurama
 {

@@ -1,6 +1,6 @@
 using strange.extensions.command.impl;
 using System.Collections.Generic;
-using Alsanor.Solvovio.TrackingCall;
+using static Alsanor.Futurama.TrackingCall;
 
 namespace Alsanor.Solvovio
 {

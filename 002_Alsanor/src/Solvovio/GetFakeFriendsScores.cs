@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using System.Collections.Generic;
-using Alsanor.Solvovio.Level;
 using Alsanor.Utils;
 
 namespace Alsanor.Solvovio

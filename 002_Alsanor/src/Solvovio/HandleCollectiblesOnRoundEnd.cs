@@ -1,7 +1,7 @@
 using strange.extensions.command.impl;
 using System;
 using System.Collections.Generic;
-using Alsanor.Solvovio.TrackingCall;
+using static Alsanor.Futurama.TrackingCall;
 
 namespace Alsanor.Solvovio
 {

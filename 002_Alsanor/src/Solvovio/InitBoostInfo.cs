@@ -59,7 +59,7 @@ namespace Alsanor.Solvovio
             boost.info = new Dictionary<BoostType, BoostInfo>
             {
                 {
-                    BoostType.ItemSwapBoost, new BoostInfo
+                    BoostType.ItemSwap, new BoostInfo
                     {
                         requiredSelections = 0,
                         handleActivation = uiOnlyInfo,
@@ -68,7 +68,7 @@ namespace Alsanor.Solvovio
                     }
                 },
                 {
-                    BoostType.TileClearBoost, new BoostInfo
+                    BoostType.TileClear, new BoostInfo
                     {
                         requiredSelections = 1,
                         handleActivation = activateTileClearBoost,
@@ -77,7 +77,7 @@ namespace Alsanor.Solvovio
                     }
                 },
                 {
-                    BoostType.ShuffleBoost, new BoostInfo
+                    BoostType.Hailstorm, new BoostInfo
                     {
                         requiredSelections = 0,
                         handleActivation = activateBoostWithoutInput,

@@ -1,6 +1,4 @@
 using strange.extensions.command.impl;
-using Alsanor.Solvovio.Lives;
-using Alsanor.Solvovio.Level;
 
 namespace Alsanor.Solvovio
 {

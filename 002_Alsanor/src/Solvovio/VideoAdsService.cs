@@ -3,7 +3,7 @@ using FyberPlugin;
 using UnityEngine;
 using usi = UnityEngine.SystemInfo;
 using Convert = System.Convert;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 
 namespace Alsanor.Solvovio
 {

@@ -10,7 +10,7 @@ namespace Alsanor.Utils
 		/// </summary>
 		public static int MaxSigned(int signedValue, int unsignedValue)
 		{
-			return Math.Max(Math.Abs(signedValue), Math.Abs(unsignedValue)) * Math.Sign(signedValue); 
+			return System.Math.Max(System.Math.Abs(signedValue), System.Math.Abs(unsignedValue)) * System.Math.Sign(signedValue); 
 		}
 	}	
 }

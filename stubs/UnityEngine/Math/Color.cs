@@ -17,6 +17,8 @@ namespace UnityEngine
 		public static Color grey => gray;
 
 		/// <summary>Interpolates every channel with t clamped to [0, 1].</summary>
+		public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);

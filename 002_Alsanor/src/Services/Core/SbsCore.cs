@@ -1,7 +1,7 @@
 using Alsanor.Services.Core.Network;
 using Alsanor.Services.Core.Network.SSL;
 using Alsanor.Services.Core.Storage;
-using Alsanor.ThreadSafe.Unity3D;
+using static Alsanor.ThreadSafe.Unity3D;
 
 namespace Alsanor.Services.Core
 {

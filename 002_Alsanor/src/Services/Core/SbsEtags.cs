@@ -62,7 +62,7 @@ namespace Alsanor.Services.Core
         {
             lock ( _etagLock )
             {
-                _storage.Save( STORAGE_NAME, JSON.Serialize( _eTags ) );
+                _storage.Save( STORAGE_NAME, JSON.Serialize( _eTags ), 1 );
             }
         }
 

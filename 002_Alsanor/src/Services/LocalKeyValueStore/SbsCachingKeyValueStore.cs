@@ -5,7 +5,7 @@ using Alsanor.Services.Core.Data;
 using Alsanor.Services.Core.Storage;
 using Alsanor.Services.KeyValueStore;
 using Alsanor.Services.Utilities;
-using Alsanor.ThreadSafe.Unity3D;
+using static Alsanor.ThreadSafe.Unity3D;
 using Promise = Alsanor.Promises.Promise;
 
 namespace Alsanor.Services.LocalKeyValueStore

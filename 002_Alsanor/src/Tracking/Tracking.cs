@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using Alsanor.Tracking.Parameters;
+
+namespace Alsanor.Tracking
+{
+	/// <summary>
+	/// Settings of the tracking client: the collector address, the handler asked at each session
+	/// start, the providers of the parameters added to every call and the SBS user id.
+	/// </summary>
+	public static class Tracking
+	{
+		public static string collectorUrl { get; private set; }
+
+		public static bool debug { get; private set; }
+
+		/// <summary>
+		/// Asked at each session start with the session counts.
+		/// </summary>
+		public static Func<ISessionTrackerData, bool> onSessionStart;
+
+		public static string sbsUserId;
+
+		private static readonly List<IParameterProvider> _parameterProviders = new List<IParameterProvider>();
+
+		public static void Init(string collectorUrl, bool debug)
+		{
+			Tracking.collectorUrl = collectorUrl;
+			Tracking.debug = debug;
+		}
+
+		public static void AddParameterProvider(IParameterProvider provider)
+		{
+			lock (_parameterProviders)
+			{
+				_parameterProviders.Add(provider);
+			}
+		}
+	}
+}

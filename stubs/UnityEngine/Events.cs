@@ -1,0 +1,37 @@
+// Stand-in for Unity: UnityEvent — a list of listeners, called in the order they were added.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public abstract class UnityEventBase
+	{
+		internal readonly List<Delegate> listeners = new List<Delegate>();
+
+		public void RemoveAllListeners() => listeners.Clear();
+	}
+
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) => listeners.Add(call);
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray()) call();
+		}
+	}
+
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
+		}
+	}
+}
