@@ -218,7 +218,7 @@ namespace Alsanor.Futurama
                 Retain();
                 loadingScreenService.StartLoading(() =>
                 {
-                    WorldMapView.FlightAnimation animation = (isFirstLevelOfNewWorld ? WorldMapView.FlightAnimation.ZoomInAndOut : WorldMapView.FlightAnimation.OneStep);
+                    WorldMapView.FlightAnimation animation = (isFirstLevelOfNewWorld ? WorldMapView.FlightAnimation.Intro : WorldMapView.FlightAnimation.Single);
                     uiState.worldMap.Reset();
 
                     uiState.worldMap.autostartNextLevel = true;

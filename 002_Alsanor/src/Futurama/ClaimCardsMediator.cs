@@ -203,7 +203,7 @@ namespace Alsanor.Futurama
             var cardState = collections.GetCardState(card.id);
 
             // fix up claimstate data
-            var cardClaimState = collections.IsDuplicate(card.id) ? ClaimCardsView.ClaimState.Duplicate : cardState == Collection.Card.State.UncollectedAndUnknown ? ClaimCardsView.ClaimState.New : ClaimCardsView.ClaimState.Collected;
+            var cardClaimState = collections.IsDuplicate(card.id) ? ClaimCardsView.ClaimState.Duplicate : cardState == Collection.Card.State.UncollectedAndUnknown ? ClaimCardsView.ClaimState.New : ClaimCardsView.ClaimState.Old;
 
             // rewards of a permanent collection become claimable once all its cards are traded permanently
             var tradedPermanently = true;
@@ -247,9 +247,9 @@ namespace Alsanor.Futurama
                 var updatedCardData = GetCardData(card, updatedCardState);
 
                 view.ClaimCard(updatedCardData, collectionViewData, cardIndexInCollection, cardClaimState);
-                // ShowDetails when this was the last card, otherwise OpenPack so the next tap
+                // None when this was the last card, otherwise Opening so the next tap
                 // reveals another.
-                uiState.collections.cardClaimStatus = GetNextCardId() == null ? UIState.Collections.CardClaimStatus.ShowDetails : UIState.Collections.CardClaimStatus.OpenPack;
+                uiState.collections.cardClaimStatus = GetNextCardId() == null ? UIState.Collections.CardClaimStatus.None : UIState.Collections.CardClaimStatus.Opening;
             });
 
             // queue claim title

@@ -206,7 +206,7 @@ namespace Alsanor.Futurama
 
 			uiState.worldMap.Reset();
 			uiState.worldMap.autostartNextLevel = true;
-			uiState.worldMap.flightAnimation = newWorld ? WorldMapView.FlightAnimation.RadioGroup : WorldMapView.FlightAnimation.MoveNext;
+			uiState.worldMap.flightAnimation = newWorld ? WorldMapView.FlightAnimation.Intro : WorldMapView.FlightAnimation.Single;
 			uiState.worldMap.animateLevelWonIndex = -1; // nothing new was won
 
 			var managedViewEventSignal = managedViewEvent;

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Futurama
 {

@@ -11,7 +11,7 @@ namespace Alsanor.Futurama
 		public override void Execute()
 		{
 			// Incentivized ads always report this provider, overwriting the injected value.
-			if(adTrackingData.adType == TrackingCall.AdType.Incentivized)
+			if(adTrackingData.adType == TrackingCall.AdData.AdTypeId.Video)
 			{
 				adTrackingData.provider = "fyber";
 			}

@@ -8,7 +8,7 @@ namespace Alsanor.Futurama
     public class TrackVideoAds : TrackBase
     {
         [Inject]
-        public TrackingCall.VideoAdsData videoAdsTrackingData { get; set; }
+        public TrackingCall.AdData videoAdsTrackingData { get; set; }
 
         /// <summary>
         /// Fixed values overwrite whatever the caller set for origin, reward type and provider.
@@ -16,12 +16,12 @@ namespace Alsanor.Futurama
         public override void Execute()
         {
             videoAdsTrackingData.origin = "lives";
-            videoAdsTrackingData.rewardType = TrackingCall.VideoAdsData.RewardTypeId.Life;
+            videoAdsTrackingData.rewardType = RewardId.Lives;
             videoAdsTrackingData.provider = "fyber";
             var call = new TrackingCall
             {
-                id = TrackingCallId.VideoAds,
-                videoAdsData = videoAdsTrackingData
+                id = TrackingCallId.Ad,
+                adData = videoAdsTrackingData
             };
             trackingService.Track(call);
         }

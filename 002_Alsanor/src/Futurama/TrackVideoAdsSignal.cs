@@ -2,7 +2,7 @@ using strange.extensions.signal.impl;
 
 namespace Alsanor.Futurama
 {
-    public class TrackVideoAdsSignal:Signal<TrackingCall.VideoAdsData>
+    public class TrackVideoAdsSignal:Signal<TrackingCall.AdData>
     {
     }
 

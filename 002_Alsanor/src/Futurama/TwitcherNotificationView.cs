@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Alsanor.Core.Localization;
 using Alsanor.Strange.Views;
+using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Futurama
 {

@@ -379,7 +379,7 @@ namespace Alsanor.Futurama
 				uiState.starterPack.showStarterPackPopup = false;
 				uiState.starterPack.trackingOrigin = UIState.StarterPack.TrackingOrigin.Popup;
 			} else if (uiState.worldMap.showHardModeUnlocked) {
-				uiState.hardModeUnlocked.state = user.levelProgress.hardMode != Progress.HardMode.Normal ? HardModeUnlockedView.State.HardUnlocked : HardModeUnlockedView.State.Unlocked;
+				uiState.hardModeUnlocked.state = user.levelProgress.hardMode > 0 ? HardModeUnlockedView.State.HigherUnlock : HardModeUnlockedView.State.InitialUnlock;
 				managedViewEvent.Dispatch("!ShowHardModeUnlocked");			
 			} else {
 				var inViewActiveState = uiFlow.GetViewState (_screenId) == UIFlow.ViewState.Active;

@@ -97,9 +97,9 @@ namespace Alsanor.Solvovio
             }
 
             PlaySound playBomb = item.EnsureComponent<PlaySound>(CId.PlaySound);
-            // A radius of 1 or less plays the large-bomb sound; anything bigger plays the special
-            // one.
-            playBomb.audioId = exploding.radius <= 1 ? AudioId.BombLarge : AudioId.StinkbombSpecial;
+            // A radius of 1 or less plays the bomb sound; anything bigger (the double bomb) plays the
+            // double-bomb one.
+            playBomb.audioId = exploding.radius <= 1 ? AudioId.Bomb : AudioId.Doublebomb;
             playBomb.delay = explosionDelay;
         }
     }

@@ -115,7 +115,7 @@ namespace Alsanor.Solvovio
                         neighborIndices.RemoveAt(i);
                     }
                 }
-                else if(type != ItemTypeId.Cave)
+                else if(type != ItemTypeId.Empty)
                 {
                     neighborIndices.RemoveAt(i);
                 }

@@ -63,7 +63,7 @@ namespace Alsanor.Solvovio
 		}
 		
 		/// <summary>
-		/// State priority is Locked, then ContentFailed, then ContentMissing, then Unlocked, so a
+		/// State priority is Locked, then Failed, then ContentMissing, then Play, so a
 		/// locked comic never shows a download overlay.
 		/// </summary>
 		private StoryBookComicEntry.StoryBookComicEntryState GetComicState(int worldId, int comicId)
@@ -75,9 +75,9 @@ namespace Alsanor.Solvovio
 			bool downloadFailed = (_downloadFailedWorldId == worldId) && (_downloadFailedComicId == comicId);
 
 			StoryBookComicEntry.StoryBookComicEntryState state = locked ? StoryBookComicEntry.StoryBookComicEntryState.Locked :
-				downloadFailed ? StoryBookComicEntry.StoryBookComicEntryState.ContentFailed :
+				downloadFailed ? StoryBookComicEntry.StoryBookComicEntryState.Failed :
 				contentMissing ? StoryBookComicEntry.StoryBookComicEntryState.ContentMissing :
-				StoryBookComicEntry.StoryBookComicEntryState.Unlocked;
+				StoryBookComicEntry.StoryBookComicEntryState.Play;
 
 			return state;
         }

@@ -92,8 +92,8 @@ namespace Alsanor.Solvovio
             viewData.text = localizationService.GetText(string.Format("twitch_{0}", twitch.id));
             viewData.time = FormatTime(time);
             viewData.likes = FormatLikes(twitch, time);
-            // Posts by the author "twitcher" use the system style; all others use the short style.
-            viewData.style = twitch.author == "twitcher" ? TwitchViewStyle.System : TwitchViewStyle.Short;
+            // Posts by the author "twitcher" use the system style; all others use the standard style.
+            viewData.style = twitch.author == "twitcher" ? TwitchViewStyle.System : TwitchViewStyle.Standard;
             return viewData;
         }
 

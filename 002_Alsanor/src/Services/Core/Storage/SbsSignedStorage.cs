@@ -1,5 +1,6 @@
 using Alsanor.Services.Core.Data;
 using Alsanor.Services.Utilities;
+using Log = Alsanor.Services.Utilities.Log;
 
 namespace Alsanor.Services.Core.Storage
 {
