@@ -114,7 +114,7 @@ namespace Alsanor.Futurama
                     currStep.Reset();
 
                     // Skip the steps without capy text if there is no story enabled
-                    if (!user.hasStoryEnabled && currStep.speaker == TutorialViewData.Speaker.Capy && currStep.touchToContinue)
+                    if (!user.hasStoryEnabled && currStep.speaker == TutorialStep.Speaker.Companion && currStep.touchToContinue)
                     {
                         InitNextStep();
                         return;

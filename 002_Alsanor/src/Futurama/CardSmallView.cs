@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using TMPro;
-using static Collection.Card;
+using static Alsanor.Futurama.Collection.Card;
 
 namespace Alsanor.Futurama
 {

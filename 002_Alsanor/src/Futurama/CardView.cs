@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using TMPro;
-using static Collection.Card;
+using static Alsanor.Futurama.Collection.Card;
 namespace Alsanor.Futurama {
 	/// <summary>
 	/// Detailed card view filled from a ViewData.

@@ -83,7 +83,7 @@ namespace Alsanor.Futurama
 			{
 				updateAdaptiveDifficulty.Dispatch(result);
 
-				if (result == LastRoundStatistics.Result.Won || result == LastRoundStatistics.Result.Aborted)
+				if (result == LastRoundStatistics.Result.Won || result == LastRoundStatistics.Result.Quit)
 				{
 					handleCollectiblesOnRoundEnd.Dispatch();
 				}
@@ -130,7 +130,7 @@ namespace Alsanor.Futurama
 					achievementsService.Unlock(AchievementID.BeatenWorld(worldIndex));
 				}
 			}
-			else if (result == LastRoundStatistics.Result.Aborted && worldIndex == 0 && levelIndex == 1)
+			else if (result == LastRoundStatistics.Result.Quit && worldIndex == 0 && levelIndex == 1)
 			{
 				achievementsService.Unlock("ACHIEVEMENT_ID_PLACEHOLDER_1");
 			}

@@ -24,7 +24,7 @@ namespace Alsanor.Futurama
 
 		public override void Execute()
 		{
-			if (result == PaymentService.PurchaseResult.Complete)
+			if (result == PaymentService.PurchaseResult.Success)
 			{
 				// Takes the bundle from the payment service, not from the product id. The id is
 				// only used for logging.

@@ -78,7 +78,7 @@ namespace Alsanor.Futurama {
 						facebookId = user.facebookId,
 						hardMode = user.isLocalPlayer ? this.user.levelProgress.hardMode : user.levelProgress.hardMode,
 					};
-					friendData.sendType = user.isLocalPlayer ? HighscoreItemData.FacebookSendType.None : HighscoreItemData.FacebookSendType.Life;
+					friendData.sendType = user.isLocalPlayer ? HighscoreItemData.FacebookSendType.None : HighscoreItemData.FacebookSendType.Lives;
 					friendData.sendAvailable = GetSendingAvailable(user, now);
 					data = friendData;
 

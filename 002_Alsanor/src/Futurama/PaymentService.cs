@@ -9,13 +9,14 @@ using Alsanor.Services.Payment;
 using Alsanor.UnityFramework;
 using Alsanor.UserSignals;
 using Alsanor.Utils;
-using Alsanor.InAppPurchase;
 using Alsanor.Services.InAppPurchase;
 using Alsanor.Services.InAppPurchase.Configuration;
 using BackendData;
 
 namespace Alsanor.Futurama
 {
+    using Product = Alsanor.Services.InAppPurchase.Product;
+
     /// <summary>
     /// Store listener and payment service in one. Listeners get purchase outcomes through
     /// purchaseFinishedSignal and store availability through paymentServiceStatusChangedSignal.

@@ -233,7 +233,7 @@ namespace Alsanor.Futurama
 		private void OnPaymentServiceStatusChange(PaymentService.ProductStatusUpdate statusUpdate)
 		{
 			Log.InfoFormat("AD CURRENCY MEDIATOR : PAYMENTSERVICE STATUS CHANGED TO {0}", statusUpdate);
-			if (statusUpdate == PaymentService.ProductStatusUpdate.Success)
+			if (statusUpdate == PaymentService.ProductStatusUpdate.NewDataAvailable)
 			{
 				RefreshView();
 			}

@@ -70,7 +70,7 @@ namespace Alsanor.Futurama
 			var missingContentReturn = new ReturnValue<GetContentMissing.State>();
 			getContentMissing.Dispatch(requiredGlobalLevelIndex, missingContentReturn);
 			
-			if(missingContentReturn.value != GetContentMissing.State.NotMissing)
+			if(missingContentReturn.value != GetContentMissing.State.None)
 			{
 				var internetReachability = UnityEngine.Application.internetReachability;
 			

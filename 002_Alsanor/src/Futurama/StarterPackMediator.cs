@@ -152,7 +152,7 @@ namespace Alsanor.Futurama
 
 		void OnPaymentServiceStatusChange(PaymentService.ProductStatusUpdate statusUpdate)
 		{
-			if (statusUpdate == PaymentService.ProductStatusUpdate.HasDetails)
+			if (statusUpdate == PaymentService.ProductStatusUpdate.NewDataAvailable)
 			{
 				ShopBundle bundle = shop.shopBundles[pricing.starterPack.bundleId];
 

@@ -2,7 +2,7 @@ using strange.extensions.signal.impl;
 
 namespace Alsanor.Futurama
 {
-    public class VideoAdsCurrencyRewardedSignal:Signal<VideoAdsService.Reward>
+    public class VideoAdsCurrencyRewardedSignal:Signal<HandleVideoAdsReward.Reward>
     {
     }
 }

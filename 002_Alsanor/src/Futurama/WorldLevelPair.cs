@@ -52,7 +52,7 @@ namespace Alsanor.Futurama
 			int l = this.level + 1;
 			// Past the last level of a world, the step wraps to level 0 of the next world, e.g.
 			// with 10 levels, world 1 level 9 becomes world 2 level 0.
-			if (l >= LevelDataProvider.LevelCountForWorld(this.world)) 
+			if (l >= ProgressHelper.LevelCountForWorld(this.world)) 
 			{
 				l = 0;
 				w++;									
@@ -68,7 +68,7 @@ namespace Alsanor.Futurama
 			if (l < 0) 
 			{
 				w--;
-				l = LevelDataProvider.LevelCountForWorld(w) - 1;
+				l = ProgressHelper.LevelCountForWorld(w) - 1;
 			}
 				
 			Log.Assert(w >= 0 && l >= 0, string.Format("WORLD OR LEVEL INDEX SHOULD NEVER BE NEGATIVE! world: {0} level: {1}", w, l), string.Empty);

@@ -97,7 +97,7 @@ namespace Alsanor.Futurama
 			view.worldContentPath = world.worldMapContent;
 			view.Init(levelDataProvider.currentWorldId, levelDataProvider.currentWorldIndex, user.shipData.currentShipSkin);
 
-			audioService.Crossfade (Substance.Game.MusicStreamId.Game, Substance.Game.MusicStreamId.WorldMap, AudioId.Default);
+			audioService.Crossfade (MusicStreamId.Game, MusicStreamId.WorldMap, AudioId.Default);
 		}
 
 		void OnWorldMapLoadComplete ()

@@ -4,7 +4,7 @@ using UnityEngine;
 using Alsanor.Promises;
 using Promise = Alsanor.Promises.Promise;
 
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     public abstract class AbstractStore : IStore
     {

@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using Alsanor.Foundation.Json;
 using UnityEngine;
 
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     public struct AppleProduct
     {

@@ -4,7 +4,7 @@ using System.Threading;
 using Alsanor.Promises;
 using Promise = Alsanor.Promises.Promise;
 
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     /// <summary>
     /// Bridges the native Apple store through DllImport calls; native code calls back through

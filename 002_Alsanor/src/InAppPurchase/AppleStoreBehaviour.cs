@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     /// <summary>
     /// Receives native messages by method name, so these names must match what the native code

@@ -2,7 +2,7 @@ using Promises;
 using UnityEngine;
 using Alsanor.Foundation.Json;
 
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     /// <summary>
     /// Bridges the Unity side to the Java UnityBridge class; the native plugin calls back into the
@@ -14,7 +14,7 @@ namespace Alsanor.InAppPurchase
         private const string TRANSACTION_ERROR_NOT_AVAILABLE = "1";
         private const string TRANSACTION_ERROR_NOT_ALLOWED = "2";
         // State copied from Java constants
-        private enum QueryState
+        public enum QueryState
         {
             /// <summary>
             /// Values must match the Java constants one to one, since the int read from the plugin

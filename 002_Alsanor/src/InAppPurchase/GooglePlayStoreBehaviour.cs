@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     /// <summary>
     /// Receives native callbacks by method name, so these public method names must stay as the

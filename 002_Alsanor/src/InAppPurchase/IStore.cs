@@ -1,4 +1,4 @@
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
 	/// <summary>
 	/// Handlers are set-only properties, not events. Callers cannot read them back or combine them

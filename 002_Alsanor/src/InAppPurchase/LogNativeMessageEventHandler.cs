@@ -1,4 +1,4 @@
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
 	/// <summary>
 	/// The level is Unity's LogType, so native messages map onto Unity log severities.

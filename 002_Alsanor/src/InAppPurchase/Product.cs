@@ -1,4 +1,4 @@
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     public class Product
     {

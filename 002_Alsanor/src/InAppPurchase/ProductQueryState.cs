@@ -1,4 +1,4 @@
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
 	/// <summary>
 	/// None is 5, not 0. A default-initialised value therefore reads as InProgress.

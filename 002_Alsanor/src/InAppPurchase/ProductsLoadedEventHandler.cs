@@ -1,4 +1,4 @@
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
 	/// <summary>
 	/// Products arrive together with the query state, which may be any ProductQueryState value.

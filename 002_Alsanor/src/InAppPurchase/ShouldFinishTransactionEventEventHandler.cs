@@ -1,4 +1,4 @@
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
 	/// <summary>
 	/// Returns a promise, so the finish decision can be reached asynchronously.

@@ -1,7 +1,7 @@
 using Promises;
 using UnityEngine;
 
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     /// <summary>
     /// Store for testing without a device store: every product loads at once and every purchase

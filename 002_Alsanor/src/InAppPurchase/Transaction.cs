@@ -1,4 +1,4 @@
-namespace Alsanor.InAppPurchase
+namespace Alsanor.Services.InAppPurchase
 {
     /// <summary>
     /// Successfull purchase information.

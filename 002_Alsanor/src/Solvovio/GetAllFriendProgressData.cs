@@ -58,7 +58,7 @@ namespace Alsanor.Solvovio
         {
 
             // Without a session only fake friends are shown.
-            if (facebookService.state == FacebookService.State.SESSION_CLOSED)
+            if (facebookService.state == FacebookState.LoggedOut)
             {
                 return;
             }

@@ -47,7 +47,7 @@ namespace Alsanor.Solvovio
         /// </summary>
         private const int FYBER_NATIVE_EXCEPTION_AMOUNT_FLUSH = 5;
 
-        private Settings _settings;
+        private FyberPlugin.Settings _settings;
         private Ad _videoAd;
         private State _state;
         private List<string> _deviceBlacklist;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Alsanor.ThreadSafe.Async;
+using Alsanor.ThreadSafe.Concurrent;
 
 namespace Alsanor.ThreadSafe
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Alsanor.Foundation.Json;
 using Alsanor.Tracking.Parameters;
 
 namespace Alsanor.Tracking
@@ -35,6 +36,26 @@ namespace Alsanor.Tracking
 			{
 				_parameterProviders.Add(provider);
 			}
+		}
+
+		/// <summary>
+		/// Posts one call to the collector: its id and data, the SBS user id and the parameters of
+		/// every provider. Gives false when the collector did not take it.
+		/// </summary>
+		public static bool Send(string callId, Dictionary<string, object> data)
+		{
+			var call = new Dictionary<string, object>(data);
+			call["call"] = callId;
+			call["sbs_id"] = sbsUserId;
+			lock (_parameterProviders)
+			{
+				foreach (var provider in _parameterProviders)
+				{
+					provider.AddParametersTo(call);
+				}
+			}
+			int status = global::TrackingCollector.LocalTrackingCollector.Post(collectorUrl, JSON.Serialize(call));
+			return status >= 200 && status < 300;
 		}
 	}
 }

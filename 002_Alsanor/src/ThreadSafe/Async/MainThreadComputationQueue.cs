@@ -3,7 +3,7 @@ using UnityEngine;
 using Alsanor.Lambda.Control.Concurrent;
 using Alsanor.Lambda.Data;
 
-namespace Alsanor.ThreadSafe.Async
+namespace Alsanor.ThreadSafe.Concurrent
 {
     /// <summary>
     /// Runs work queued from any thread on the Unity main thread, one batch per frame.

@@ -1,0 +1,56 @@
+// Stand-in for outside libraries that game files import without using anything from them: the namespaces only.
+namespace usit.impl
+{
+}
+
+namespace Coconut
+{
+}
+
+namespace VoBSystems.AudioService.Api
+{
+}
+
+namespace UnityExtensions
+{
+}
+
+namespace PXML
+{
+}
+
+namespace Signals
+{
+}
+
+namespace Futurama.Service
+{
+}
+
+namespace Futurama.Scripts.Logic.Signals
+{
+}
+
+namespace Foundation.Tasks
+{
+}
+
+namespace Facebook.Android
+{
+}
+
+namespace Substance.Game
+{
+}
+
+namespace Substance.Time
+{
+}
+
+namespace Substance.Experimental
+{
+}
+
+namespace Substance.Collections.Immutable
+{
+}
