@@ -93,7 +93,7 @@ namespace Alsanor.Futurama
 			audioService.Play(AudioId.BoostHailstorm);
 			// The loop is delayed until the last impact has landed, using the total time returned
 			// by HitItems.
-			audioService.Play(AudioId.BoostHailstormLoop, hitDelay: hitDuration);
+			audioService.Play(AudioId.BoostHailstormLoop, delay: hitDuration);
 		}
 
 		void CollectIndicesForColorObjectives (IDictionary<ColorId, int> colorsCollected)
@@ -487,13 +487,13 @@ namespace Alsanor.Futurama
 			var currentTime = 0.2f;
 			for (var i = 0; i < hitDataList.Count; i++) {
 				var hitData = hitDataList[i];
-				audioService.Play(AudioId.BoostHailstormMoving, currentTime, hitData.stepDuration);
+				audioService.Play(AudioId.BoostHailstormMoving, delay: currentTime, loopDuration: hitData.stepDuration);
 				currentTime += hitData.stepDuration;
-				audioService.Play(AudioId.BoostHailstormStop, currentTime);
+				audioService.Play(AudioId.BoostHailstormStop, delay: currentTime);
 
 				for (var j = 0; j < hitData.affectedItems.Count; j++) {
 					var item = hitData.affectedItems[j];
-					audioService.Play(AudioId.BoostHailstormSucking, currentTime + item.shakeDuration);
+					audioService.Play(AudioId.BoostHailstormSucking, delay: currentTime + item.shakeDuration);
 				}
 				currentTime += 0.75f;
 			}

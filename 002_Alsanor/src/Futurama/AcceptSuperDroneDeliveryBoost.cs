@@ -95,7 +95,7 @@ namespace Alsanor.Futurama
 			baseDelay.delay = delay;
 			
 			var itemEvents = gem.EnsureComponent<ItemEvents>(CId.ItemEvents);
-			itemEvents.events.Add(new ItemEvents.Event (ItemEventId.LastHurrah));
+			itemEvents.events.Add(new ItemEvents.Event { id = ItemEventId.LastHurrah });
 			
 			removeAndScoreItem.Dispatch(gem, new RemoveAndScoreItem.Options { removeView = false, spawnItem = false });
 			dissolveItem.Dispatch(gem);
@@ -117,7 +117,7 @@ namespace Alsanor.Futurama
 		private void PlayAnimation(Vector3 targetPosition, int index)
 		{
 			var itemEvents = boost.item.EnsureComponent<ItemEvents>(CId.ItemEvents);
-			ItemEvents.Event animationEvent = new ItemEvents.Event(ItemEventId.SpawnSuperDroneDeliveryEffect);
+			ItemEvents.Event animationEvent = new ItemEvents.Event { id = ItemEventId.SpawnSuperDroneDeliveryEffect };
 			animationEvent.options.Add("targetPosition", targetPosition);
 			animationEvent.options.Add("index", index);
 			itemEvents.events.Add(animationEvent);

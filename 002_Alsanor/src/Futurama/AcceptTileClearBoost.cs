@@ -70,7 +70,7 @@ namespace Alsanor.Futurama
 		private void PlayAnimation(Vector3 targetPosition)
 		{
 			var itemEvents = boost.item.EnsureComponent<ItemEvents>(CId.ItemEvents);
-			ItemEvents.Event animationEvent = new ItemEvents.Event(ItemEventId.SpawnTileClearEffect);
+			ItemEvents.Event animationEvent = new ItemEvents.Event { id = ItemEventId.SpawnTileClearEffect };
 			animationEvent.options.Add("targetPosition", targetPosition);
 			itemEvents.events.Add(animationEvent);
 		}
@@ -87,7 +87,7 @@ namespace Alsanor.Futurama
 				{
 					var item = board.GetItemAt(LayerId.Items, index);
 					var itemEvents = item.EnsureComponent<ItemEvents>(CId.ItemEvents);
-					ItemEvents.Event animationEvent = new ItemEvents.Event(ItemEventId.Bounce);
+					ItemEvents.Event animationEvent = new ItemEvents.Event { id = ItemEventId.Bounce };
 					animationEvent.delay = delay;
 					itemEvents.events.Add(animationEvent);
 				}

@@ -287,7 +287,7 @@ namespace Alsanor.Futurama
 
 			foreach (BoostConfig config in boostsConfig.boosts.Values)
 			{
-				if (config.context == BoosterContext.Ingame)
+				if (config.context == BoostContext.Ingame)
 				{
 					boosts.Add(config);
 				}

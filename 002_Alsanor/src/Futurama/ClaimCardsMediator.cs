@@ -171,7 +171,7 @@ namespace Alsanor.Futurama
                 hardCurrencyValue = collections.GetTierInfo(card.tier).hardCurrencyValue,
 
                 nameText = localizationService.GetText("ui_collectible_card_name_" + card.id),
-                collectionText = localizationService.GetText("ui_collection_name_" + card.collection.ToString("D4")),
+                collectionText = localizationService.GetText("ui_collection_name_" + card.collection),
                 rarityText = localizationService.GetText(card.tier.ToLocaKey()),
                 stateText = localizationService.GetText(cardState.ToLocaKey()),
                 episodeText = localizationService.GetText(card.episode),

@@ -154,7 +154,7 @@ namespace Alsanor.Futurama
                 hardCurrencyValue = 100,
 
                 nameText = _localizationService.GetText("ui_collectible_card_name_" + card.id),
-                collectionText = _localizationService.GetText("ui_collection_name_" + card.collection.ToString("D4")),
+                collectionText = _localizationService.GetText("ui_collection_name_" + card.collection),
                 rarityText = _localizationService.GetText(card.tier.ToLocaKey()),
                 stateText = _localizationService.GetText(cardState.ToLocaKey()),
                 episodeText = _localizationService.GetText(card.episode),

@@ -6,6 +6,7 @@ namespace Alsanor.Futurama
 	using Alsanor.Foundation.Json;
 	using Alsanor.Utils;
 	using Alsanor.Utils.Math;
+	using Range = Alsanor.Utils.Math.Range;
 
 	/**
 		 * Class to manage collections data.

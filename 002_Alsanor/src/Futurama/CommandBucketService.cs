@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Alsanor.ThreadSafe;
 using Alsanor.Foundation.Json;
-using Log = Alsanor.Futurama.Mobage.BridgeLogger;
 
 namespace Alsanor.Futurama
 {

@@ -166,7 +166,7 @@ namespace Alsanor.Futurama
 			// first.
 			int loopCount = colorQuoteCopy.Count;
 			for(int i = 0; i < loopCount; i++) {
-				ColorId colorId = round.GetRandomItem (colorQuoteCopy);
+				ColorId colorId = round.GetRandomItem (colorQuoteCopy, ColorId.None, false);
 				domain.Add(colorId);
 				colorQuoteCopy.Remove (colorId);
 			}

@@ -40,7 +40,7 @@ namespace Alsanor.Futurama
             foreach (var index in this.board.allIndices)
             {
                 var field = this.board.GetItemAt(LayerId.Fields, index);
-                if (field.HasComponent(CId.Conveying) && this.round.currentPlayerType == PlayerType.User)
+                if (field.HasComponent(CId.Conveying) && this.round.currentPlayerType == PlayerTypeId.User)
                 {
                     anyMoving = true;
                     var conveying = field.GetComponent<Conveying>(CId.Conveying);

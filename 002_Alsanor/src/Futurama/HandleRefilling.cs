@@ -541,7 +541,7 @@ namespace Alsanor.Futurama {
 			var delayedMerging = neighbor.EnsureComponent<DelayedMerging>(CId.DelayedMerging);
 			delayedMerging.AddStep(nextTimeStamp, mergedType);
 			neighbor.RemoveComponent(CId.AutoMerging);
-			audioService.Play(AudioId.MergeSupergems, time: currentTimeStamp);
+			audioService.Play(AudioId.MergeSupergems, delay: currentTimeStamp);
 			lastRoundStatistics.supersMerged++;
 		}
 

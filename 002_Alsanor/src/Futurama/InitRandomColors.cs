@@ -191,7 +191,7 @@ namespace Alsanor.Futurama
 
 			for (int i = 0; i < amountOfColors; i++)
 			{
-				var colorId = round.GetRandomItem(dictDuplicated);
+				var colorId = round.GetRandomItem(dictDuplicated, ColorId.None, false);
 				// Removing the chosen colour keeps the next draw from picking it again.
 				dictDuplicated.Remove(colorId);
 				ReturnValue<List<int>> returnValue = new ReturnValue<List<int>>();

@@ -15,7 +15,7 @@ namespace Alsanor.Futurama
         /// Asks whether an interstitial is wanted, updates whether the service should prefetch, and
         /// either shows the ad or continues at once; onContinue must not be null.
         /// </summary>
-        protected void ShowInterstitialIfWanted(System.Action onContinue, bool useDefaultLoadingScreenBehaviour)
+        protected void ShowInterstitialIfWanted(System.Action onContinue, bool useDefaultLoadingScreenBehaviour = true)
         {
             var returnValue = new ReturnValue<ShouldShowInterstitial.Result>();
             shouldShowInterstitial.Dispatch(returnValue);

@@ -99,7 +99,7 @@ namespace Alsanor.Futurama
 			_adStarted = DateTime.MinValue;
 		}
 
-		void Track(Alsanor.Tracking.TrackingCall.AdData data)
+		void Track(Alsanor.Futurama.TrackingCall.AdData data)
 		{
 			data.origin = "Level";
 			data.adType = TrackingCall.AdData.AdTypeId.Interstitial;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Entitas;
+using Alsanor.Utils;
 using strange.extensions.command.impl;
 
 namespace Alsanor.Futurama

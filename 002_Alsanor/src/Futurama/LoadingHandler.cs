@@ -12,7 +12,6 @@ using Alsanor.Utils;
 using Dradeto.Alsanor.SDK.Logging;
 using Alsanor.ThreadSafe;
 using Alsanor.Tracking;
-using Alsanor.Tracking.Calls;
 
 namespace Alsanor.Futurama
 {

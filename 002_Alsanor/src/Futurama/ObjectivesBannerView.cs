@@ -24,7 +24,7 @@ namespace Alsanor.Futurama
 		public override void Refresh()
 		{
 			TriggerAnimation("IN", 0f);
-			objectiveIconsRoot.UpdateProgressViews(_objectives);
+			objectiveIconsRoot.UpdateProgressViews(_objectives, false);
 			// Resetting this flag lets the banner be hidden again each time it is shown.
 			_isHiding = false;
 		}

@@ -2,7 +2,6 @@ namespace Alsanor.Futurama
 {
     using System.Collections.Generic;
     using Substance.Collections.Immutable;
-    using Strange.Extensions.Mediation.Impl;
     using PXML;
 
     /// <summary>

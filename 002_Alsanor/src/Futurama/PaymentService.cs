@@ -15,8 +15,6 @@ using BackendData;
 
 namespace Alsanor.Futurama
 {
-    using Product = Alsanor.Services.InAppPurchase.Product;
-
     /// <summary>
     /// Store listener and payment service in one. Listeners get purchase outcomes through
     /// purchaseFinishedSignal and store availability through paymentServiceStatusChangedSignal.
@@ -50,7 +48,7 @@ namespace Alsanor.Futurama
         public bool paymentsDisabled { get { return _storeController == null; } }
         public bool hasProductDetails { get { return _products.Count != 0; } }
 
-        private List<Product> _products = new List<Product>();
+        private List<Alsanor.Services.InAppPurchase.Product> _products = new List<Alsanor.Services.InAppPurchase.Product>();
         /// <summary>
         /// Sorted by product id, so the unavailable-products warning lists ids in order.
         /// </summary>
@@ -146,7 +144,7 @@ namespace Alsanor.Futurama
         {
             string formattedOriginalPriceString = String.Empty;
 
-            Product product = GetProductWithId(id);
+            Alsanor.Services.InAppPurchase.Product product = GetProductWithId(id);
             string cultureString = string.Empty;
             if (product != null)
             {
@@ -178,7 +176,7 @@ namespace Alsanor.Futurama
             bundleToPurchase = bundle;
             Log.Info("PAYMENT : STARTING PURCHASE " + bundle.productId);
             HandleSetLifeCycleServiceMode(LifeCycleService.Mode.Native);
-            Product product = GetProductWithId(bundle.productId);
+            Alsanor.Services.InAppPurchase.Product product = GetProductWithId(bundle.productId);
             // There are three cases. A known product starts the purchase. A loaded product list
             // without this id fails the purchase. No product list at all throws.
             if (product != null)
@@ -209,7 +207,7 @@ namespace Alsanor.Futurama
             Log.Info("PAYMENT : RECEIVED PRODUCTLIST COUNT = " + (_storeController.Products == null ? "null" : _storeController.Products.Count.ToString()) + " / " + _productInfoMap.Count);
             // Prices are rebuilt from scratch on every initialization, so ids the store dropped
             // lose their price.
-            _products = new List<Product>(_storeController.Products.ToArray());
+            _products = new List<Alsanor.Services.InAppPurchase.Product>(_storeController.Products.ToArray());
             _idFormattedPriceMap.Clear();
             // generate and set price display strings
             for (int i = 0; i < _products.Count; i++)
@@ -220,7 +218,7 @@ namespace Alsanor.Futurama
             // check if any of our wanted ids is missing (for some reason)
             if (BuildEnvironmentService.type == BuildEnvironmentTypeId.Production && _products.Count < _productIdsArray.Length)
             {
-                List<Product> missing = new List<Product>(_products);
+                List<Alsanor.Services.InAppPurchase.Product> missing = new List<Alsanor.Services.InAppPurchase.Product>(_products);
                 List<string> accepted = new List<string>(_productInfoMap.Keys);
                 foreach (var product in missing)
                 {
@@ -347,7 +345,7 @@ namespace Alsanor.Futurama
         /// Otherwise the store's own price text is kept, minus every character not listed in
         /// supportedCharacterAsset. Spaces are always kept.
         /// </summary>
-        private string CreateFormattedPrice(Product product)
+        private string CreateFormattedPrice(Alsanor.Services.InAppPurchase.Product product)
         {
             string formattedPriceString = string.Empty;
             string cultureString = string.Empty;
@@ -609,7 +607,7 @@ namespace Alsanor.Futurama
         /// <summary>
         /// Returns null while the store is not initialized or has no product list.
         /// </summary>
-        private Product GetProductWithId(string productId)
+        private Alsanor.Services.InAppPurchase.Product GetProductWithId(string productId)
         {
             if (_storeController == null || _storeController.Products == null)
             {

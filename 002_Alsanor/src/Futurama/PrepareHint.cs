@@ -31,7 +31,7 @@ namespace Alsanor.Futurama
             }
 
             IList<PossibleMove> possibleMoves = new List<PossibleMove>();
-            findPossibleMoves.Execute(possibleMoves, board.allIndices);
+            findPossibleMoves.Execute(possibleMoves, board.allIndices, false);
 
             if (possibleMoves.Count == 0) {
                 Log.Warning("PREPARE HINT : NO POSSIBLE MOVES FOUND");

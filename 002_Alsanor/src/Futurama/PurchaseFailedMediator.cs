@@ -1,6 +1,5 @@
 namespace Alsanor.Futurama
 {
-    using Strange.Extensions.Mediation.Impl;
     using PXML;
 
     public class PurchaseFailedMediator : ManagedMediator<IPurchaseFailedView>

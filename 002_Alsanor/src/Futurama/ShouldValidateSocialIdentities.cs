@@ -24,7 +24,7 @@ namespace Alsanor.Futurama
         {
             // Strictly above the prompt level; reaching exactly that level alone is not enough.
             var isAboveSocialLevel = 
-                new WorldLevelPair{world = user.highestWorldIndex, level = user.highestLevelIndex} 
+                new Progress{world = user.highestWorldIndex, level = user.highestLevelIndex} 
                     > settings.socialIdentityPrompt;
             
             var facebookLoggedIn = facebookService.state == FacebookState.LoggedIn;

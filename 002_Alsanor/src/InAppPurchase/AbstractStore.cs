@@ -25,6 +25,7 @@ namespace Alsanor.Services.InAppPurchase
         protected TransactionDeferredEventHandler _transactionDeferredEvent;
         protected TransactionCancelledEventHandler _transactionCancelledEvent;
         protected TransactionFailedEventHandler _transactionFailedEvent;
+        public LogNativeMessageEventHandler LogNativeMessageEvent { protected get; set; }
 
         protected List<string> validatedTransactions {
             get {
@@ -157,7 +158,7 @@ namespace Alsanor.Services.InAppPurchase
         }
         
         protected virtual void OnTransactionCancelled(string productId) {
-            this._transactionCancelledEvent (productId);
+            this._transactionCancelledEvent (productId, string.Empty);
         }
 
         public TransactionFailedEventHandler TransactionFailedEvent {
@@ -167,7 +168,7 @@ namespace Alsanor.Services.InAppPurchase
         }
 
         protected virtual void OnTransactionFailed(string productId, TransactionErrorCode errorCode) {
-            _transactionFailedEvent (productId, errorCode);
+            _transactionFailedEvent (productId, errorCode, string.Empty);
         }
         
         public void Setup (StoreInitData data)

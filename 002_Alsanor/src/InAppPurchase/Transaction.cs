@@ -27,5 +27,9 @@ namespace Alsanor.Services.InAppPurchase
         /// Used for transaction validation
         /// </summary>
         public string signature;
+        /// <summary>
+        /// Extra values sent along with the receipt validation; null when the store adds none.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, object> trackingData;
     }
 }

@@ -139,7 +139,7 @@ namespace Alsanor.Solvovio
 					//check if charcter has coresponding voice for this
 					if (randomIndex < audioService.GetVariationCount(AudioId.CharacterCascadeReward, id))
 					{
-						audioService.Play(AudioId.CharacterCascadeReward, id, variationIndex: randomIndex);
+						audioService.Play(AudioId.CharacterCascadeReward, id, variation: randomIndex);
 					}
 					break;
 
@@ -288,7 +288,7 @@ namespace Alsanor.Solvovio
 
 		private void OnStarReached(int starReached)
 		{
-			audioService.Play(AudioId.ScoreStarReached, variationIndex: starReached);
+			audioService.Play(AudioId.ScoreStarReached, variation: starReached);
 		}
 
 

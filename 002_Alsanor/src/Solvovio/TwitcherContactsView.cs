@@ -102,7 +102,7 @@ public class TwitcherContactsView : TwitcherBaseView, ITableViewDataSource, ITwi
     /// <summary>
     /// Explicit interface implementation forwards to the base SetItems.
     /// </summary>
-    void ITwitcherContactsView.SetItems(List<Alsanor.Solvovio.TwitchViewData> data)
+    void ITwitcherContactsView.SetItems(List<Alsanor.Futurama.TwitchViewData> data)
     {
         SetItems(data);
     }

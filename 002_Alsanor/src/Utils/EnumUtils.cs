@@ -5,7 +5,7 @@ namespace Alsanor.Utils
 {
 	public static class EnumUtils
 	{
-		public static T ParseEnum<T>(string value) {
+		public static T ParseEnum<T>(this string value) {
 			// Parsing ignores case and throws for names that are not defined.
 			return (T) Enum.Parse(typeof(T), value, true);
 		}
