@@ -24,7 +24,7 @@ namespace Alsanor.Futurama
         /// </summary>
         readonly float _angle = 360 / BoardNeighbors.COUNT;
 
-        readonly float[] _angleOffsets = new float[BoardNeighbors.COUNT] { 0f, 1f, -1f, 0f, 1f, -1f };
+        readonly float[] _angleOffsets = new float[] { 0f, 1f, -1f, 0f, 1f, -1f };
 
         public float angleOffset = 120f;
 

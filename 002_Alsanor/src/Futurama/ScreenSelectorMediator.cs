@@ -171,7 +171,7 @@ namespace Alsanor.Futurama
                     // Placeholder passports and a callback that does nothing, so resolving the
                     // conflict here changes nothing.
                     uiState.identityConflict.identityConflict = new IdentityConflict(new IdentityConflictWithContinuation(ConflictType.OldIdStateVsNewIdState, null, Maybe.Just(new Passport{UserName = "John Doe"}), new Passport{UserName = "Jane Doe"}, Maybe.Just(string.Empty)), 
-                                                                                     result => { });
+                                                                                     result => Alsanor.Lambda.Data.Unit.Default);
                     break;
                 default:
                     break;

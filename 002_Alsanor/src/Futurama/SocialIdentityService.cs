@@ -2,6 +2,7 @@ namespace Alsanor.Futurama
 {
     using UnityEngine;
     using Alsanor.Services.Identity;
+    using Alsanor.Lambda.Control.Monad;
 
     /// <summary>
     /// Unity adds these components with this one, so the GetComponent calls in Awake always find

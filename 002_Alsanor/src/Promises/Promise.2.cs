@@ -47,11 +47,11 @@ namespace Alsanor.Promises
 		}
 
 		/// <summary>
-		/// Calls onResult with the value, or onError with the exception, on the main thread (through
-		/// MainThreadDispatcher). The returned promise completes like this one once the callback has
+		/// Calls onResult with the value, or onError with the exception, then onFinally, on the main
+		/// thread (through MainThreadDispatcher). The returned promise completes like this one once the callback has
 		/// run, or fails with what the callback threw.
 		/// </summary>
-		public Promise<T> QueueOnMainThread(Action<T> onResult, Action<Exception> onError = null)
+		public Promise<T> QueueOnMainThread(Action<T> onResult, Action<Exception> onError = null, Action onFinally = null)
 		{
 			var next = new Promise<T>();
 			OnComplete(() => MainThreadDispatcher.Dispatch(() =>
@@ -75,6 +75,10 @@ namespace Alsanor.Promises
 				catch (Exception e)
 				{
 					next.Reject(e);
+				}
+				if (onFinally != null)
+				{
+					onFinally();
 				}
 			}));
 			return next;

@@ -1,7 +1,7 @@
 using strange.extensions.command.impl;
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json.Utilities;
+using Alsanor.Utils;
 
 namespace Alsanor.Solvovio
 {
@@ -102,9 +102,9 @@ namespace Alsanor.Solvovio
                             TrackObtainingShip(reward.shipId, user.shipData.unlockedShipSkins.Count);
                             break;
                         case Collection.Reward.Type.ArtGallery:
-                            // AddDistinct keeps a character unlocked by a second claim from
+                            // Ensure keeps a character unlocked by a second claim from
                             // appearing twice.
-                            user.unlockedArtGalleryCharacters.AddDistinct(reward.characterId);
+                            user.unlockedArtGalleryCharacters.Ensure(reward.characterId);
                             break;
 
                     }

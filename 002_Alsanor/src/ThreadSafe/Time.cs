@@ -25,7 +25,12 @@ namespace Alsanor.ThreadSafe
 
 		public static int EpochTime()
 		{
-			return (int)(DateTime.UtcNow - EPOCH).TotalSeconds;
+			return EpochTime(DateTime.UtcNow);
+		}
+
+		public static int EpochTime(DateTime utcTime)
+		{
+			return (int)(utcTime - EPOCH).TotalSeconds;
 		}
 
 		/// <summary>

@@ -1,5 +1,3 @@
-using System;
-
 namespace Alsanor.Lambda.Control.Monad
 {
 	/// <summary>
@@ -21,15 +19,6 @@ namespace Alsanor.Lambda.Control.Monad
 		public bool IsSuccess()
 		{
 			return Succeeded;
-		}
-
-		/// <summary>
-		/// Folds both branches into one result: the first function for a success, the second for a
-		/// failure.
-		/// </summary>
-		public TResult From<TResult>(Func<TSuccess, TResult> onSuccess, Func<TFailure, TResult> onFailure)
-		{
-			return Succeeded ? onSuccess(SuccessValue) : onFailure(FailureValue);
 		}
 	}
 }

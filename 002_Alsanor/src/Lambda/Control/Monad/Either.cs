@@ -3,7 +3,8 @@ using System;
 namespace Alsanor.Lambda.Control.Monad
 {
 	/// <summary>
-	/// Builds Either values, and folds them with the branch types named at the call.
+	/// Builds Either values, and folds them: the first function for a success, the second for a
+	/// failure.
 	/// </summary>
 	public static class Either
 	{
@@ -20,7 +21,7 @@ namespace Alsanor.Lambda.Control.Monad
 		public static TResult From<TSuccess, TFailure, TResult>(this Either<TSuccess, TFailure> either,
 			Func<TSuccess, TResult> onSuccess, Func<TFailure, TResult> onFailure)
 		{
-			return either.From(onSuccess, onFailure);
+			return either.Succeeded ? onSuccess(either.SuccessValue) : onFailure(either.FailureValue);
 		}
 	}
 }
