@@ -18,6 +18,14 @@ namespace Alsanor.Futurama
             Bind<ILocalizationService, HeadlessLocalizationService>();
             Bind<IFacebookService, HeadlessFacebookService>();
             injectionBinder.Bind<IAudioService>().To<HeadlessAudioService>().ToSingleton().CrossContext();
+            // The services without a headless form run as components of the scene; their files go to the
+            // engine's data folder.
+            Utils.StoragePaths.SecureStoragePath = UnityEngine.Application.persistentDataPath;
+            BindComponent<ITimeService, TimeService>();
+            BindComponent<ILoadingScreenService, LoadingScreenService>();
+            BindComponent<IScreenOrientationService, ScreenOrientationService>();
+            BindComponent<IAchievementsService, AchievementsService>();
+            BindComponent<IAssetService, AssetService>().cdnConfig = injectionBinder.GetInstance<ICDNConfig>();
 
             // Sets frameUpdateSignal on the tick service by hand right after binding, so it holds
             // the instance from this injection binder.
@@ -28,6 +36,13 @@ namespace Alsanor.Futurama
         private void Bind<TInterface, TService>()
         {
             injectionBinder.Bind<TInterface>().To<TService>().ToSingleton().CrossContext();
+        }
+
+        private TService BindComponent<TInterface, TService>() where TService : UnityEngine.Component
+        {
+            var service = new UnityEngine.GameObject(typeof(TService).Name).AddComponent<TService>();
+            injectionBinder.Bind<TInterface>().ToValue(service).CrossContext();
+            return service;
         }
     }
 }

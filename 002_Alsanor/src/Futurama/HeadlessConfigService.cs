@@ -6,6 +6,8 @@ namespace Alsanor.Futurama
 {
     public class HeadlessConfigService : IConfigService
     {
+        const string CONFIG_PATH = "../../configs/";
+
         public bool enforceUpdate { get; private set; }
 
         public bool updatePending { get; set; }
@@ -38,6 +40,13 @@ namespace Alsanor.Futurama
             LoadConfig("game_boosts");
             LoadConfig("twitcher");
             LoadConfig("cdn");
+            foreach (var name in new[] { "settings_adaptive_difficulty", "settings_smart_refill", "settings_release_dates",
+                "settings_progressive", "settings_ab_tests", "settings_twitcher", "settings_adspin", "settings_diamond_wheel",
+                "settings_epilogue_art_gallery", "settings_deeplinks", "settings_buyer_tutorials", "events", "offers",
+                "collections", "ships", "shop", "announcement", "credits" })
+            {
+                LoadConfig(name);
+            }
         }
 
         public void FetchConfigs()
@@ -47,9 +56,13 @@ namespace Alsanor.Futurama
         /// <summary>
         /// Throws. Read from configs instead.
         /// </summary>
+        /// <summary>
+        /// Reads a config that is not loaded up front, such as a world's levels; null if there is none.
+        /// </summary>
         public JSONNode GetConfig(string name)
         {
-            throw new System.NotImplementedException();
+            var filePath = CONFIG_PATH + name + ".json";
+            return File.Exists(filePath) ? JSON.Deserialize(File.ReadAllText(filePath)) : null;
         }
 
         /// <summary>
@@ -59,8 +72,7 @@ namespace Alsanor.Futurama
         /// </summary>
         public void LoadConfig(string name, string key = null)
         {
-            const string path = "../../configs/";
-            var filePath = path;
+            var filePath = CONFIG_PATH;
             filePath = string.Concat(filePath, name);
             filePath = string.Concat(filePath, ".json");
             // This default is always overwritten, because the read either succeeds or throws.

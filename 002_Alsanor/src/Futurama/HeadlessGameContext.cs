@@ -26,8 +26,13 @@ namespace Alsanor.Futurama
                 .To<InitAllBoardItems>()
                 .To<InitRandomColors>()
                 .To<InitConnections>()
+                .To<InitConveyor>()
+                .To<InitBoostInfo>()
+                .To<InitObjectives>()
+                .To<InitAdaptiveDifficultyModifiers>()
                 .To<InitCompanion>()
-                .To<InitGame>();
+                .To<InitGame>()
+                .To<InitBossBattle>();
         }
 
         protected override void BindSyncInitCommands()

@@ -16,7 +16,7 @@ namespace Alsanor.Futurama
         /// </summary>
         public string eTag { get { throw new System.NotImplementedException(); } }
 
-        public object dataLock { get { return null; } }
+        public object dataLock { get; } = new object();
 
         public JSONNode LoadFromDisk()
         {

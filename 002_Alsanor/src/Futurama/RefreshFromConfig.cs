@@ -41,7 +41,7 @@ namespace Alsanor.Futurama
 				settings.Update(configService.configs["settings"]);
 				settings.view.Update (configService.configs["settings_view"]);
 				settings.adaptiveDifficulty.Update (configService.configs["settings_adaptive_difficulty"]);
-				settings.smartRefill.Update (configService.configs["settings_adaptive_difficulty"]);
+				settings.smartRefill.Update (configService.configs["settings_smart_refill"]);
 				settings.releaseDates.Update (configService.configs["settings_release_dates"]);
 				settings.progressive.Update (configService.configs["settings_progressive"]);
 				settings.abTests.Update (configService.configs["settings_ab_tests"]);
@@ -74,8 +74,12 @@ namespace Alsanor.Futurama
 				Log.configVersion = general.configVersion.ToString();
 
 				// Copied from settings, so this has to follow the settings update.
-				facebookService.requestService.blockDurationLives = settings.requestBlockDurationLives;
-				facebookService.requestService.blockDurationSocial = settings.requestBlockDurationSocial;
+				// The headless Facebook service has no request service.
+				if (facebookService.requestService != null)
+				{
+					facebookService.requestService.blockDurationLives = settings.requestBlockDurationLives;
+					facebookService.requestService.blockDurationSocial = settings.requestBlockDurationSocial;
+				}
 				Log.Info("APP : READ NEW CONFIG DATA FROM SERVICES");
 			}
 			Utils.Timer.Mark("RefreshFromConfig :: DONE");
