@@ -68,7 +68,8 @@ namespace Alsanor.Tests
 
 			var collecting = LegalMoves().First(m => m.resultingCombos.Any(c => c.items.Any(i => ColorAfterSwap(m.move, i) == ColorId.Color0)));
 			Swap(collecting.move);
-			Assert.True(_player.RunUntilInput());
+			// False when the cascades of this move already won the level.
+			_player.RunUntilInput();
 
 			Assert.True(score.amount > 0);
 			Assert.Equal(1, round.moves);
