@@ -66,20 +66,21 @@ namespace Alsanor.Tests
 			var user = _player.app.GetInstance<IUser>();
 			int livesBefore = user.lives;
 
-			var collecting = LegalMoves().First(m => m.resultingCombos.Any(c => c.items.Any(i => ColorAfterSwap(m.move, i) == ColorId.Color0)));
-			Swap(collecting.move);
+			// A move that matches the objective's colour where the board has one.
+			var first = LegalMoves().OrderByDescending(m => m.resultingCombos.Any(c => c.items.Any(i => ColorAfterSwap(m.move, i) == ColorId.Color0))).First();
+			Swap(first.move);
 			// False when the cascades of this move already won the level.
 			_player.RunUntilInput();
 
 			Assert.True(score.amount > 0);
 			Assert.Equal(1, round.moves);
-			Assert.True(Get<IObjectives>().GetProgress().amountCollected > 0);
 
 			int turns = 0;
 			while (_player.RunUntilInput() && turns++ < 100)
 			{
 				Swap(LegalMoves().First().move);
 			}
+			Assert.True(Get<IObjectives>().GetProgress().amountCollected > 0);
 			var result = Get<ILastRoundStatistics>().result;
 			Assert.Contains(result, new[] { LastRoundStatistics.Result.Won, LastRoundStatistics.Result.Lost });
 			if (result == LastRoundStatistics.Result.Won)

@@ -11,17 +11,6 @@ namespace Alsanor.Utils
 		private static readonly object _lock = new object();
 		private static Random _random = new Random();
 
-		public static void Seed(int seed)
-		{
-			lock (_lock)
-			{
-				_random = new Random(seed);
-			}
-		}
-
-		/// <summary>
-		/// 0 &lt;= result &lt; max.
-		/// </summary>
 		public static int NextInt(int max)
 		{
 			lock (_lock)
