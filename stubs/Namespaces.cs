@@ -54,3 +54,7 @@ namespace Substance.Experimental
 namespace Substance.Collections.Immutable
 {
 }
+
+namespace strange.extensions.mediation.api
+{
+}

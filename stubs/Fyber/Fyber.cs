@@ -64,7 +64,7 @@ namespace FyberPlugin
 
 	public class RequestError
 	{
-		public string Description { get; internal set; }
+		public string Description { get; }
 	}
 
 	public class AdResult
@@ -87,11 +87,11 @@ namespace FyberPlugin
 
 	public class VirtualCurrencyErrorResponse
 	{
-		public string Type { get; internal set; }
+		public string Type { get; }
 
-		public string Code { get; internal set; }
+		public string Code { get; }
 
-		public string Message { get; internal set; }
+		public string Message { get; }
 	}
 
 	/// <summary>

@@ -62,7 +62,6 @@ public class SkeletonAnimation : SkeletonRenderer
 	/// </summary>
 	public string AnimationName
 	{
-		get { return _animationName; }
 		set
 		{
 			if (_animationName == value)

@@ -74,11 +74,6 @@ namespace Spine
 	{
 		public string name;
 
-		public BoneData(string name)
-		{
-			this.name = name;
-		}
-
 		public string Name
 		{
 			get { return name; }
@@ -88,21 +83,11 @@ namespace Spine
 	public class EventData
 	{
 		public string name;
-
-		public EventData(string name)
-		{
-			this.name = name;
-		}
 	}
 
 	public class Event
 	{
-		public Event(EventData data)
-		{
-			Data = data;
-		}
-
-		public EventData Data { get; private set; }
+		public EventData Data { get; }
 	}
 
 	/// <summary>
@@ -113,13 +98,6 @@ namespace Spine
 		public string name;
 		public float duration;
 		public ExposedList<Timeline> timelines;
-
-		public Animation(string name, ExposedList<Timeline> timelines, float duration)
-		{
-			this.name = name;
-			this.timelines = timelines;
-			this.duration = duration;
-		}
 
 		public string Name
 		{

@@ -40,7 +40,6 @@ namespace Tacticsoft
 		/// </summary>
 		public ITableViewDataSource dataSource
 		{
-			get { return _dataSource; }
 			set
 			{
 				_dataSource = value;

@@ -15,7 +15,6 @@ namespace TMPro
 		/// </summary>
 		public float alpha
 		{
-			get { return color.a; }
 			set
 			{
 				Color c = color;

@@ -10,11 +10,11 @@ namespace UnityEngine
 
 	public class Motion : Object { }
 
-	/// <summary>Length and frame rate come from the asset in the engine; here they hold what is set (0 s, 60 fps).</summary>
+	/// <summary>Length and frame rate come from the asset in the engine; there are no assets here (0 s, 60 fps).</summary>
 	public sealed class AnimationClip : Motion
 	{
-		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
+		public float length { get; }
+		public float frameRate { get; } = 60f;
 	}
 
 	public class TrackedReference
@@ -40,11 +40,11 @@ namespace UnityEngine
 			set { _time = value; _at = Time.time; }
 		}
 
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+		public float normalizedTime { set { time = value * length; } }
 
-		public float speed { get { return _speed; } set { time = time; _speed = value; } }
+		public float speed { set { time = time; _speed = value; } }
 
-		public bool enabled { get { return _enabled; } set { time = time; _enabled = value; } }
+		public bool enabled { set { time = time; _enabled = value; } }
 
 		internal bool playing => _enabled && time < length;
 	}
@@ -154,17 +154,11 @@ namespace UnityEngine
 		public bool IsName(string name) => nameHash != 0 && nameHash == Animator.StringToHash(name);
 	}
 
-	/// <summary>Values between keys added with AddKey, joined by straight lines (0 with no keys).</summary>
+	/// <summary>Values between its keys (set in the asset in the engine), joined by straight lines (0 with no keys).</summary>
 	[Serializable]
 	public class AnimationCurve
 	{
 		List<KeyValuePair<float, float>> keys = new List<KeyValuePair<float, float>>();
-
-		public void AddKey(float time, float value)
-		{
-			keys.Add(new KeyValuePair<float, float>(time, value));
-			keys.Sort((a, b) => a.Key.CompareTo(b.Key));
-		}
 
 		public float Evaluate(float time)
 		{
@@ -177,10 +171,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Length comes from the asset in the engine; here it holds what is set.</summary>
+	/// <summary>Length comes from the asset in the engine; there are no assets here (0 s).</summary>
 	public sealed class AudioClip : Object
 	{
-		public float length { get; set; }
+		public float length { get; }
 	}
 
 	/// <summary>Holds its clip and settings; it is playing until the clip's length has passed in game time (always, if looping). No sound is made.</summary>

@@ -73,11 +73,10 @@ namespace UnityEngine
 		/// <summary>There is no browser here: the address is logged.</summary>
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: no browser here; url " + url);
 
-		/// <summary>Sends OnApplicationQuit to the scripts that have awoken and sets PlayerLoop.quitRequested for the host.</summary>
+		/// <summary>Sends OnApplicationQuit to the scripts that have awoken.</summary>
 		public static void Quit()
 		{
 			foreach (var mb in PlayerLoop.Scripts().Where(m => m.awoken).ToList()) Messages.Send(mb, "OnApplicationQuit");
-			PlayerLoop.quitRequested = true;
 		}
 
 		/// <summary>No scenes are built here: nothing is loaded, and the log says so.</summary>
@@ -106,7 +105,7 @@ namespace UnityEngine
 		public static string operatingSystem => RuntimeInformation.OSDescription;
 	}
 
-	public enum KeyCode { None = 0, Space = 32, Escape = 27, Return = 13 }
+	public enum KeyCode { Escape = 27 }
 
 	/// <summary>No keyboard, mouse or touch reaches the engine here: nothing is ever pressed.</summary>
 	public static class Input

@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Exception }
 
 	/// <summary>Writes to standard output: messages as they are, warnings and errors with a "Warning:"/"Error:" mark.</summary>
 	public static class Debug

@@ -21,18 +21,18 @@ namespace UnityEngine.EventSystems
 	/// <summary>Where a pointer is (position), where it went down (pressPosition), and how far it moved since the last event (delta), in screen pixels.</summary>
 	public class PointerEventData : BaseEventData
 	{
-		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public Vector2 delta { get; set; }
+		public Vector2 position { get; }
+		public Vector2 pressPosition { get; }
+		public Vector2 delta { get; }
 	}
 
 	public interface IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+	public interface IPointerClickHandler : IEventSystemHandler { }
+	public interface IPointerDownHandler : IEventSystemHandler { }
+	public interface IPointerUpHandler : IEventSystemHandler { }
+	public interface IBeginDragHandler : IEventSystemHandler { }
+	public interface IDragHandler : IEventSystemHandler { }
+	public interface IEndDragHandler : IEventSystemHandler { }
 
 	public static class ExecuteEvents
 	{

@@ -27,9 +27,6 @@ namespace UnityEngine
 			internal float at;
 		}
 
-		/// <summary>Set by Application.Quit; the host may stop running frames.</summary>
-		public static bool quitRequested { get; internal set; }
-
 		/// <summary>Runs one frame of deltaTime seconds.</summary>
 		public static void RunFrame(float deltaTime)
 		{
@@ -117,7 +114,7 @@ namespace UnityEngine
 	/// <summary>Yielded from a coroutine: it goes on once isDone. Scene and asset loads here finish at once.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; } = true;
+		public bool isDone { get; } = true;
 	}
 
 	/// <summary>A yield that waits while keepWaiting is true; it is run as a nested routine, one check a frame.</summary>

@@ -13,9 +13,9 @@ namespace UnityEngine
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
 
-		public Material material { get { return _materials[0]; } set { _materials[0] = value; } }
-		public Material sharedMaterial { get { return _materials[0]; } set { _materials[0] = value; } }
-		public Material[] materials { get { return _materials; } set { _materials = value; } }
+		public Material material => _materials[0];
+		public Material sharedMaterial => _materials[0];
+		public Material[] materials => _materials;
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -148,11 +148,11 @@ namespace UnityEngine
 	{
 		public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
-		public bool orthographic { get; set; }
+		public bool orthographic { get; }
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
+		public float nearClipPlane { get; } = 0.3f;
+		public float farClipPlane { get; } = 1000f;
 		Shader replacementShader;
 		string replacementTag;
 
@@ -275,13 +275,13 @@ namespace UnityEngine
 
 			internal EmissionModule(ParticleSystem system) { this.system = system; }
 
-			public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
+			public bool enabled { set { system.emissionEnabled = value; } }
 		}
 	}
 
 	public class TextAsset : Object
 	{
-		public string text { get; set; } = string.Empty;
+		public string text { get; } = string.Empty;
 	}
 
 	/// <summary>No bundles are loaded here; Unload lets go of the objects it would have loaded.</summary>

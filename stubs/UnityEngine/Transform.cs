@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { Self = 1 }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -63,11 +63,8 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
+		/// <summary>Turns about axis in its own space (the only Space here).</summary>
+		public void Rotate(Vector3 axis, float angle, Space relativeTo) => _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 

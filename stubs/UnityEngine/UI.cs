@@ -60,9 +60,8 @@ namespace UnityEngine.UI
 
 		public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white };
 
-		/// <summary>The Image on the same object, unless set.</summary>
-		public Image image { get { return _image ?? GetComponent<Image>(); } set { _image = value; } }
-		Image _image;
+		/// <summary>The Image on the same object.</summary>
+		public Image image => GetComponent<Image>();
 	}
 
 	/// <summary>Calls onClick's listeners when clicked while active and interactable.</summary>
@@ -70,7 +69,7 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
@@ -96,16 +95,11 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(value);
 			}
 		}
-
-		public void OnPointerClick(PointerEventData eventData)
-		{
-			if (IsActive() && interactable) isOn = !isOn;
-		}
 	}
 
 	public class LayoutElement : UIBehaviour
 	{
-		public float minHeight { get; set; } = -1f;
+		public float minHeight { get; } = -1f;
 		public float preferredHeight { get; set; } = -1f;
 	}
 
@@ -113,7 +107,7 @@ namespace UnityEngine.UI
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
-		public float spacing { get; set; }
+		public float spacing { get; }
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }

@@ -106,8 +106,8 @@ namespace Alsanor.Futurama
                                 {
                                     var serverData = result.MergedSbsData != null ? JSON.Deserialize(result.MergedSbsData.Data) : null;
                                     // A server merge means local data is not yet what the server
-                                    // holds, so the state is Idle; without a merge only the eTag is new.
-                                    var newServerState = result.MergedSbsData != null ? ServiceState.Idle : ServiceState.NewETagAvailable;
+                                    // holds, so new data is available; without a merge only the eTag is new.
+                                    var newServerState = result.MergedSbsData != null ? ServiceState.NewDataAvailable : ServiceState.NewETagAvailable;
                                     UpdateComplete(serverData, result.ETag, newServerState);
                                 }
                             }

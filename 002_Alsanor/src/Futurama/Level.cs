@@ -335,6 +335,8 @@ namespace Alsanor.Futurama
 
 			var dict = new Dictionary<string, object>
 			{
+				{ WIDTH, width },
+				{ HEIGHT, height },
 				{ MAX_MOVES, maxMoves },
 				{ SUPER_MERGING_ENABLED, superMergingEnabled },
 				{ COMPANION, serializedCompanion },

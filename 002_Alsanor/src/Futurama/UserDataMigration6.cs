@@ -6,8 +6,8 @@ using Alsanor.Foundation.Json.Mutable;
 namespace Alsanor.Futurama
 {
     /// <summary>
-    /// Upgrades saved user data stored at version 5 to version 6 by adding default event and ship
-    /// sections.
+    /// Upgrades saved user data stored at version 5 to version 6 by adding default card offer and
+    /// ship sections.
     /// </summary>
     class UserDataMigration6 : BaseMigration
     {
@@ -21,7 +21,7 @@ namespace Alsanor.Futurama
             TryMigrateAndCatchWithLogging(sbsData, data =>
             {
                 var cardOffers = new User.CardOffers();
-                data.Add("events", cardOffers.Export());
+                data.Add("cardOffers", cardOffers.Export());
 
                 var shipData = new User.ShipData();
                 data.Add("ship", shipData.Export());

@@ -6,12 +6,7 @@ namespace strange.extensions.signal.api
 {
 	public interface IBaseSignal
 	{
-		/// <summary>Calls the untyped listeners with the signal and its arguments.</summary>
-		void Dispatch(object[] args);
-
 		void AddListener(Action<IBaseSignal, object[]> callback);
-
-		void RemoveListener(Action<IBaseSignal, object[]> callback);
 
 		/// <summary>The declared argument types, in order.</summary>
 		List<Type> GetTypes();

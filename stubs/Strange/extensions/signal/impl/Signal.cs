@@ -124,18 +124,6 @@ namespace strange.extensions.signal.impl
 
 	public class Signal<T, U, V, W> : BaseSignal
 	{
-		private Action<T, U, V, W> _listener;
-
-		public void AddListener(Action<T, U, V, W> callback)
-		{
-			_listener = AddUnique(_listener, callback);
-		}
-
-		public void RemoveListener(Action<T, U, V, W> callback)
-		{
-			_listener -= callback;
-		}
-
 		public override List<Type> GetTypes()
 		{
 			return new List<Type> { typeof(T), typeof(U), typeof(V), typeof(W) };
@@ -143,11 +131,6 @@ namespace strange.extensions.signal.impl
 
 		public void Dispatch(T t, U u, V v, W w)
 		{
-			var listener = _listener;
-			if (listener != null)
-			{
-				listener(t, u, v, w);
-			}
 			Dispatch(new object[] { t, u, v, w });
 		}
 	}
