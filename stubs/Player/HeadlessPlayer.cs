@@ -20,7 +20,8 @@ namespace Alsanor.Player
 		public readonly IInjectionBinder app;
 		public readonly IInjectionBinder game;
 
-		public HeadlessPlayer(int world, int level)
+		/// <summary>beforeGame, if given, sees the app's binder after the level is chosen and before the game starts.</summary>
+		public HeadlessPlayer(int world, int level, System.Action<IInjectionBinder> beforeGame = null)
 		{
 			var appView = new HeadlessAppView();
 			appView.Awake();
@@ -28,6 +29,10 @@ namespace Alsanor.Player
 			var levels = app.GetInstance<ILevelDataProvider>();
 			levels.SetCurrentWorld(world);
 			levels.SetCurrentLevel(level);
+			if (beforeGame != null)
+			{
+				beforeGame(app);
+			}
 
 			var gameView = new HeadlessGameView();
 			gameView.Awake();

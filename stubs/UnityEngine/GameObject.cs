@@ -51,15 +51,20 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
+		/// <summary>The types being added, so that two that require each other are added once each.</summary>
+		static readonly HashSet<Type> adding = new HashSet<Type>();
+
 		/// <summary>
 		/// Adds the component (first the ones its [RequireComponent] names, if missing); a RectTransform takes the
 		/// place of the Transform. On an active object a script gets Awake, then OnEnable; Start comes before its first Update.
 		/// </summary>
 		public Component AddComponent(Type type)
 		{
+			adding.Add(type);
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+					if (t != null && !adding.Contains(t) && GetComponent(t) == null) AddComponent(t);
+			adding.Remove(type);
 			if (type == typeof(Transform)) return _transform;
 			if (type == typeof(RectTransform) && _transform is RectTransform) return _transform;
 			var c = (Component)Activator.CreateInstance(type, true);

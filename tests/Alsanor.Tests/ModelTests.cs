@@ -17,20 +17,9 @@ namespace Alsanor.Tests
 	/// <summary>The headless app context as the Player starts it, with configs/ read as RefreshFromConfig does.</summary>
 	internal static class HeadlessApp
 	{
-		public static void UseConfigs()
-		{
-			var root = System.AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Alsanor.csproj")))
-			{
-				root = Path.GetDirectoryName(root);
-			}
-			Directory.SetCurrentDirectory(Path.Combine(root, "stubs", "Player"));
-			Context.firstContext = null;
-		}
-
 		public static IInjectionBinder Start(int level)
 		{
-			UseConfigs();
+			HeadlessStart.Prepare();
 			var view = new HeadlessAppView();
 			view.Awake();
 			var app = ((CrossContext)view.context).injectionBinder;
@@ -124,7 +113,14 @@ namespace Alsanor.Tests
 		public void Dispose()
 		{
 			StoragePaths.SecureStoragePath = _storagePath;
-			Directory.Delete(_dir, true);
+			// The SBS client's worker threads may still be writing there.
+			try
+			{
+				Directory.Delete(_dir, true);
+			}
+			catch (System.IO.IOException)
+			{
+			}
 		}
 
 		private UserDataService NewUserDataService()
@@ -272,7 +268,7 @@ namespace Alsanor.Tests
 		[Fact]
 		public void TheCompanionChargesOnlyWhileChargingAndIsReadyWhenFull()
 		{
-			HeadlessApp.UseConfigs();
+			HeadlessStart.Prepare();
 			var player = new HeadlessPlayer(0, 0);
 			Assert.True(player.RunUntilInput());
 			var companion = player.game.GetInstance<ICompanion>();

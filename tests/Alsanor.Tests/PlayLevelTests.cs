@@ -20,14 +20,7 @@ namespace Alsanor.Tests
 
 		public PlayLevelTests()
 		{
-			// The headless config service reads ../../configs, as the README's start does from stubs/Player.
-			var root = System.AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Alsanor.csproj")))
-			{
-				root = Path.GetDirectoryName(root);
-			}
-			Directory.SetCurrentDirectory(Path.Combine(root, "stubs", "Player"));
-			Context.firstContext = null;
+			HeadlessStart.Prepare();
 			_player = new HeadlessPlayer(0, 0);
 			_board = _player.game.GetInstance<IBoard>();
 			Assert.True(_player.RunUntilInput());

@@ -38,7 +38,14 @@ namespace Alsanor.Tests
 		{
 			UnityEngine.Object.Destroy(_services);
 			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
-			Directory.Delete(_dir, true);
+			// The SBS client's worker threads may still be writing there.
+			try
+			{
+				Directory.Delete(_dir, true);
+			}
+			catch (System.IO.IOException)
+			{
+			}
 		}
 
 		/// <summary>Runs frames until done, while the client's requests run on worker threads.</summary>

@@ -39,6 +39,11 @@ namespace Alsanor.Futurama
 		{
 			if (visible)
 			{
+				// The boost button only asks for the bubble; the boost itself is activated here.
+				if (boost.currentInfo == null || boost.type != type)
+				{
+					boost.Activate(type);
+				}
 				bool requiresSelections = boost.currentInfo != null && boost.currentInfo.requiredSelections > 0;
 				view.SetLayout(type, requiresSelections);
 				view.infoBubbleText = localizationService.GetText("boosts_description_" + type);

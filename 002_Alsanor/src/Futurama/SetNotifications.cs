@@ -124,11 +124,11 @@ namespace Alsanor.Futurama
 					{
 						noNotificationFromHour -= 24;
 					}
-					if ((notifcationTime >= noNotificationToHour && notifcationTime < noNotificationFromHour)
-						|| (notifcationTime >= noNotificationToHour+24 && notifcationTime < noNotificationFromHour+24)
+					if ((notifcationTime >= noNotificationFromHour && notifcationTime < noNotificationToHour)
+						|| (notifcationTime >= noNotificationFromHour+24 && notifcationTime < noNotificationToHour+24)
 					)
 					{
-						notificationDate.AddHours(noNotificationToHour - noNotificationFromHour);
+						notificationDate = notificationDate.AddHours(noNotificationToHour - noNotificationFromHour);
 					}
 
 					string headline = localizationService.GetText("notification_twitcher_title");

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alsanor.Futurama;
+using Alsanor.Player;
+using strange.extensions.context.impl;
+using strange.extensions.injector.api;
+using Xunit;
+
+namespace Alsanor.Tests
+{
+	internal static class Moves
+	{
+		public static Move AnyLegal(HeadlessPlayer level)
+		{
+			var moves = new List<PossibleMove>();
+			level.game.GetInstance<IFindPossibleMovesHelper>().Execute(moves, level.game.GetInstance<IBoard>().allIndices, false, true);
+			return moves.First().move;
+		}
+
+		public static void Swap(HeadlessPlayer level, Move move)
+		{
+			level.Tap(move.origin);
+			level.Tap(move.target);
+		}
+	}
+
+	/// <summary>
+	/// J4: an in-game boost as the boost buttons start it (IBoost.Activate dispatches the boost's
+	/// activation), then the tap that picks its cell, on the level that grants TileClear (world 0, level 3).
+	/// </summary>
+	public class InGameBoostTests
+	{
+		[Fact]
+		public void TileClearHitsTheTappedDirtAndSpendsOneBoost()
+		{
+			HeadlessStart.Prepare();
+			var player = new HeadlessPlayer(0, 2);
+			Assert.True(player.RunUntilInput());
+			var board = player.game.GetInstance<IBoard>();
+			var phases = player.game.GetInstance<IGamePhases>();
+			var boostData = player.app.GetInstance<IUser>().GetBoostData(BoostType.TileClear);
+			boostData.amount = 2;
+			int dirt = board.allIndices.First(i => board.GetItemAt(LayerId.Items, i).GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.Dirt);
+
+			player.game.GetInstance<IBoost>().Activate(BoostType.TileClear);
+			Assert.Equal(PhaseType.ActivatingBoost, phases.currentType);
+			// A cell off the board is no target: the boost waits on.
+			player.game.GetInstance<HandleTapInputSignal>().Dispatch(board.allIndices.First(board.IsInvisible));
+			Assert.Equal((PhaseType.ActivatingBoost, 2), (phases.currentType, boostData.amount));
+			player.game.GetInstance<HandleTapInputSignal>().Dispatch(dirt);
+
+			Assert.Equal(PhaseType.HandleBoost, phases.currentType);
+			Assert.Equal(1, boostData.amount);
+			Assert.Equal(1, player.game.GetInstance<ILastRoundStatistics>().boostsUsed[BoostType.TileClear]);
+			// Only the tapped item is hit.
+			Assert.Equal(new[] { dirt }, board.allIndices.Where(i => board.GetItemAt(LayerId.Items, i).HasComponent(CId.Damage)));
+			var collected = player.game.GetInstance<IRoundStats>().typesCollected;
+			// The cascades after it may collect more dirt, up to all of it, which wins the level.
+			player.RunUntilInput();
+			Assert.InRange(collected[ItemTypeId.Dirt], 1, 6);
+			// A boost is not a move.
+			Assert.Equal(0, player.game.GetInstance<IRound>().moves);
+		}
+	}
+
+	/// <summary>
+	/// J4, the boosts without a target: Hailstorm and SuperDroneDelivery run on the first tap anywhere
+	/// (world 0, level 6, which has no objective the boosts' cascades could complete).
+	/// </summary>
+	public class BoostWithoutInputTests
+	{
+		[Fact]
+		public void HailstormHitsTheBoardAndSuperDroneDeliveryDropsBullets()
+		{
+			HeadlessStart.Prepare();
+			var player = new HeadlessPlayer(0, 5);
+			Assert.True(player.RunUntilInput());
+			var board = player.game.GetInstance<IBoard>();
+			var boost = player.game.GetInstance<IBoost>();
+			var user = player.app.GetInstance<IUser>();
+			user.GetBoostData(BoostType.Hailstorm).amount = 1;
+			user.GetBoostData(BoostType.SuperDroneDelivery).amount = 1;
+			Func<ItemTypeId, int> count = type => board.allIndices.Count(i => board.GetItemAt(LayerId.Items, i)?.GetComponent<ItemType>(CId.ItemType)?.id == type);
+			Func<int> hit = () => board.allIndices.SelectMany(board.GetItemsAt).Count(e => e.HasComponent(CId.Damage));
+
+			boost.Activate(BoostType.Hailstorm);
+			player.game.GetInstance<HandleTapInputSignal>().Dispatch(0);
+			Assert.Equal(PhaseType.HandleBoost, player.game.GetInstance<IGamePhases>().currentType);
+			Assert.InRange(hit(), player.app.GetInstance<ISettings>().hailstormHitCount, board.count);
+			Assert.Equal(0, user.GetBoostData(BoostType.Hailstorm).amount);
+			Assert.True(player.RunUntilInput());
+
+			int bullets = count(ItemTypeId.Bullet);
+			boost.Activate(BoostType.SuperDroneDelivery);
+			player.game.GetInstance<HandleTapInputSignal>().Dispatch(0);
+			Assert.Equal(bullets + player.app.GetInstance<ISettings>().superDroneDeliveryBoostAmount, count(ItemTypeId.Bullet));
+			Assert.Equal(0, user.GetBoostData(BoostType.SuperDroneDelivery).amount);
+		}
+	}
+
+	/// <summary>
+	/// J5: pregame boosts chosen on the start screen run before the round starts and are paid for with
+	/// the first move (world 0, level 1; neither boost is introduced there).
+	/// </summary>
+	public class PregameBoostTests
+	{
+		[Fact]
+		public void PregameBoostsSpawnSpecialsAndChargeTheCompanionThenThePlayerPaysOnTheFirstMove()
+		{
+			var boosts = new[] { BoostType.PrechargeCompanion, BoostType.SuperDroneBulletBombRainbow };
+			HeadlessStart.Prepare();
+			var level = new HeadlessPlayer(0, 0, app =>
+			{
+				app.GetInstance<IPregameBoost>().activatedBoosts.AddRange(boosts);
+				foreach (var type in boosts)
+				{
+					app.GetInstance<IUser>().GetBoostData(type).amount = 2;
+				}
+			});
+			Assert.True(level.RunUntilInput());
+			var board = level.game.GetInstance<IBoard>();
+			var types = board.allIndices.Select(i => board.GetItemAt(LayerId.Items, i)).Where(e => e != null && e.HasComponent(CId.ItemType))
+				.Select(e => e.GetComponent<ItemType>(CId.ItemType).id).ToList();
+
+			Assert.Equal(GameMode.Running, level.game.GetInstance<IRound>().gameMode);
+			Assert.Contains(ItemTypeId.Bullet, types);
+			Assert.Contains(ItemTypeId.Bomb, types);
+			Assert.Contains(ItemTypeId.Rainbow, types);
+			Assert.Equal((CompanionState.Ready, 1f), (level.game.GetInstance<ICompanion>().state, level.game.GetInstance<ICompanion>().chargeLevel));
+			var pregame = level.app.GetInstance<IPregameBoost>();
+			Assert.Empty(pregame.activatedBoosts);
+			Assert.Equal(boosts.OrderBy(b => b), pregame.executedBoosts.OrderBy(b => b));
+
+			Moves.Swap(level, Moves.AnyLegal(level));
+			level.RunUntilInput();
+
+			Assert.Empty(pregame.executedBoosts);
+			foreach (var type in boosts)
+			{
+				Assert.Equal(1, level.app.GetInstance<IUser>().GetBoostData(type).amount);
+				Assert.Equal(1, level.game.GetInstance<ILastRoundStatistics>().boostsUsed[type]);
+			}
+		}
+	}
+
+	/// <summary>
+	/// J20: a boss battle, on world 0's first level given the bossBattle the level file's "bossBattle" key
+	/// would give it (configs/ holds no boss level): the player's and the boss's turns alternate, each
+	/// turn's cleared drones hurting the other side.
+	/// </summary>
+	public class BossBattleTests
+	{
+		[Fact]
+		public void TheBossAnswersEachMoveAndClearedDronesHurtTheOtherSide()
+		{
+			HeadlessStart.Prepare();
+			var level = new HeadlessPlayer(0, 0, app =>
+			{
+				var data = app.GetInstance<ILevelDataProvider>().currentLevel;
+				data.bossBattle = new Level.BossBattle { colorComboLength = 3, bossHitpoints = 1000, playerHitpoints = 1000, bossCharacter = CharacterId.Default };
+				data.maxMoves = 0;
+			});
+			Assert.True(level.RunUntilInput());
+			var players = level.game.GetInstance<IBossBattle>().players;
+			Assert.Equal(3, level.game.GetInstance<IBossBattle>().colorCombo.Count);
+			Assert.Equal((1000, 0), (players[PlayerTypeId.Boss].hitpoints, players[PlayerTypeId.Boss].damage));
+			Assert.Equal(PlayerTypeId.User, level.game.GetInstance<IRound>().currentPlayerType);
+
+			Moves.Swap(level, Moves.AnyLegal(level));
+			Assert.True(level.RunUntilInput());
+
+			// The boss has moved in turn and the board is the player's again.
+			Assert.Equal(PlayerTypeId.User, level.game.GetInstance<IRound>().currentPlayerType);
+			Assert.Equal(2, level.game.GetInstance<IRound>().moves);
+			Assert.True(players[PlayerTypeId.Boss].damage >= 3);
+			Assert.True(players[PlayerTypeId.User].damage >= 3);
+		}
+	}
+}

@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Alsanor.Foundation.Json;
+using Alsanor.Futurama;
+using Alsanor.Solvovio;
+using strange.extensions.injector.api;
+using Xunit;
+
+namespace Alsanor.Tests
+{
+	/// <summary>The meta jobs' start: the headless app, with configs a test serves as a config update does.</summary>
+	internal static class MetaApp
+	{
+		/// <summary>Replaces configs in the config service and refreshes the models from them, as RefreshFromConfig does for new configs.</summary>
+		public static void Serve(IInjectionBinder app, params (string id, string json)[] configs)
+		{
+			var service = app.GetInstance<IConfigService>();
+			foreach (var config in configs)
+			{
+				service.configs[config.id] = JSON.Deserialize(config.json);
+			}
+			service.updatePending = true;
+			app.GetInstance<RefreshFromConfigSignal>().Dispatch();
+		}
+
+		/// <summary>World 0 with a comic at the start of its second level and a modal after its third (levels count from 1).</summary>
+		public const string WORLDS = "{\"0\":{\"id\":\"world0\",\"comics\":{\"0\":{\"id\":7,\"l\":2,\"t\":\"LevelStart\",\"r\":\"comics/c7\"}},"
+			+ "\"modals\":{\"0\":{\"id\":3,\"l\":3,\"t\":\"LevelWon\",\"s\":[{\"c\":\"fry\",\"e\":\"happy\"},{\"c\":\"leela\",\"e\":\"angry\"}]}}}}";
+
+		/// <summary>The UI events an action dispatches, past the loading screen it may show, one event after another.</summary>
+		public static string EventsOf(IInjectionBinder app, Action action)
+		{
+			var events = new List<string>();
+			Action<string> listener = events.Add;
+			var signal = app.GetInstance<ManagedViewEventSignal>();
+			signal.AddListener(listener);
+			action();
+			// Past the loading screen's fade-in, then its end.
+			UnityEngine.PlayerLoop.RunFrame(1f);
+			app.GetInstance<ILoadingScreenService>().FinishLoading();
+			UnityEngine.PlayerLoop.RunFrame(1f);
+			signal.RemoveListener(listener);
+			return string.Join(" ", events);
+		}
+
+		/// <summary>
+		/// The loading screen as BindServices wires it (BindHeadlessServices does not), with the view the scene gives it.
+		/// </summary>
+		public static void WireLoadingScreen(IInjectionBinder app)
+		{
+			var loading = (LoadingScreenService)app.GetInstance<ILoadingScreenService>();
+			loading.uiTransitionState = app.GetInstance<IUITransitionState>();
+			loading.onLoadingScreenActivated = app.GetInstance<LoadingScreenActivatedSignal>();
+			loading.loadingSpinnerScreen = loading.gameObject.AddComponent<LoadingScreenView>();
+			loading.loadingSpinnerScreen.animator = loading.gameObject.AddComponent<UnityEngine.Animator>();
+		}
+
+		/// <summary>
+		/// The CDN content service as BindServices binds it and InitApp starts it; BindHeadlessServices leaves it
+		/// out, and the world map's content check needs it.
+		/// </summary>
+		public static void BindCdnContent(IInjectionBinder app)
+		{
+			var services = new UnityEngine.GameObject("Services");
+			services.AddComponent<CDNService>();
+			var cdnContent = services.AddComponent<CDNContentService>();
+			var cdn = app.GetInstance<ICDNConfig>();
+			cdnContent.Init(false, cdn.startDelaySeconds, cdn.directoriesToSync);
+			app.Bind<ICDNContentService>().ToValue(cdnContent).CrossContext();
+		}
+
+		/// <summary>Winning the current level, as the game context reports the match end.</summary>
+		public static void Win(IInjectionBinder app)
+		{
+			app.GetInstance<HandleMatchEndSignal>().Dispatch(LastRoundStatistics.Result.Won, 3000);
+		}
+	}
+
+	/// <summary>J10: a daily bucks subscription bought in the shop, and the claim popup decided on arriving at the world map.</summary>
+	public class DailyBucksTests
+	{
+		[Fact]
+		public void ABoughtSubscriptionStartsTodayAndTheMapOffersEachDaysClaimOnce()
+		{
+			var app = HeadlessApp.Start(0);
+			MetaApp.BindCdnContent(app);
+			MetaApp.Serve(app, ("shop", "{\"bundles\":[{\"id\":\"daily_bucks\",\"price\":4.99,\"priceType\":\"USDollar\",\"productId\":\"daily_bucks\","
+				+ "\"rewards\":[{\"type\":\"CurrencySubscription\",\"amount\":20,\"duration\":30}]}],\"items\":{}}"));
+			var user = app.GetInstance<IUser>();
+			var uiState = app.GetInstance<IUIState>();
+			int currency = user.currency;
+
+			// The bucks come a day at a time; the claim screen waits for the store's success.
+			Assert.Equal("", MetaApp.EventsOf(app, () => app.GetInstance<BuyBundleSignal>().Dispatch("daily_bucks")));
+			Assert.True(user.dailyBucks.IsSubcriptionActive());
+			Assert.Equal((30, 20, 30), (user.dailyBucks.duration, user.dailyBucks.bucksAmount, user.dailyBucks.claimedDays.Length));
+			Assert.Equal(currency, user.currency);
+			Assert.Equal("!ShowDailyBucksClaim", MetaApp.EventsOf(app, () => uiState.shop.onPurchaseFinished(true)));
+
+			var setWorld = app.GetInstance<SetWorldAndLoadAsyncSignal>();
+			Assert.Equal("!ShowWorldMap", MetaApp.EventsOf(app, () => setWorld.Dispatch(0, SetWorldAndLoadAsync.Context.Initial)));
+			Assert.True(uiState.dailyBucks.shouldShowClaimPopup);
+
+			// Today claimed (as DailyBucksClaimMediator.OnClaim marks it): no popup again today.
+			user.dailyBucks.claimedDays[0] = true;
+			user.dailyBucks.lastClaim = DateTime.Now.Date;
+			setWorld.Dispatch(0, SetWorldAndLoadAsync.Context.Initial);
+			Assert.False(uiState.dailyBucks.shouldShowClaimPopup);
+
+			// A subscription whose days are over offers nothing.
+			user.dailyBucks.subscriptionStart = DateTime.Now.Date.AddDays(-30);
+			user.dailyBucks.lastClaim = DateTime.MinValue;
+			user.dailyBucks.claimedDays = new bool[30];
+			setWorld.Dispatch(0, SetWorldAndLoadAsync.Context.Initial);
+			Assert.False(uiState.dailyBucks.shouldShowClaimPopup);
+		}
+	}
+
+	/// <summary>
+	/// J12: a card won at the end of a new level's round, the collection filled with AddCardToCollection and
+	/// traded in with ClaimCollectionRewards.
+	/// </summary>
+	public class CollectionsTests
+	{
+		[Fact]
+		public void ARoundWinsACardAndACompleteCollectionIsTradedForItsRewards()
+		{
+			var app = HeadlessApp.Start(1);
+			MetaApp.Serve(app, ("settings_ab_tests", "{\"collectionsAvailable\":true}"),
+				("collections", "{\"unlockWorldLevel\":{\"w\":0,\"l\":0},\"cardOfferPrices\":{},\"eventCardsUnlockInfo\":{},\"hardModeCardsUnlockInfo\":{},\"packs\":[],"
+				+ "\"cardsUnlockInfo\":{\"0\":{\"roundsToUnlockCard\":1,\"tierUnlockedMinimum\":\"Common\"}},"
+				+ "\"tiersInfo\":{\"Common\":{\"cardsDropChance\":1,\"hcValue\":5}},\"collections\":{\"crew\":{\"id\":\"crew\",\"cards\":[{\"id\":\"fry\"},{\"id\":\"leela\"}],"
+				+ "\"rewards\":[{\"type\":\"Currency\",\"amount\":50},{\"type\":\"BarExtension\"}]}}}"));
+			var user = app.GetInstance<IUser>();
+			var cards = user.collectionsData;
+			var collections = app.GetInstance<ICollections>();
+
+			MetaApp.Win(app);
+			// The first round of the period reaches the one-round threshold; a replay of the level earns nothing.
+			Assert.Equal(1, cards.roundsPlayedInPeriod);
+			string won = Assert.Single(cards.cardsToClaim);
+			MetaApp.Win(app);
+			Assert.Equal(1, cards.roundsPlayedInPeriod);
+
+			var claim = app.GetInstance<ClaimCollectionRewardsSignal>();
+			int currency = user.currency;
+			app.GetInstance<AddCardToCollectionSignal>().Dispatch(collections.GetCard(won));
+			// An incomplete collection grants nothing.
+			claim.Dispatch("crew");
+			Assert.Equal((currency, 1), (user.currency, cards.GetCardCount(won)));
+
+			app.GetInstance<AddCardToCollectionSignal>().Dispatch(collections.GetCard(won == "fry" ? "leela" : "fry"));
+			claim.Dispatch("crew");
+			Assert.Equal(currency + 50, user.currency);
+			Assert.True(cards.hasRewardBarExtension);
+			// The cards are traded in: known, but no longer owned.
+			Assert.Equal(new[] { 0, 0 }, new[] { cards.GetCardCount("fry"), cards.GetCardCount("leela") });
+			claim.Dispatch("crew");
+			Assert.Equal(currency + 50, user.currency);
+		}
+	}
+
+	/// <summary>
+	/// J13: twitches unlocked after a won level (UnlockTwitches, as WonMediator dispatches it) and the daily twitches of
+	/// passed OS notifications (ScheduleDailyTwitch), kept by the feed data service in twitcherFeed.json.
+	/// </summary>
+	public class TwitcherTests : IDisposable
+	{
+		private readonly string _dir = System.IO.Directory.CreateTempSubdirectory("twitcher").FullName;
+		private readonly string _storagePath = Utils.StoragePaths.SecureStoragePath;
+		private readonly UnityEngine.GameObject _services = new UnityEngine.GameObject("Services");
+
+		public void Dispose()
+		{
+			UnityEngine.Object.Destroy(_services);
+			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
+			Utils.StoragePaths.SecureStoragePath = _storagePath;
+			// The SBS client's worker threads may still be writing there.
+			try
+			{
+				System.IO.Directory.Delete(_dir, true);
+			}
+			catch (System.IO.IOException)
+			{
+			}
+		}
+
+		[Fact]
+		public void AWonLevelUnlocksTheFeedAndPassedNotificationsBringTheDailyTwitchesWithTheirReplies()
+		{
+			var app = HeadlessApp.Start(1);
+			MetaApp.Serve(app, ("settings_twitcher", "{\"unlockLevel\":2}"), ("twitcher", "{\"progressTwitches\":["
+				+ "{\"id\":1,\"author\":\"fry\",\"likes\":[],\"unlockLevel\":2},{\"id\":2,\"author\":\"fry\",\"likes\":[],\"unlockLevel\":3}],\"dailyTwitches\":["
+				+ "{\"id\":10,\"author\":\"bender\",\"likes\":[]},{\"id\":11,\"author\":\"leela\",\"likes\":[],\"reply\":true},{\"id\":12,\"author\":\"bender\",\"likes\":[]}]}"));
+			// The feed data service as BindServices binds it, on the services object beside a signed-out SBS client.
+			Utils.StoragePaths.SecureStoragePath = _dir;
+			_services.AddComponent<SbsCoreService>().enabled = false;
+			var dataService = _services.AddComponent<TwitcherFeedDataService>();
+			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
+			var feed = app.GetInstance<ITwitcherUserFeed>();
+			dataService.feed = feed;
+			app.Bind<ITwitcherFeedDataService>().ToValue(dataService);
+			var shown = new List<int>();
+			app.GetInstance<ShowTwitcherNotificationSignal>().AddListener(twitch => shown.Add(twitch.id));
+			var unlock = app.GetInstance<UnlockTwitchesSignal>();
+			Func<int[]> ids = () => feed.items.Select(item => item.id).ToArray();
+
+			// Below the unlock level the feed stays empty.
+			unlock.Dispatch();
+			Assert.Empty(ids());
+			MetaApp.Win(app);
+			unlock.Dispatch();
+			// The first twitch announces the feed; the twitch of the next level waits for it.
+			Assert.Equal(new[] { 1 }, shown);
+			Assert.Equal(new[] { 1 }, ids());
+			Assert.Equal(DateTime.MaxValue, feed.nextDailyTwitchTime);
+
+			// A notification that went off two days ago brings the next daily twitch and the replies after it.
+			feed.dailyTwitchOSNotificationTimes.Add(DateTime.Now.AddDays(-2));
+			app.GetInstance<ScheduleDailyTwitchSignal>().Dispatch();
+			Assert.Equal(new[] { 1, 10, 11 }, ids());
+			Assert.Empty(feed.dailyTwitchOSNotificationTimes);
+			Assert.InRange(feed.nextDailyTwitchTime, DateTime.Now.AddSeconds(9), DateTime.Now.AddSeconds(300));
+
+			// Once that time has come, the next unlock shows the next daily twitch.
+			feed.nextDailyTwitchTime = DateTime.Now.AddSeconds(-1);
+			unlock.Dispatch();
+			Assert.Equal(new[] { 1, 12 }, shown);
+			var saved = new TwitcherUserFeed();
+			saved.Update(dataService.LoadFromDisk());
+			Assert.Equal(JSON.Serialize(feed.Export()), JSON.Serialize(saved.Export()));
+		}
+	}
+
+	/// <summary>A test double of an interface: it records the calls made on it and answers each with its type's default.</summary>
+	public class Recorder<T> : DispatchProxy
+	{
+		public readonly List<(string name, object[] args)> calls = new List<(string, object[])>();
+
+		public static T Create()
+		{
+			return DispatchProxy.Create<T, Recorder<T>>();
+		}
+
+		protected override object Invoke(MethodInfo method, object[] args)
+		{
+			calls.Add((method.Name, args));
+			if (method.Name == "GetViewType")
+			{
+				return typeof(T);
+			}
+			return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+		}
+	}
+
+	/// <summary>J16: the settings screen's toggles, through SettingsMediator on a mediated settings view, change the user and save it.</summary>
+	public class SettingsScreenTests : IDisposable
+	{
+		private readonly string _dir = System.IO.Directory.CreateTempSubdirectory("settings").FullName;
+		private readonly string _storagePath = Utils.StoragePaths.SecureStoragePath;
+		private readonly UnityEngine.GameObject _services = new UnityEngine.GameObject("Services");
+
+		public void Dispose()
+		{
+			UnityEngine.Object.Destroy(_services);
+			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
+			Utils.StoragePaths.SecureStoragePath = _storagePath;
+			// The SBS client's worker threads may still be writing there.
+			try
+			{
+				System.IO.Directory.Delete(_dir, true);
+			}
+			catch (System.IO.IOException)
+			{
+			}
+		}
+
+		[Fact]
+		public void TogglesChangeTheUserAndTheSavedUserData()
+		{
+			var app = HeadlessApp.Start(0);
+			// The services the screen needs, as BindServices binds them: the user data on disk, and the help and sign-in
+			// services, which no toggle calls.
+			Utils.StoragePaths.SecureStoragePath = _dir;
+			Services.SBS.Init(ServiceConstant.sbsGameId, true, "1.12.0");
+			var userData = _services.AddComponent<UserDataService>();
+			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
+			app.Bind<IUserDataService>().ToValue(userData);
+			app.Bind<IHelpshiftService>().ToValue(Recorder<IHelpshiftService>.Create());
+			app.Bind<ISocialIdentityService>().ToValue(Recorder<ISocialIdentityService>.Create());
+			var view = Recorder<ISettingsView>.Create();
+			app.GetInstance<Strange.Mediators.MediateViewSignal>().Dispatch(view);
+			var user = app.GetInstance<IUser>();
+			// The handlers the mediator gives the view's options when it registers.
+			Func<string, Action<bool>> option = name => ((Recorder<ISettingsView>)(object)view).calls
+				.Where(call => call.name == name).Select(call => (Action<bool>)call.args[4]).First(handler => handler != null);
+
+			option("RefreshEnableStoryOption")(false);
+			Assert.False(user.hasStoryEnabled);
+			option("RefreshDownloadOption")(true);
+			Assert.True(user.hasDownloadWIFIOnly);
+			Assert.True(app.GetInstance<IAssetService>().downloadOnWIFIOnly);
+
+			var saved = new User();
+			saved.UpdateLocal(userData.LoadFromDisk());
+			Assert.False(saved.hasStoryEnabled);
+			Assert.True(saved.hasDownloadWIFIOnly);
+		}
+	}
+
+	/// <summary>J19: the story of worlds.json, a level started from the map with its comic once, and the modals read with it.</summary>
+	public class ComicTests
+	{
+		[Fact]
+		public void ALevelStartsWithItsComicUntilTheComicHasBeenSeen()
+		{
+			var app = HeadlessApp.Start(0);
+			MetaApp.Serve(app, ("worlds", MetaApp.WORLDS));
+			MetaApp.WireLoadingScreen(app);
+			var user = app.GetInstance<IUser>();
+			var world = app.GetInstance<IWorldConfig>().worlds[0];
+			Func<int, string> start = level => MetaApp.EventsOf(app, () => app.GetInstance<StartLevelSignal>().Dispatch(level));
+
+			Assert.Equal("!StartLevelWithComic", start(1));
+			Assert.Equal(1, app.GetInstance<ILevelDataProvider>().currentLevelIndex);
+			Assert.Equal("!LoadGame", start(2));
+			// Seen, as ComicMediator marks it at its end.
+			user.progressMarkers.AddComic(user.GetCurrentHardMode(), 0, world.GetComic(1, Comic.DisplayTime.LevelStart));
+			Assert.Equal("!LoadGame", start(1));
+
+			var modal = world.GetModal(2, Modal.DisplayTime.LevelWon);
+			Assert.Equal(new[] { "fry:happy", "leela:angry" }, modal.steps.Select(step => step.character + ":" + step.expression));
+			Assert.Null(world.GetModal(2, Modal.DisplayTime.LevelStart));
+		}
+	}
+
+	/// <summary>J22 (hard mode): past the last world the game is finished once, and hard mode replays the worlds from the start.</summary>
+	public class HardModeTests
+	{
+		[Fact]
+		public void TheEndOfTheWorldsFinishesTheGameOnceAndHardModeStartsAgainFromTheIntro()
+		{
+			var app = HeadlessApp.Start(0);
+			// The first session shows world 0's first comic.
+			MetaApp.Serve(app, ("worlds", MetaApp.WORLDS));
+			MetaApp.WireLoadingScreen(app);
+			var user = app.GetInstance<IUser>();
+			Action pastTheLastWorld = () => app.GetInstance<SetWorldAndLoadAsyncSignal>().Dispatch(1, SetWorldAndLoadAsync.Context.MetaMap);
+
+			Assert.Equal("!GameFinished", MetaApp.EventsOf(app, pastTheLastWorld));
+			Assert.Equal("!Reset !ShowWorldMap", MetaApp.EventsOf(app, pastTheLastWorld));
+
+			Assert.Equal("!Reset !ShowTutorialGame", MetaApp.EventsOf(app, () => app.GetInstance<UnlockHardModeSignal>().Dispatch()));
+			Assert.Equal(new Progress { hardMode = 1, world = 0, level = -1 }, user.levelProgress);
+			Assert.True(user.hardModeActive);
+			Assert.Equal((1, 0), (user.GetCurrentHardMode(), app.GetInstance<ILevelDataProvider>().currentLevelIndex));
+			// The new hard mode has not been finished yet.
+			Assert.Equal("!ShowHardModeUnlocked", MetaApp.EventsOf(app, pastTheLastWorld));
+		}
+	}
+}
