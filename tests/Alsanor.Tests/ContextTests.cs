@@ -13,24 +13,6 @@ using Xunit;
 namespace Alsanor.Tests
 {
 	/// <summary>
-	/// Sets the working directory the headless config service reads from (as the README's start does
-	/// from stubs/Player) and clears the first context, so each test builds its contexts anew.
-	/// </summary>
-	internal static class HeadlessStart
-	{
-		public static void Prepare()
-		{
-			var root = System.AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Alsanor.csproj")))
-			{
-				root = Path.GetDirectoryName(root);
-			}
-			Directory.SetCurrentDirectory(Path.Combine(root, "stubs", "Player"));
-			Context.firstContext = null;
-		}
-	}
-
-	/// <summary>
 	/// J1: the headless app context starts in Awake, its async chain binds everything and
 	/// StartHeadlessApp mediates the view and sends "!Init" to the UI flow.
 	/// </summary>

@@ -166,27 +166,8 @@ namespace Alsanor.Tests
 	/// J13: twitches unlocked after a won level (UnlockTwitches, as WonMediator dispatches it) and the daily twitches of
 	/// passed OS notifications (ScheduleDailyTwitch), kept by the feed data service in twitcherFeed.json.
 	/// </summary>
-	public class TwitcherTests : IDisposable
+	public class TwitcherTests : SceneServices
 	{
-		private readonly string _dir = System.IO.Directory.CreateTempSubdirectory("twitcher").FullName;
-		private readonly string _storagePath = Utils.StoragePaths.SecureStoragePath;
-		private readonly UnityEngine.GameObject _services = new UnityEngine.GameObject("Services");
-
-		public void Dispose()
-		{
-			UnityEngine.Object.Destroy(_services);
-			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
-			Utils.StoragePaths.SecureStoragePath = _storagePath;
-			// The SBS client's worker threads may still be writing there.
-			try
-			{
-				System.IO.Directory.Delete(_dir, true);
-			}
-			catch (System.IO.IOException)
-			{
-			}
-		}
-
 		[Fact]
 		public void AWonLevelUnlocksTheFeedAndPassedNotificationsBringTheDailyTwitchesWithTheirReplies()
 		{
@@ -256,27 +237,8 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>J16: the settings screen's toggles, through SettingsMediator on a mediated settings view, change the user and save it.</summary>
-	public class SettingsScreenTests : IDisposable
+	public class SettingsScreenTests : SceneServices
 	{
-		private readonly string _dir = System.IO.Directory.CreateTempSubdirectory("settings").FullName;
-		private readonly string _storagePath = Utils.StoragePaths.SecureStoragePath;
-		private readonly UnityEngine.GameObject _services = new UnityEngine.GameObject("Services");
-
-		public void Dispose()
-		{
-			UnityEngine.Object.Destroy(_services);
-			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
-			Utils.StoragePaths.SecureStoragePath = _storagePath;
-			// The SBS client's worker threads may still be writing there.
-			try
-			{
-				System.IO.Directory.Delete(_dir, true);
-			}
-			catch (System.IO.IOException)
-			{
-			}
-		}
-
 		[Fact]
 		public void TogglesChangeTheUserAndTheSavedUserData()
 		{

@@ -14,22 +14,6 @@ using Xunit;
 
 namespace Alsanor.Tests
 {
-	/// <summary>The headless app context as the Player starts it, with configs/ read as RefreshFromConfig does.</summary>
-	internal static class HeadlessApp
-	{
-		public static IInjectionBinder Start(int level)
-		{
-			HeadlessStart.Prepare();
-			var view = new HeadlessAppView();
-			view.Awake();
-			var app = ((CrossContext)view.context).injectionBinder;
-			var levels = app.GetInstance<ILevelDataProvider>();
-			levels.SetCurrentWorld(0);
-			levels.SetCurrentLevel(level);
-			return app;
-		}
-	}
-
 	/// <summary>The job "read the configs": what the game's models hold after RefreshFromConfig.</summary>
 	public class ConfigTests
 	{
@@ -105,24 +89,8 @@ namespace Alsanor.Tests
 	/// The job "keep the player's progress": what HandleMatchEnd saves, written by the user data service as
 	/// SaveUser does and read back as InitUser does, and old saves brought up by the user data migrations.
 	/// </summary>
-	public class UserDataTests : IDisposable
+	public class UserDataTests : SceneServices
 	{
-		private readonly string _dir = Directory.CreateTempSubdirectory("userdata").FullName;
-		private readonly string _storagePath = StoragePaths.SecureStoragePath;
-
-		public void Dispose()
-		{
-			StoragePaths.SecureStoragePath = _storagePath;
-			// The SBS client's worker threads may still be writing there.
-			try
-			{
-				Directory.Delete(_dir, true);
-			}
-			catch (System.IO.IOException)
-			{
-			}
-		}
-
 		private UserDataService NewUserDataService()
 		{
 			StoragePaths.SecureStoragePath = _dir;

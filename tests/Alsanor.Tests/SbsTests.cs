@@ -16,10 +16,8 @@ namespace Alsanor.Tests
 	/// The SBS client against the server stand-in, as the game's services call it: the user's data
 	/// bucket (issue 8, J21) and receipt validation (J9).
 	/// </summary>
-	public class SbsTests : IDisposable
+	public class SbsTests : SceneServices
 	{
-		private readonly string _dir = Directory.CreateTempSubdirectory("sbs").FullName;
-		private readonly UnityEngine.GameObject _services = new UnityEngine.GameObject("Services");
 		private readonly SbsCoreService _core;
 
 		public SbsTests()
@@ -32,20 +30,6 @@ namespace Alsanor.Tests
 			SBS.Init(ServiceConstant.sbsGameId, true, "1.12.0");
 			_core = _services.AddComponent<SbsCoreService>();
 			RunUntil(() => _core.state == AuthState.Authenticated);
-		}
-
-		public void Dispose()
-		{
-			UnityEngine.Object.Destroy(_services);
-			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
-			// The SBS client's worker threads may still be writing there.
-			try
-			{
-				Directory.Delete(_dir, true);
-			}
-			catch (System.IO.IOException)
-			{
-			}
 		}
 
 		/// <summary>Runs frames until done, while the client's requests run on worker threads.</summary>

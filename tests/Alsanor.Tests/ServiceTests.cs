@@ -20,10 +20,8 @@ namespace Alsanor.Tests
 	/// The headless app context with the game's services on a Services object, each bound as
 	/// BindServices binds it, and the SBS client signed in to the server stand-in.
 	/// </summary>
-	public abstract class ServiceTest : IDisposable
+	public abstract class ServiceTest : SceneServices
 	{
-		private readonly string _dir = Directory.CreateTempSubdirectory("services").FullName;
-		protected readonly UnityEngine.GameObject _services = new UnityEngine.GameObject("Services");
 		protected readonly IInjectionBinder app;
 
 		protected ServiceTest()
@@ -47,19 +45,10 @@ namespace Alsanor.Tests
 			}
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
-			UnityEngine.Object.Destroy(_services);
-			RunFrame();
+			base.Dispose();
 			FB.LogOut();
-			// The SBS client's worker threads may still be writing there.
-			try
-			{
-				Directory.Delete(_dir, true);
-			}
-			catch (System.IO.IOException)
-			{
-			}
 		}
 
 		protected static void RunFrame()
