@@ -1,4 +1,35 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 // The game's contexts, the engine's frame loop and the working directory are process-wide.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Alsanor.Tests
+{
+	/// <summary>
+	/// Every test run keeps the game's persistent data (credentials, entity tags, PlayerPrefs) and the SBS server's
+	/// data in a temporary folder of its own, removed when the run ends.
+	/// </summary>
+	internal static class TestRunFolder
+	{
+		[ModuleInitializer]
+		internal static void Use()
+		{
+			string dir = Directory.CreateTempSubdirectory("alsanor-run").FullName;
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dir, "persistent"));
+			Environment.SetEnvironmentVariable("SBS_SERVER_DIR", Path.Combine(dir, "sbs-server"));
+			AppDomain.CurrentDomain.ProcessExit += (sender, args) =>
+			{
+				try
+				{
+					Directory.Delete(dir, true);
+				}
+				catch (IOException)
+				{
+				}
+			};
+		}
+	}
+}
