@@ -31,7 +31,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Downloads the address with an HTTP GET in the background; a coroutine yielding it goes on when it is done. On failure bytes is empty and the error logged.</summary>
 	/// <summary>Downloads are not available here: the request finishes at once with no bytes, and says so.</summary>
 	public sealed class WWW : CustomYieldInstruction, IDisposable
 	{

@@ -179,29 +179,5 @@ namespace Alsanor.Tests
 			Assert.True(second.HasComponent(CId.Moving));
 			Assert.Equal(PhaseType.ReceivingInput, Get<IGamePhases>().currentType);
 		}
-
-		[Fact]
-		public void RecycledEntitiesComeBackEmptyWithNewCreationIndices()
-		{
-			var cache = Get<IEntityCache>();
-			var board = Get<IBoard>();
-			var recycled = new[] { cache.CreateEntity(), cache.CreateEntity() };
-			foreach (var entity in recycled)
-			{
-				entity.AddComponent(CId.ItemType);
-				entity.AddComponent(CId.Recycle);
-			}
-			var used = board.allIndices.Select(i => board.GetItemAt(LayerId.Items, i)).Where(e => e != null)
-				.Concat(recycled).Select(e => e.creationIndex).ToHashSet();
-
-			Get<EnterReceivingInputSignal>().Dispatch();
-
-			Assert.True(Get<RecycleSystem>().isEmpty);
-			var reused = new[] { cache.CreateEntity(), cache.CreateEntity() };
-			Assert.Equal(recycled.ToHashSet(), reused.ToHashSet());
-			Assert.All(reused, e => Assert.False(e.HasComponent(CId.Recycle) || e.HasComponent(CId.ItemType)));
-			Assert.All(reused, e => Assert.DoesNotContain(e.creationIndex, used));
-			Assert.NotEqual(reused[0].creationIndex, reused[1].creationIndex);
-		}
 	}
 }

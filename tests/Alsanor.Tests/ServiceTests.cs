@@ -118,8 +118,8 @@ namespace Alsanor.Tests
 	{
 		private const string Me = "{\"id\":\"1001\",\"first_name\":\"Ann\",\"friends\":{\"data\":[{\"id\":\"2002\",\"first_name\":\"Bob\"}]}}";
 
-		// FacebookService and FacebookImageService require each other: the stand-in's AddComponent
-		// recurses until the stack overflows, which would stop the whole run.
+		// FacebookService and FacebookImageService require each other: binding FacebookService adds
+		// each of them once, with the other services they require.
 		[Fact]
 		public void LoggingInRewardsTheUserOnceAndFetchesTheFriendsPlaying()
 		{

@@ -44,7 +44,7 @@ namespace Alsanor.Futurama
             if (round.moves < round.maxMoves)
             {
                 round.gameMode = GameMode.Running;
-                // A companion in the lose state returns to Ready if charged, otherwise Idle.
+                // A companion in the lose state returns to Ready if charged, otherwise Charging.
                 if (companion.state == CompanionState.Lose)
                 {
                     companion.state = companion.chargeLevel < 1

@@ -1,3 +1,4 @@
+using Alsanor.Futurama.GameLogic.Level;
 
 // ReSharper disable once CheckNamespace
 

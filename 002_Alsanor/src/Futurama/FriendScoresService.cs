@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Alsanor.Services.KeyValueStores.UserData;
 
 using UnityEngine;
 

@@ -54,9 +54,6 @@ namespace Alsanor.Futurama
         }
 
         /// <summary>
-        /// Throws. Read from configs instead.
-        /// </summary>
-        /// <summary>
         /// Reads a config that is not loaded up front, such as a world's levels; null if there is none.
         /// </summary>
         public JSONNode GetConfig(string name)

@@ -119,7 +119,7 @@ namespace Alsanor.Futurama
 					float noNotificationFromHour = settings.noNotificationFromHour % 24;
 					float noNotificationToHour = settings.noNotificationToHour % 24;
 
-					// if notification time is in "wrap around" time. like from 18 to 6 AM moments. Re-schedule notification time to min (from) bound
+					// Quiet hours that wrap past midnight, like 18 to 6, start at a negative hour; a notification within them is moved later by their length, past their end.
 					if (noNotificationToHour < noNotificationFromHour)
 					{
 						noNotificationFromHour -= 24;

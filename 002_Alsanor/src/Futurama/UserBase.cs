@@ -8,6 +8,7 @@ using Alsanor.Monads;
 using Alsanor.Modules.Logging;
 using Alsanor.Modules.Logging.Extensions;
 using Alsanor.Services.Identity;
+using Alsanor.Services.Logic;
 using Alsanor.Util;
 using Alsanor.Utils;
 

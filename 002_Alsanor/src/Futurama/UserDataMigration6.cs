@@ -1,3 +1,4 @@
+using Alsanor.Services.Core.Communication;
 using Alsanor.Services.Core.Data;
 using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Mutable;

@@ -1,5 +1,6 @@
 using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Mutable;
+using Alsanor.Services.Core.Communication;
 using Alsanor.Services.Core.Data;
 
 namespace Alsanor.Futurama

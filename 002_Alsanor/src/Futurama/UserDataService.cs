@@ -3,6 +3,7 @@ using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Mutable;
 using Alsanor.Services.Core;
 using Alsanor.Services.Core.Data;
+using Alsanor.Services.Live;
 
 namespace Alsanor.Futurama
 {

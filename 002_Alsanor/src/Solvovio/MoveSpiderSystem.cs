@@ -5,7 +5,7 @@ using Alsanor.Utils;
 namespace Alsanor.Solvovio
 {
     /// <summary>
-    /// Moves a spider onto a neighbouring cage or cave cell, building or upgrading a cage there and
+    /// Moves a spider onto a neighbouring cage or uncovered cell, building or upgrading a cage there and
     /// moving its explode, death and reload behaviour to that cage. With no target it strengthens
     /// the cage on its own cell.
     /// </summary>
@@ -82,7 +82,7 @@ namespace Alsanor.Solvovio
 
         /// <summary>
         /// Returns -1 when there is no target. Cages already at 5 hitpoints or more are used only
-        /// when no other cage or cave cell is free.
+        /// when no other cage or uncovered cell is free.
         /// </summary>
         private int ChooseNeighbor(int index)
         {
