@@ -1,4 +1,4 @@
-// Stand-in for Unity: the Android Java bridge — not available on this machine; every use throws NotSupportedException.
+// Stand-in for Unity: the Android Java bridge — only the store's Java class (UnityBridge.cs) is here; every other use throws NotSupportedException.
 using System;
 
 namespace UnityEngine
@@ -11,19 +11,26 @@ namespace UnityEngine
 
 		protected AndroidJavaObject() { }
 
+		/// <summary>The static methods of the Java class, where this machine has the class.</summary>
+		internal Func<string, object[], object> statics;
+
 		public FieldType Get<FieldType>(string fieldName) => throw NotAvailable(fieldName);
 		public FieldType GetStatic<FieldType>(string fieldName) => throw NotAvailable(fieldName);
 		public void Call(string methodName, params object[] args) => throw NotAvailable(methodName);
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) => throw NotAvailable(methodName);
-		public void CallStatic(string methodName, params object[] args) => throw NotAvailable(methodName);
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => throw NotAvailable(methodName);
+		public void CallStatic(string methodName, params object[] args) => CallStatic<object>(methodName, args);
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => statics != null ? (ReturnType)statics(methodName, args) : throw NotAvailable(methodName);
 		public IntPtr GetRawObject() => throw NotAvailable("GetRawObject");
 		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) { throw NotAvailable("new AndroidJavaClass(" + className + ")"); }
+		public AndroidJavaClass(string className)
+		{
+			if (className != com.alsanor.androidstore.UnityBridge.CLASS_NAME) throw NotAvailable("new AndroidJavaClass(" + className + ")");
+			statics = com.alsanor.androidstore.UnityBridge.CallStatic;
+		}
 	}
 
 	public struct jvalue { }

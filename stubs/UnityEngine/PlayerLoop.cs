@@ -9,7 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	/// <summary>
-	/// The host's side of the engine. <see cref="RunFrame"/> runs one frame in Unity's order: Time advances; Start on
+	/// The host's side of the engine. <see cref="RunFrame"/> runs one frame in Unity's order: Time advances; native messages; Start on
 	/// scripts that have not started; Update; due Invokes; coroutines waiting on null, WaitForSeconds, a Coroutine or an
 	/// AsyncOperation; LateUpdate; coroutines waiting on WaitForEndOfFrame; then the objects passed to Destroy go.
 	/// Only live scripts (enabled, on an active object) take part.
@@ -19,6 +19,8 @@ namespace UnityEngine
 		internal static readonly List<Object> toDestroy = new List<Object>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
+		/// <summary>Messages a native side sent (UnitySendMessage), delivered at the start of the next frame.</summary>
+		internal static readonly List<Action> nativeMessages = new List<Action>();
 
 		internal class Invocation
 		{
@@ -34,6 +36,8 @@ namespace UnityEngine
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			FlushDestroyed();
+			foreach (var send in nativeMessages.ToList())
+				if (nativeMessages.Remove(send)) send();
 			foreach (var mb in Live().Where(m => !m.started).ToList())
 				if (mb.live && !mb.started) { mb.started = true; Messages.Send(mb, "Start"); }
 			Each("FixedUpdate");

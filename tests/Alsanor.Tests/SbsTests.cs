@@ -179,7 +179,7 @@ namespace Alsanor.Tests
 		}
 
 		[Fact]
-		public void APurchaseWhoseReceiptTheServerRefusesGrantsNothing()
+		public void APurchaseTheStoreOrTheServerRefusesGrantsNothing()
 		{
 			var app = App();
 			var tracking = Bind<ITrackingService, TrackingService>(app);
@@ -196,11 +196,20 @@ namespace Alsanor.Tests
 			var shop = app.GetInstance<IShop>();
 
 			payment.RequestProductInfo(new List<ShopBundle>(shop.shopBundles.Values));
-			// The store here takes every payment; only the receipt validation stands in the way.
+			RunUntil(() => !payment.paymentsDisabled);
+			// The store finds none of the products, so it sells nothing.
 			payment.Buy(shop.GetBundleByProductId("currency_small"));
-			RunUntil(() => finished.Count > 0);
-
 			Assert.Equal(new[] { PaymentService.PurchaseResult.Failed }, finished);
+
+			// A payment the store takes (a test's own) still needs the server to accept its receipt.
+			com.alsanor.androidstore.UnityBridge.OfferTestPurchase("{\"productId\":\"currency_small\",\"title\":\"Bucks\",\"description\":\"\","
+				+ "\"price\":\"$0.99\",\"price_amount_micros\":990000,\"price_currency_code\":\"USD\"}", "{\"productId\":\"currency_small\",\"orderId\":\"GPA.1\"}", "signature");
+			payment.RequestProductInfo(new List<ShopBundle>(shop.shopBundles.Values));
+			RunUntil(() => payment.hasProductDetails);
+			payment.Buy(shop.GetBundleByProductId("currency_small"));
+			RunUntil(() => finished.Count > 1);
+
+			Assert.Equal(new[] { PaymentService.PurchaseResult.Failed, PaymentService.PurchaseResult.Failed }, finished);
 			Assert.Equal(currency, user.currency);
 			Assert.Null(payment.bundleToPurchase);
 			Assert.False(tracking.playerIsPayer);

@@ -7,8 +7,8 @@ using Product = Alsanor.Services.InAppPurchase.Product;
 namespace BackendData
 {
 	/// <summary>
-	/// Puts a store listener on the store of this platform: Google Play on Android, the stub store
-	/// everywhere else. Every product load ends in OnInitialized or OnInitializedFailed. A paid
+	/// Puts a store listener on the Google Play store, the store the game starts on every
+	/// platform. Every product load ends in OnInitialized or OnInitializedFailed. A paid
 	/// purchase goes to ProcessPurchase, and the store finishes it only when ProcessPurchase says
 	/// Complete or ConfirmPendingPurchase is called for its product; an unconfirmed purchase stays
 	/// pending with the store.
@@ -54,10 +54,6 @@ namespace BackendData
 		/// </summary>
 		private static IStore CreateStore()
 		{
-			if (Application.platform != RuntimePlatform.Android)
-			{
-				return new StubStore(STORE_GAME_OBJECT_NAME);
-			}
 			var store = new GooglePlayStore(STORE_GAME_OBJECT_NAME);
 			new GameObject(STORE_GAME_OBJECT_NAME).AddComponent<GooglePlayStoreBehaviour>().store = store;
 			return store;
@@ -117,7 +113,7 @@ namespace BackendData
 		}
 
 		/// <summary>
-		/// A store that finishes a purchase without asking first (the stub store) has it reported
+		/// A store that finishes a purchase without asking first has it reported
 		/// to ProcessPurchase here, with no receipt.
 		/// </summary>
 		private void OnTransactionSucceeded(string productId)
