@@ -1,15 +1,18 @@
-// Stand-in for the SBS server: answers the client's requests in this process; users, key-value buckets with entity tags, Facebook links and identity passports are kept as JSON files in a folder, configs are served from the configs folder, payment receipts are always refused, error and tracking reports are dropped.
+// Stand-in for the SBS server: answers the client's HTTP requests on a loopback address (System.Net.HttpListener); users, key-value buckets with entity tags, Facebook links and identity passports are kept as JSON files in a folder, configs are served from the configs folder, payment receipts are always refused, error and tracking reports are dropped.
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading;
 
 namespace SbsServer
 {
 	/// <summary>
-	/// The backend's answers: Handle takes one request and gives status, entity tag and body.
+	/// The backend: Start listens at a prefix such as http://127.0.0.1:5000/sbs/ and answers each
+	/// request there with status, entity tag and body, until Stop.
 	/// </summary>
 	public static class LocalSbsServer
 	{
@@ -24,12 +27,75 @@ namespace SbsServer
 		/// </summary>
 		public static string ConfigDirectory = Environment.GetEnvironmentVariable("SBS_CONFIG_DIR") ?? Path.Combine("..", "..", "configs");
 
+		/// <summary>
+		/// Request header naming the caller's user id.
+		/// </summary>
+		public const string USER_ID_HEADER = "X-Sbs-User-Id";
+
 		private static readonly object _lock = new object();
+		private static HttpListener _listener;
+
+		public static void Start(string prefix)
+		{
+			_listener = new HttpListener();
+			_listener.Prefixes.Add(prefix);
+			_listener.Start();
+			HttpListener listener = _listener;
+			int basePathLength = new Uri(prefix).AbsolutePath.TrimEnd('/').Length;
+			new Thread(() => Serve(listener, basePathLength)) { IsBackground = true }.Start();
+		}
+
+		public static void Stop()
+		{
+			_listener.Close();
+		}
+
+		/// <summary>
+		/// Answers one request at a time until the listener is closed; a request it cannot read gets
+		/// 500. Entity tags go out quoted, as HTTP has them, and come back in If-Match or If-None-Match.
+		/// </summary>
+		private static void Serve(HttpListener listener, int basePathLength)
+		{
+			while (true)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = listener.GetContext();
+				}
+				catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+				{
+					return;
+				}
+				HttpListenerRequest request = context.Request;
+				string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+				string eTag = request.Headers[request.HttpMethod == "GET" ? "If-None-Match" : "If-Match"];
+				(int Status, string ETag, string Body) answer;
+				try
+				{
+					answer = Handle(request.HttpMethod, request.RawUrl.Substring(basePathLength), request.Headers[USER_ID_HEADER], eTag == null ? null : eTag.Trim('"'), body);
+				}
+				catch (Exception e)
+				{
+					answer = (500, null, e.Message);
+				}
+				context.Response.StatusCode = answer.Status;
+				if (answer.ETag != null)
+				{
+					context.Response.Headers["ETag"] = "\"" + answer.ETag + "\"";
+				}
+				byte[] bytes = Encoding.UTF8.GetBytes(answer.Body);
+				context.Response.ContentType = "application/json";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+		}
 
 		/// <summary>
 		/// eTag is If-Match for writes and If-None-Match for reads; userId is the caller.
 		/// </summary>
-		public static (int Status, string ETag, string Body) Handle(string method, string pathAndQuery, string userId, string eTag, string body)
+		private static (int Status, string ETag, string Body) Handle(string method, string pathAndQuery, string userId, string eTag, string body)
 		{
 			string[] parts = pathAndQuery.Split(new[] { '?' }, 2);
 			string query = parts.Length > 1 ? parts[1] : string.Empty;

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using Xunit;
 
@@ -10,7 +12,8 @@ namespace Alsanor.Tests
 {
 	/// <summary>
 	/// Every test run keeps the game's persistent data (credentials, entity tags, PlayerPrefs) and the SBS server's
-	/// data in a temporary folder of its own, removed when the run ends.
+	/// data in a temporary folder of its own, removed when the run ends. The SBS server answers on a free loopback
+	/// port, where SBS_BASE_URL points the game's client.
 	/// </summary>
 	internal static class TestRunFolder
 	{
@@ -20,8 +23,15 @@ namespace Alsanor.Tests
 			string dir = Directory.CreateTempSubdirectory("alsanor-run").FullName;
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dir, "persistent"));
 			Environment.SetEnvironmentVariable("SBS_SERVER_DIR", Path.Combine(dir, "sbs-server"));
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			string baseUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/sbs";
+			probe.Stop();
+			SbsServer.LocalSbsServer.Start(baseUrl + "/");
+			Environment.SetEnvironmentVariable("SBS_BASE_URL", baseUrl);
 			AppDomain.CurrentDomain.ProcessExit += (sender, args) =>
 			{
+				SbsServer.LocalSbsServer.Stop();
 				try
 				{
 					Directory.Delete(dir, true);

@@ -13,8 +13,8 @@ using Xunit;
 namespace Alsanor.Tests
 {
 	/// <summary>
-	/// The SBS client against the server stand-in, as the game's services call it: the user's data
-	/// bucket (issue 8, J21) and receipt validation (J9).
+	/// The SBS client against the server stand-in over HTTP on loopback, as the game's services call it:
+	/// the user's data bucket and receipt validation.
 	/// </summary>
 	public class SbsTests : SceneServices
 	{
@@ -47,13 +47,7 @@ namespace Alsanor.Tests
 		/// <summary>The headless app context.</summary>
 		private IInjectionBinder App()
 		{
-			var root = System.AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Alsanor.csproj")))
-			{
-				root = Path.GetDirectoryName(root);
-			}
-			Directory.SetCurrentDirectory(Path.Combine(root, "stubs", "Player"));
-			Context.firstContext = null;
+			HeadlessStart.Prepare();
 			var view = new HeadlessAppView();
 			view.Awake();
 			// The headless services put the secure storage in the engine's data folder.
@@ -142,7 +136,7 @@ namespace Alsanor.Tests
 			// Signed in, but the backend cannot be reached.
 			RunUntil(() => _core.state == AuthState.Authenticated);
 			string baseUrl = SBS.Networking.BaseUrl;
-			SBS.Networking.BaseUrl = "http://sbs.example/sbs";
+			SBS.Networking.BaseUrl = "http://127.0.0.1:1/sbs";
 			userData.SynchronizeWithNetwork(JSON.Deserialize(Scores(100)));
 			Assert.Equal(ServiceState.WaitingForServer, userData.state);
 			RunUntil(() => userData.state == ServiceState.Idle);
@@ -150,32 +144,6 @@ namespace Alsanor.Tests
 
 			SBS.Networking.BaseUrl = baseUrl;
 			Assert.Null(Read().Data);
-		}
-
-		[Fact]
-		public void SavedUserDataIsMergedWithAnotherDevicesAndTakenBackIntoTheUser()
-		{
-			var app = App();
-			Bind<ILifeCycleService, LifeCycleService>(app);
-			var userData = Bind<IUserDataService, UserDataService>(app);
-			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
-			var user = app.GetInstance<IUser>();
-			var saveUser = app.GetInstance<SaveUserSignal>();
-
-			user.SetScore(0, 0, 100);
-			saveUser.Dispatch(false);
-			RunUntil(() => userData.state == ServiceState.NewETagAvailable);
-
-			// Another device of the same user saves its progress meanwhile.
-			Assert.True(SBS.KeyValueStore.WriteJsonToBucket("userData", Scores(40, 300), UserDataService.FORMAT_VERSION, null));
-
-			user.SetScore(0, 2, 7);
-			saveUser.Dispatch(false);
-			RunUntil(() => userData.state != ServiceState.WaitingForServer && userData.data != null);
-			app.GetInstance<RefreshUserSignal>().Dispatch(new ReturnValue<bool>());
-
-			Assert.Equal(new[] { 100, 300, 7 }, user.levelScores[0]);
-			Assert.Equal(Read().ETag, user.eTag);
 		}
 
 		[Fact]

@@ -20,8 +20,7 @@ namespace Alsanor.Services.Authentication
 
 		/// <summary>
 		/// True once the backend accepted the credentials. A request that gets no answer throws
-		/// SbsNetworkingRequestFailedException; the local backend answers at once, so the timeout
-		/// never runs out.
+		/// SbsNetworkingRequestFailedException.
 		/// </summary>
 		public bool Authenticate(int timeoutSeconds)
 		{

@@ -1,11 +1,14 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Text;
 using Alsanor.Services.Core.Exceptions;
 
 namespace Alsanor.Services.Core.Network
 {
 	/// <summary>
-	/// Sends requests to the backend at BaseUrl. Only an address on this machine is served, by the
-	/// local SBS server; any other address fails as unreachable.
+	/// Sends requests to the backend at BaseUrl over HTTP; an address that gives no answer fails as
+	/// unreachable.
 	/// </summary>
 	public class SbsNetworking : ISbsNetworking
 	{
@@ -13,6 +16,11 @@ namespace Alsanor.Services.Core.Network
 		/// Environment setting that gives the backend address.
 		/// </summary>
 		public const string BASE_URL_SETTING = "SBS_BASE_URL";
+		/// <summary>
+		/// Request headers naming the caller and carrying the signature of a signed request.
+		/// </summary>
+		public const string USER_ID_HEADER = "X-Sbs-User-Id";
+		public const string SIGNATURE_HEADER = "X-Sbs-Signature";
 		public const string DEFAULT_BASE_URL = "http://127.0.0.1/sbs";
 
 		private readonly SbsCore _core;
@@ -34,11 +42,6 @@ namespace Alsanor.Services.Core.Network
 
 		public SbsResponse SendRequest(SbsRequest sbsRequest)
 		{
-			Uri baseUri;
-			if (!Uri.TryCreate(BaseUrl, UriKind.Absolute, out baseUri) || !baseUri.IsLoopback)
-			{
-				throw new SbsNetworkingRequestFailedException("SBS backend at " + BaseUrl + " is not available: only an address on this machine is served");
-			}
 			string path = sbsRequest.Query == null ? sbsRequest.Path : sbsRequest.Path + "?" + sbsRequest.Query;
 			SbsResponse cached = sbsRequest.Method == HttpMethod.GET && UseRequestCache ? RequestCache.Get(path) : null;
 			string eTag = sbsRequest.Method == HttpMethod.GET
@@ -49,8 +52,38 @@ namespace Alsanor.Services.Core.Network
 				_core.SigningHandler.Sign(sbsRequest, _core.Credentials);
 			}
 
-			var answer = global::SbsServer.LocalSbsServer.Handle(sbsRequest.Method.ToString(), path, _core.Credentials.user_id, eTag, sbsRequest.Body);
-			SbsResponse response = new SbsResponse { StatusCode = answer.Status, ETag = answer.ETag, Body = answer.Body };
+			SbsResponse response;
+			try
+			{
+				HttpWebRequest request = (HttpWebRequest)WebRequest.Create(BaseUrl + path);
+				request.Method = sbsRequest.Method.ToString();
+				if (eTag != null)
+				{
+					request.Headers[sbsRequest.Method == HttpMethod.GET ? "If-None-Match" : "If-Match"] = eTag;
+				}
+				if (_core.Credentials.user_id != null)
+				{
+					request.Headers[USER_ID_HEADER] = _core.Credentials.user_id;
+				}
+				if (sbsRequest.Signature != null)
+				{
+					request.Headers[SIGNATURE_HEADER] = sbsRequest.Signature;
+				}
+				if (sbsRequest.Body != null)
+				{
+					byte[] body = Encoding.UTF8.GetBytes(sbsRequest.Body);
+					request.ContentType = "application/json";
+					using (Stream stream = request.GetRequestStream())
+					{
+						stream.Write(body, 0, body.Length);
+					}
+				}
+				response = Read(request);
+			}
+			catch (WebException e)
+			{
+				throw new SbsNetworkingRequestFailedException("SBS backend at " + BaseUrl + " is not available: " + e.Message);
+			}
 
 			LastResponseTimestamp = DateTime.UtcNow;
 			LastResponseDeviceTimeUtc = DateTime.UtcNow;
@@ -65,6 +98,27 @@ namespace Alsanor.Services.Core.Network
 				RequestCache.Put(path, response);
 			}
 			return response;
+		}
+
+		/// <summary>
+		/// Status, entity tag and body of the answer; an error status is an answer too.
+		/// </summary>
+		private static SbsResponse Read(HttpWebRequest request)
+		{
+			HttpWebResponse answer;
+			try
+			{
+				answer = (HttpWebResponse)request.GetResponse();
+			}
+			catch (WebException e) when (e.Response != null)
+			{
+				answer = (HttpWebResponse)e.Response;
+			}
+			using (answer)
+			using (StreamReader reader = new StreamReader(answer.GetResponseStream(), Encoding.UTF8))
+			{
+				return new SbsResponse { StatusCode = (int)answer.StatusCode, ETag = answer.Headers["ETag"], Body = reader.ReadToEnd() };
+			}
 		}
 
 		/// <summary>
