@@ -1,4 +1,4 @@
-// Stand-in for Unity: the social platform (no one is signed in here) and WWW downloads (not available here).
+// Stand-in for Unity: the social platform (no one is signed in here) and WWW downloads and posts (not available here).
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -40,9 +40,16 @@ namespace UnityEngine
 			Debug.LogWarning("WWW: downloads are not available here: " + url);
 		}
 
+		/// <summary>A post of the data to the address: not available here either.</summary>
+		public WWW(string url, byte[] postData) : this(url) { }
+
 		public override bool keepWaiting => false;
 
 		public byte[] bytes => new byte[0];
+
+		public string text => string.Empty;
+
+		public string error => "no network here";
 
 		public void Dispose() { }
 	}

@@ -89,15 +89,16 @@ namespace Alsanor.Futurama
 		{
 			_syncsRunning++;
 			bool complete = true;
-			string manifestText = CDN.LocalCdn.GetManifest(string.Format(CDNServiceConstant.MANIFEST_BASE_URL, directory + "/" + CDNServiceConstant.MANIFEST_FILE_NAME));
-			if (manifestText == null)
+			WWW manifest = new WWW(string.Format(CDNServiceConstant.MANIFEST_BASE_URL, directory + "/" + CDNServiceConstant.MANIFEST_FILE_NAME));
+			yield return manifest;
+			if (manifest.error != null)
 			{
-				Log.WarningFormat("CDN : MANIFEST OF {0} NOT AVAILABLE", directory);
+				Log.WarningFormat("CDN : MANIFEST OF {0} NOT AVAILABLE: {1}", directory, manifest.error);
 				complete = false;
 			}
 			else
 			{
-				foreach (var pair in JSON.Deserialize<CDNManifest>(manifestText))
+				foreach (var pair in JSON.Deserialize<CDNManifest>(manifest.text))
 				{
 					var latest = Latest(pair.Value);
 					List<CDNManifest.VersionEntry> local;
@@ -112,7 +113,9 @@ namespace Alsanor.Futurama
 					byte[] file = null;
 					for (int attempt = 0; file == null && attempt <= maxRetries; attempt++)
 					{
-						file = CDN.LocalCdn.GetFile(latest.url.Contains("://") ? latest.url : string.Format(CDNServiceConstant.ASSET_BASE_URL, directory) + "/" + latest.url);
+						WWW download = new WWW(latest.url.Contains("://") ? latest.url : string.Format(CDNServiceConstant.ASSET_BASE_URL, directory) + "/" + latest.url);
+						yield return download;
+						file = download.error == null ? download.bytes : null;
 					}
 					if (file == null)
 					{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -242,9 +243,15 @@ namespace Alsanor.Futurama
 		/// </summary>
 		private void Post(string callId, Dictionary<string, object> parameters)
 		{
-			if (!Alsanor.Tracking.Tracking.Send(callId, AddPlayerData(parameters)))
+			StartCoroutine(Post(callId, Alsanor.Tracking.Tracking.Send(callId, AddPlayerData(parameters))));
+		}
+
+		private IEnumerator Post(string callId, WWW post)
+		{
+			yield return post;
+			if (post.error != null)
 			{
-				Log.Warning("TRACKING : CALL " + callId + " NOT TAKEN BY THE COLLECTOR");
+				Log.Warning("TRACKING : CALL " + callId + " NOT TAKEN BY THE COLLECTOR: " + post.error);
 			}
 		}
 

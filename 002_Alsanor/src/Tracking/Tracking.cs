@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using Alsanor.Foundation.Json;
 using Alsanor.Tracking.Parameters;
+using UnityEngine;
 
 namespace Alsanor.Tracking
 {
@@ -40,9 +42,10 @@ namespace Alsanor.Tracking
 
 		/// <summary>
 		/// Posts one call to the collector: its id and data, the SBS user id and the parameters of
-		/// every provider. Gives false when the collector did not take it.
+		/// every provider. The post is done when the returned request is; its error is set when the
+		/// collector did not take it.
 		/// </summary>
-		public static bool Send(string callId, Dictionary<string, object> data)
+		public static WWW Send(string callId, Dictionary<string, object> data)
 		{
 			var call = new Dictionary<string, object>(data);
 			call["call"] = callId;
@@ -54,8 +57,7 @@ namespace Alsanor.Tracking
 					provider.AddParametersTo(call);
 				}
 			}
-			int status = global::TrackingCollector.LocalTrackingCollector.Post(collectorUrl, JSON.Serialize(call));
-			return status >= 200 && status < 300;
+			return new WWW(collectorUrl, Encoding.UTF8.GetBytes(JSON.Serialize(call)));
 		}
 	}
 }
