@@ -13,7 +13,7 @@ using Xunit;
 namespace Alsanor.Tests
 {
 	/// <summary>
-	/// J1: the headless app context starts in Awake, its async chain binds everything and
+	/// The headless app context starts in Awake, its async chain binds everything and
 	/// StartHeadlessApp mediates the view and sends "!Init" to the UI flow.
 	/// </summary>
 	public class StartAppTests
@@ -34,7 +34,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// The game's mediator layer and the teardown of a game context (frameworks.md §3.3 step 7):
+	/// The game's mediator layer and the teardown of a game context:
 	/// the app mediates the game's container view; leaving the game's screen removes the game, after
 	/// which the shared frame signal no longer reaches the game context's commands.
 	/// </summary>
@@ -107,8 +107,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// Issue 5: the board's systems as the running phases execute them on each frame, and entities
-	/// recycled through the game's cache.
+	/// The board's systems as the running phases execute them on each frame.
 	/// </summary>
 	public class BoardSystemsTests
 	{

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Alsanor.Tests
 {
-	/// <summary>The job "read the configs": what the game's models hold after RefreshFromConfig.</summary>
+	/// <summary>Reading the configs: what the game's models hold after RefreshFromConfig.</summary>
 	public class ConfigTests
 	{
 		private readonly IInjectionBinder _app = HeadlessApp.Start(0);
@@ -86,7 +86,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// The job "keep the player's progress": what HandleMatchEnd saves, written by the user data service as
+	/// Keeping the player's progress: what HandleMatchEnd saves, written by the user data service as
 	/// SaveUser does and read back as InitUser does, and old saves brought up by the user data migrations.
 	/// </summary>
 	public class UserDataTests : SceneServices
@@ -172,7 +172,7 @@ namespace Alsanor.Tests
 		}
 	}
 
-	/// <summary>The job "lives": the refill on SlowUpdate and the life a lost level takes.</summary>
+	/// <summary>Lives: the refill on SlowUpdate and the life a lost level takes.</summary>
 	public class LivesTests
 	{
 		private readonly IInjectionBinder _app = HeadlessApp.Start(0);

@@ -70,7 +70,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J11: a rewarded video through the game's VideoAdsService over the Fyber stand-in; the
+	/// A rewarded video through the game's VideoAdsService over the Fyber stand-in; the
 	/// reward goes to HandleVideoAdsReward as AddLivesMediator.OnWatchVideo sends it.
 	/// </summary>
 	public class VideoAdsTests : ServiceTest
@@ -112,7 +112,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J14: Facebook connect through the game's FacebookService over the Facebook stand-in.
+	/// Facebook connect through the game's FacebookService over the Facebook stand-in.
 	/// </summary>
 	public class FacebookConnectTests : ServiceTest
 	{
@@ -161,7 +161,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J17: local notifications scheduled by SetNotifications when the app goes to the background,
+	/// Local notifications scheduled by SetNotifications when the app goes to the background,
 	/// through the game's NotificationService over the VoxelBusters stand-in.
 	/// </summary>
 	public class NotificationTests : ServiceTest
