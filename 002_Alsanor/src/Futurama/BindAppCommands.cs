@@ -80,6 +80,8 @@ namespace Alsanor.Futurama
 			commandBinder.Bind<BuyClimberContinueSignal>().To<BuyClimberContinue>().Pooled();
 			commandBinder.Bind<BuyBoostsSignal>().To<BuyBoosts>().Pooled();
 			commandBinder.Bind<BuyBundleSignal>().To<BuyBundle>().Pooled();
+			commandBinder.Bind<BuyCardSignal>().To<BuyCard>().Pooled();
+			commandBinder.Bind<BuyCardPackSignal>().To<BuyCardPack>().Pooled();
 			commandBinder.Bind<CheckForStarterPackSignal>().To<CheckForStarterPack>().Pooled();
 			commandBinder.Bind<UnlockBoostsSignal>().To<UnlockBoosts>().Pooled();
 

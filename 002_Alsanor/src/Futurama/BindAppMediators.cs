@@ -95,6 +95,7 @@ namespace Alsanor.Futurama
 			mediatorMap.Register<IClaimCardsView, ClaimCardsMediator>();
 			mediatorMap.Register<IClaimRewardsView, ClaimRewardsMediator>();
 			mediatorMap.Register<ICardDetailsView, CardDetailsMediator>();
+			mediatorMap.Register<IAddCardsView, AddCardsMediator>();
 			mediatorMap.Register<IShipSelectorView, ShipSelectorMediator>();
 			mediatorMap.Register<IFacebookLoginPopupView, FacebookLoginPopupMediator>();
 			mediatorMap.Register<ISendRequestsView, SendRequestsMediator>();
