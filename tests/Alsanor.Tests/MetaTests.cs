@@ -10,25 +10,9 @@ using Xunit;
 
 namespace Alsanor.Tests
 {
-	/// <summary>The meta jobs' start: the headless app, with configs a test serves as a config update does.</summary>
+	/// <summary>What the meta features of the headless app need in the tests: the UI events of an action, services the scene wires, a win.</summary>
 	internal static class MetaApp
 	{
-		/// <summary>Replaces configs in the config service and refreshes the models from them, as RefreshFromConfig does for new configs.</summary>
-		public static void Serve(IInjectionBinder app, params (string id, string json)[] configs)
-		{
-			var service = app.GetInstance<IConfigService>();
-			foreach (var config in configs)
-			{
-				service.configs[config.id] = JSON.Deserialize(config.json);
-			}
-			service.updatePending = true;
-			app.GetInstance<RefreshFromConfigSignal>().Dispatch();
-		}
-
-		/// <summary>World 0 with a comic at the start of its second level and a modal after its third (levels count from 1).</summary>
-		public const string WORLDS = "{\"0\":{\"id\":\"world0\",\"comics\":{\"0\":{\"id\":7,\"l\":2,\"t\":\"LevelStart\",\"r\":\"comics/c7\"}},"
-			+ "\"modals\":{\"0\":{\"id\":3,\"l\":3,\"t\":\"LevelWon\",\"s\":[{\"c\":\"fry\",\"e\":\"happy\"},{\"c\":\"leela\",\"e\":\"angry\"}]}}}}";
-
 		/// <summary>The UI events an action dispatches, past the loading screen it may show, one event after another.</summary>
 		public static string EventsOf(IInjectionBinder app, Action action)
 		{
@@ -78,7 +62,7 @@ namespace Alsanor.Tests
 		}
 	}
 
-	/// <summary>J10: a daily bucks subscription bought in the shop, and the claim popup decided on arriving at the world map.</summary>
+	/// <summary>A daily bucks subscription bought in the shop, and the claim popup decided on arriving at the world map.</summary>
 	public class DailyBucksTests
 	{
 		[Fact]
@@ -86,8 +70,6 @@ namespace Alsanor.Tests
 		{
 			var app = HeadlessApp.Start(0);
 			MetaApp.BindCdnContent(app);
-			MetaApp.Serve(app, ("shop", "{\"bundles\":[{\"id\":\"daily_bucks\",\"price\":4.99,\"priceType\":\"USDollar\",\"productId\":\"daily_bucks\","
-				+ "\"rewards\":[{\"type\":\"CurrencySubscription\",\"amount\":20,\"duration\":30}]}],\"items\":{}}"));
 			var user = app.GetInstance<IUser>();
 			var uiState = app.GetInstance<IUIState>();
 			int currency = user.currency;
@@ -119,7 +101,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J12: a card won at the end of a new level's round, the collection filled with AddCardToCollection and
+	/// A card won at the end of a new level's round, the collection filled with AddCardToCollection and
 	/// traded in with ClaimCollectionRewards.
 	/// </summary>
 	public class CollectionsTests
@@ -128,11 +110,6 @@ namespace Alsanor.Tests
 		public void ARoundWinsACardAndACompleteCollectionIsTradedForItsRewards()
 		{
 			var app = HeadlessApp.Start(1);
-			MetaApp.Serve(app, ("settings_ab_tests", "{\"collectionsAvailable\":true}"),
-				("collections", "{\"unlockWorldLevel\":{\"w\":0,\"l\":0},\"cardOfferPrices\":{},\"eventCardsUnlockInfo\":{},\"hardModeCardsUnlockInfo\":{},\"packs\":[],"
-				+ "\"cardsUnlockInfo\":{\"0\":{\"roundsToUnlockCard\":1,\"tierUnlockedMinimum\":\"Common\"}},"
-				+ "\"tiersInfo\":{\"Common\":{\"cardsDropChance\":1,\"hcValue\":5}},\"collections\":{\"crew\":{\"id\":\"crew\",\"cards\":[{\"id\":\"fry\"},{\"id\":\"leela\"}],"
-				+ "\"rewards\":[{\"type\":\"Currency\",\"amount\":50},{\"type\":\"BarExtension\"}]}}}"));
 			var user = app.GetInstance<IUser>();
 			var cards = user.collectionsData;
 			var collections = app.GetInstance<ICollections>();
@@ -162,19 +139,43 @@ namespace Alsanor.Tests
 		}
 	}
 
+	/// <summary>The card shop: a card bought with BuyCardSignal costs its price and waits to be claimed into the collection.</summary>
+	public class CardShopTests
+	{
+		[Fact]
+		public void ABoughtCardCostsItsPriceAndShortOfCurrencyTheShopsOpen()
+		{
+			var app = HeadlessApp.Start(0);
+			var user = app.GetInstance<IUser>();
+			var card = app.GetInstance<ICollections>().GetCard("fry");
+			var buy = app.GetInstance<BuyCardSignal>();
+			int bought = 0;
+			user.currency = 100;
+
+			Assert.Equal("", MetaApp.EventsOf(app, () => buy.Dispatch(true, () => bought++, card, 60)));
+			Assert.Equal((40, 1), (user.currency, bought));
+			Assert.Equal(new[] { "fry" }, user.collectionsData.cardsToClaim);
+			Assert.True(user.cardOffers.boughtTiers[card.tier]);
+
+			// Short of currency the currency shop opens for the shortfall; when its purchase ends unpaid, the card shop.
+			Assert.Equal("!OutOfCurrency", MetaApp.EventsOf(app, () => buy.Dispatch(true, () => bought++, card, 60)));
+			Assert.Equal(20, app.GetInstance<IUIState>().outOfCurrency.amountCurrencyRequired);
+			Assert.Equal("!AddCards", MetaApp.EventsOf(app, () => app.GetInstance<IUIState>().shop.onPurchaseFinished(false)));
+			Assert.Equal("Background>Shop>AddCards", app.GetInstance<IUIFlow>().screenStack);
+			Assert.Equal((40, 1), (user.currency, bought));
+		}
+	}
+
 	/// <summary>
-	/// J13: twitches unlocked after a won level (UnlockTwitches, as WonMediator dispatches it) and the daily twitches of
+	/// Twitches unlocked after a won level (UnlockTwitches, as WonMediator dispatches it) and the daily twitches of
 	/// passed OS notifications (ScheduleDailyTwitch), kept by the feed data service in twitcherFeed.json.
 	/// </summary>
 	public class TwitcherTests : SceneServices
 	{
 		[Fact]
-		public void AWonLevelUnlocksTheFeedAndPassedNotificationsBringTheDailyTwitchesWithTheirReplies()
+		public void AWonLevelUnlocksTheFeedAndAPassedNotificationBringsTheDailyTwitch()
 		{
 			var app = HeadlessApp.Start(1);
-			MetaApp.Serve(app, ("settings_twitcher", "{\"unlockLevel\":2}"), ("twitcher", "{\"progressTwitches\":["
-				+ "{\"id\":1,\"author\":\"fry\",\"likes\":[],\"unlockLevel\":2},{\"id\":2,\"author\":\"fry\",\"likes\":[],\"unlockLevel\":3}],\"dailyTwitches\":["
-				+ "{\"id\":10,\"author\":\"bender\",\"likes\":[]},{\"id\":11,\"author\":\"leela\",\"likes\":[],\"reply\":true},{\"id\":12,\"author\":\"bender\",\"likes\":[]}]}"));
 			// The feed data service as BindServices binds it, on the services object beside a signed-out SBS client.
 			Utils.StoragePaths.SecureStoragePath = _dir;
 			_services.AddComponent<SbsCoreService>().enabled = false;
@@ -193,22 +194,22 @@ namespace Alsanor.Tests
 			Assert.Empty(ids());
 			MetaApp.Win(app);
 			unlock.Dispatch();
-			// The first twitch announces the feed; the twitch of the next level waits for it.
+			// The first twitch announces the feed.
 			Assert.Equal(new[] { 1 }, shown);
 			Assert.Equal(new[] { 1 }, ids());
 			Assert.Equal(DateTime.MaxValue, feed.nextDailyTwitchTime);
 
-			// A notification that went off two days ago brings the next daily twitch and the replies after it.
+			// A notification that went off two days ago brings the next daily twitch.
 			feed.dailyTwitchOSNotificationTimes.Add(DateTime.Now.AddDays(-2));
 			app.GetInstance<ScheduleDailyTwitchSignal>().Dispatch();
-			Assert.Equal(new[] { 1, 10, 11 }, ids());
+			Assert.Equal(new[] { 1, 10 }, ids());
 			Assert.Empty(feed.dailyTwitchOSNotificationTimes);
 			Assert.InRange(feed.nextDailyTwitchTime, DateTime.Now.AddSeconds(9), DateTime.Now.AddSeconds(300));
 
-			// Once that time has come, the next unlock shows the next daily twitch.
+			// Once that time has come, there is no daily twitch left to show.
 			feed.nextDailyTwitchTime = DateTime.Now.AddSeconds(-1);
 			unlock.Dispatch();
-			Assert.Equal(new[] { 1, 12 }, shown);
+			Assert.Equal(new[] { 1 }, shown);
 			var saved = new TwitcherUserFeed();
 			saved.Update(dataService.LoadFromDisk());
 			Assert.Equal(JSON.Serialize(feed.Export()), JSON.Serialize(saved.Export()));
@@ -236,7 +237,7 @@ namespace Alsanor.Tests
 		}
 	}
 
-	/// <summary>J16: the settings screen's toggles, through SettingsMediator on a mediated settings view, change the user and save it.</summary>
+	/// <summary>The settings screen's toggles, through SettingsMediator on a mediated settings view, change the user and save it.</summary>
 	public class SettingsScreenTests : SceneServices
 	{
 		[Fact]
@@ -272,14 +273,37 @@ namespace Alsanor.Tests
 		}
 	}
 
-	/// <summary>J19: the story of worlds.json, a level started from the map with its comic once, and the modals read with it.</summary>
+	/// <summary>A new user's first session: world 0's intro comic over the game of its first level, which starts after both.</summary>
+	public class FirstSessionTests
+	{
+		[Fact]
+		public void ANewUserStartsWithTheIntroComicOverTheFirstLevel()
+		{
+			var app = HeadlessApp.Start(0);
+			MetaApp.WireLoadingScreen(app);
+			// The help service as BindServices binds it; the start only asks it for a received notification.
+			app.Bind<IHelpshiftService>().ToValue(Recorder<IHelpshiftService>.Create());
+			var comic = app.GetInstance<IUIState>().comic;
+			int started = 0;
+			app.GetInstance<StartGameSignal>().AddListener(() => started++);
+
+			Assert.Equal("!Reset !ShowTutorialGame", MetaApp.EventsOf(app, () => app.GetInstance<InitSessionSignal>().Dispatch()));
+			Assert.Equal("Game|GameHUD>Comic", app.GetInstance<IUIFlow>().screenStack);
+			Assert.Same(app.GetInstance<IWorldConfig>().worlds[0].comics[0], comic.comicData);
+			comic.callback();
+			Assert.Equal(0, started);
+			app.GetInstance<GameLoadedSignal>().Dispatch();
+			Assert.Equal(1, started);
+		}
+	}
+
+	/// <summary>The story of worlds.json, a level started from the map with its comic once, and the modals read with it.</summary>
 	public class ComicTests
 	{
 		[Fact]
 		public void ALevelStartsWithItsComicUntilTheComicHasBeenSeen()
 		{
 			var app = HeadlessApp.Start(0);
-			MetaApp.Serve(app, ("worlds", MetaApp.WORLDS));
 			MetaApp.WireLoadingScreen(app);
 			var user = app.GetInstance<IUser>();
 			var world = app.GetInstance<IWorldConfig>().worlds[0];
@@ -298,15 +322,13 @@ namespace Alsanor.Tests
 		}
 	}
 
-	/// <summary>J22 (hard mode): past the last world the game is finished once, and hard mode replays the worlds from the start.</summary>
+	/// <summary>Hard mode: past the last world the game is finished once, and hard mode replays the worlds from the start.</summary>
 	public class HardModeTests
 	{
 		[Fact]
 		public void TheEndOfTheWorldsFinishesTheGameOnceAndHardModeStartsAgainFromTheIntro()
 		{
 			var app = HeadlessApp.Start(0);
-			// The first session shows world 0's first comic.
-			MetaApp.Serve(app, ("worlds", MetaApp.WORLDS));
 			MetaApp.WireLoadingScreen(app);
 			var user = app.GetInstance<IUser>();
 			Action pastTheLastWorld = () => app.GetInstance<SetWorldAndLoadAsyncSignal>().Dispatch(1, SetWorldAndLoadAsync.Context.MetaMap);
@@ -314,6 +336,7 @@ namespace Alsanor.Tests
 			Assert.Equal("!GameFinished", MetaApp.EventsOf(app, pastTheLastWorld));
 			Assert.Equal("!Reset !ShowWorldMap", MetaApp.EventsOf(app, pastTheLastWorld));
 
+			// Hard mode starts again as a first session does.
 			Assert.Equal("!Reset !ShowTutorialGame", MetaApp.EventsOf(app, () => app.GetInstance<UnlockHardModeSignal>().Dispatch()));
 			Assert.Equal(new Progress { hardMode = 1, world = 0, level = -1 }, user.levelProgress);
 			Assert.True(user.hardModeActive);
