@@ -13,6 +13,7 @@ namespace Alsanor.Player
 		const float FRAME = 1f / 60f;
 		const float SLOW_UPDATE_INTERVAL = 0.2f;
 		const int MAX_FRAMES_TO_INPUT = 60 * 60;
+		const int FRAMES_WAITING = 60;
 
 		float _slowDelay;
 
@@ -39,13 +40,19 @@ namespace Alsanor.Player
 			game = ((CrossContext)gameView.context).injectionBinder;
 		}
 
-		/// <summary>Runs frames until the board waits for input; false if it does not within a minute of game time.</summary>
+		/// <summary>
+		/// Runs frames until the board has waited for input for a second, as the engine runs frames while the
+		/// player looks (a tutorial's shown move starts by itself after a delay); false if it does not within a
+		/// minute of game time.
+		/// </summary>
 		public bool RunUntilInput()
 		{
 			var phases = game.GetInstance<IGamePhases>();
+			int waiting = 0;
 			for (int i = 0; i < MAX_FRAMES_TO_INPUT; i++)
 			{
-				if (phases.currentType == PhaseType.ReceivingInput)
+				waiting = phases.currentType == PhaseType.ReceivingInput ? waiting + 1 : 0;
+				if (waiting > FRAMES_WAITING)
 				{
 					return true;
 				}

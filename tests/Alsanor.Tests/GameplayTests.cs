@@ -11,11 +11,16 @@ namespace Alsanor.Tests
 {
 	internal static class Moves
 	{
-		public static Move AnyLegal(HeadlessPlayer level)
+		public static List<PossibleMove> Legal(HeadlessPlayer level)
 		{
 			var moves = new List<PossibleMove>();
 			level.game.GetInstance<IFindPossibleMovesHelper>().Execute(moves, level.game.GetInstance<IBoard>().allIndices, false, true);
-			return moves.First().move;
+			return moves;
+		}
+
+		public static Move AnyLegal(HeadlessPlayer level)
+		{
+			return Legal(level).First().move;
 		}
 
 		public static void Swap(HeadlessPlayer level, Move move)
@@ -26,7 +31,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J4: an in-game boost as the boost buttons start it (IBoost.Activate dispatches the boost's
+	/// An in-game boost as the boost buttons start it (IBoost.Activate dispatches the boost's
 	/// activation), then the tap that picks its cell, on the level that grants TileClear (world 0, level 3).
 	/// </summary>
 	public class InGameBoostTests
@@ -65,7 +70,7 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J4, the boosts without a target: Hailstorm and SuperDroneDelivery run on the first tap anywhere
+	/// The boosts without a target: Hailstorm and SuperDroneDelivery run on the first tap anywhere
 	/// (world 0, level 6, which has no objective the boosts' cascades could complete).
 	/// </summary>
 	public class BoostWithoutInputTests
@@ -100,8 +105,8 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J5: pregame boosts chosen on the start screen run before the round starts and are paid for with
-	/// the first move (world 0, level 1; neither boost is introduced there).
+	/// Pregame boosts chosen on the start screen run before the round starts and are paid for with
+	/// the first move (world 0, level 2, which has no tutorial; neither boost is introduced there).
 	/// </summary>
 	public class PregameBoostTests
 	{
@@ -110,7 +115,7 @@ namespace Alsanor.Tests
 		{
 			var boosts = new[] { BoostType.PrechargeCompanion, BoostType.SuperDroneBulletBombRainbow };
 			HeadlessStart.Prepare();
-			var level = new HeadlessPlayer(0, 0, app =>
+			var level = new HeadlessPlayer(0, 1, app =>
 			{
 				app.GetInstance<IPregameBoost>().activatedBoosts.AddRange(boosts);
 				foreach (var type in boosts)
@@ -145,9 +150,8 @@ namespace Alsanor.Tests
 	}
 
 	/// <summary>
-	/// J20: a boss battle, on world 0's first level given the bossBattle the level file's "bossBattle" key
-	/// would give it (configs/ holds no boss level): the player's and the boss's turns alternate, each
-	/// turn's cleared drones hurting the other side.
+	/// A boss battle, on world 0's boss level (level 7, against Lrrr): the player's and the boss's turns
+	/// alternate, each turn's cleared drones hurting the other side.
 	/// </summary>
 	public class BossBattleTests
 	{
@@ -155,16 +159,11 @@ namespace Alsanor.Tests
 		public void TheBossAnswersEachMoveAndClearedDronesHurtTheOtherSide()
 		{
 			HeadlessStart.Prepare();
-			var level = new HeadlessPlayer(0, 0, app =>
-			{
-				var data = app.GetInstance<ILevelDataProvider>().currentLevel;
-				data.bossBattle = new Level.BossBattle { colorComboLength = 3, bossHitpoints = 1000, playerHitpoints = 1000, bossCharacter = CharacterId.Default };
-				data.maxMoves = 0;
-			});
+			var level = new HeadlessPlayer(0, 6);
 			Assert.True(level.RunUntilInput());
 			var players = level.game.GetInstance<IBossBattle>().players;
 			Assert.Equal(3, level.game.GetInstance<IBossBattle>().colorCombo.Count);
-			Assert.Equal((1000, 0), (players[PlayerTypeId.Boss].hitpoints, players[PlayerTypeId.Boss].damage));
+			Assert.Equal((150, 0), (players[PlayerTypeId.Boss].hitpoints, players[PlayerTypeId.Boss].damage));
 			Assert.Equal(PlayerTypeId.User, level.game.GetInstance<IRound>().currentPlayerType);
 
 			Moves.Swap(level, Moves.AnyLegal(level));

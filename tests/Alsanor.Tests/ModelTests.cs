@@ -38,7 +38,7 @@ namespace Alsanor.Tests
 			Assert.Equal((15, 7, 8), (level.maxMoves, level.width, level.height));
 			Assert.Empty(level.typeWinningConditions);
 			var condition = Assert.Single(level.colorWinningConditions);
-			Assert.Equal((12, ColorId.Color0), (condition.amount, Assert.Single(condition.colors)));
+			Assert.Equal((20, ColorId.Color0), (condition.amount, Assert.Single(condition.colors)));
 			Assert.Equal(CompanionTypeId.Empty, level.companionType);
 			Assert.Equal(2, level.GetStarsForScore(3000));
 			Assert.Equal("o", level.GetFromLayer("items", "types", 0, 0));
@@ -81,7 +81,7 @@ namespace Alsanor.Tests
 				}
 			}
 			// Past the last live level of the index there is no level.
-			Assert.Null(levels.GetLevelFromConfig("world0", 6));
+			Assert.Null(levels.GetLevelFromConfig("world0", 8));
 		}
 	}
 
@@ -230,29 +230,51 @@ namespace Alsanor.Tests
 		}
 	}
 
-	/// <summary>The companion of a level charges on each swap while Charging and is Ready when full.</summary>
+	/// <summary>
+	/// The companion level (world 0, level 8: a column burster that two swaps charge): the charged companion,
+	/// selected as the companion button does, hits the tapped cell's column and the columns beside it.
+	/// </summary>
 	public class CompanionTests
 	{
 		[Fact]
-		public void TheCompanionChargesOnlyWhileChargingAndIsReadyWhenFull()
+		public void TheChargedColumnBursterHitsTheTappedColumnAndItsNeighbours()
 		{
 			HeadlessStart.Prepare();
-			var player = new HeadlessPlayer(0, 0);
+			var player = new HeadlessPlayer(0, 7);
 			Assert.True(player.RunUntilInput());
 			var companion = player.game.GetInstance<ICompanion>();
-			var postSwap = player.game.GetInstance<PostSwapCompanionSignal>();
-			Assert.Equal(CompanionState.Charging, companion.state);
+			var board = player.game.GetInstance<IBoard>();
+			var phases = player.game.GetInstance<IGamePhases>();
+			Assert.Equal((CompanionState.Charging, 0f), (companion.state, companion.chargeLevel));
+			// Each swap charges it by at least half (more with the swap's cascades).
+			for (int swaps = 0; swaps < 2 && companion.state != CompanionState.Ready; swaps++)
+			{
+				Moves.Swap(player, Moves.AnyLegal(player));
+				Assert.True(player.RunUntilInput());
+				Assert.True(companion.chargeLevel >= 0.5f * (swaps + 1));
+			}
+			Assert.Equal(CompanionState.Ready, companion.state);
 
-			// As InitCompanion sets it for a companion that fills in two moves.
-			companion.requiredCharge = 2 * player.app.GetInstance<ISettings>().companionBaseCharge;
-			postSwap.Dispatch();
-			Assert.Equal((CompanionState.Charging, 0.5f), (companion.state, companion.chargeLevel));
-			postSwap.Dispatch();
-			Assert.Equal((CompanionState.Ready, 1f), (companion.state, companion.chargeLevel));
+			// As CompanionMediator.OnActivate selects it: its targets are marked and the board waits for the tap.
+			companion.previousState = companion.state;
+			companion.state = CompanionState.Activated;
+			var targets = new List<int>();
+			player.game.GetInstance<GetCompanionTargetsSignal>().Dispatch(targets);
+			player.game.GetInstance<MarkTargetsSignal>().Dispatch(targets);
+			phases.Enter(PhaseType.ActivatingCompanion);
+			// A cell of the middle column holding a gem.
+			int tapped = board.allIndices.First(i => board.GetGridX(i) == 3 && board.GetGridY(i) > 0
+				&& board.GetItemAt(LayerId.Items, i).GetComponent<ItemColor>(CId.ItemColor)?.id < ColorId.None);
+			player.game.GetInstance<HandleTapInputSignal>().Dispatch(tapped);
 
-			// Spent by its activation, it stays empty until the next input phase sets it Charging.
-			companion.Reset();
-			postSwap.Dispatch();
+			Assert.Equal(PhaseType.RenderCompanionActivation, phases.currentType);
+			// The tapped column and the two beside it are hit (a special is triggered instead), nothing else.
+			var hit = board.allIndices.Where(i => board.GetItemsAt(i).Any(e => e.HasComponent(CId.Damage) || e.HasComponent(CId.Triggered))).ToList();
+			Assert.Contains(tapped, hit);
+			Assert.Equal(new[] { 2, 3, 4 }, hit.Select(board.GetGridX).Distinct().Order());
+			Assert.True(hit.Count > 3 * 4);
+			Assert.Equal(1, player.game.GetInstance<ILastRoundStatistics>().companionUsed);
+			// Spent, it charges again from the next input phase.
 			Assert.Equal((CompanionState.None, 0f), (companion.state, companion.chargeLevel));
 		}
 	}

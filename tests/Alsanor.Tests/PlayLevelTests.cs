@@ -10,8 +10,8 @@ using Xunit;
 namespace Alsanor.Tests
 {
 	/// <summary>
-	/// The job "play a level", through the headless contexts as the Player joins them, on the level that
-	/// configs/ holds (world 0, level 1: twelve Color0 items in 15 moves).
+	/// A level played through the headless contexts as the Player joins them (world 0, level 2: ten Color1
+	/// and ten Color2 items in 16 moves, no tutorial).
 	/// </summary>
 	public class PlayLevelTests
 	{
@@ -21,7 +21,7 @@ namespace Alsanor.Tests
 		public PlayLevelTests()
 		{
 			HeadlessStart.Prepare();
-			_player = new HeadlessPlayer(0, 0);
+			_player = new HeadlessPlayer(0, 1);
 			_board = _player.game.GetInstance<IBoard>();
 			Assert.True(_player.RunUntilInput());
 		}
@@ -33,9 +33,7 @@ namespace Alsanor.Tests
 
 		private List<PossibleMove> LegalMoves()
 		{
-			var moves = new List<PossibleMove>();
-			Get<IFindPossibleMovesHelper>().Execute(moves, _board.allIndices, false, true);
-			return moves;
+			return Moves.Legal(_player);
 		}
 
 		private ColorId ColorAfterSwap(Move move, int index)
@@ -59,8 +57,8 @@ namespace Alsanor.Tests
 			var user = _player.app.GetInstance<IUser>();
 			int livesBefore = user.lives;
 
-			// A move that matches the objective's colour where the board has one.
-			var first = LegalMoves().OrderByDescending(m => m.resultingCombos.Any(c => c.items.Any(i => ColorAfterSwap(m.move, i) == ColorId.Color0))).First();
+			// A move that matches an objective's colour where the board has one.
+			var first = LegalMoves().OrderByDescending(m => m.resultingCombos.Any(c => c.items.Any(i => ColorAfterSwap(m.move, i) is ColorId.Color1 or ColorId.Color2))).First();
 			Swap(first.move);
 			// False when the cascades of this move already won the level.
 			_player.RunUntilInput();
@@ -78,7 +76,7 @@ namespace Alsanor.Tests
 			Assert.Contains(result, new[] { LastRoundStatistics.Result.Won, LastRoundStatistics.Result.Lost });
 			if (result == LastRoundStatistics.Result.Won)
 			{
-				Assert.True(user.GetScore(0, 0) > 0);
+				Assert.True(user.GetScore(0, 1) > 0);
 			}
 			else
 			{
@@ -101,6 +99,40 @@ namespace Alsanor.Tests
 
 			Assert.Equal(before, _player.Board());
 			Assert.Equal(0, Get<IRound>().moves);
+		}
+	}
+
+	/// <summary>
+	/// The tutorial of world 0's first level (configs/tutorials.json) on the level's fixed board: its covers leave
+	/// only the swap the helping hand shows, the player's swap advances it, and the next step's swap the game
+	/// plays by itself before the last step frees the board.
+	/// </summary>
+	public class TutorialTests
+	{
+		[Fact]
+		public void ThePlayerSwapsTheShownCellsThenTheGamePlaysTheNextShownSwap()
+		{
+			HeadlessStart.Prepare();
+			var player = new HeadlessPlayer(0, 0);
+			var shown = new List<string>();
+			player.game.GetInstance<ShowTutorialStepSignal>().AddListener(data => shown.Add(data.text));
+			Assert.True(player.RunUntilInput());
+			var board = player.game.GetInstance<IBoard>();
+			var tutorial = player.game.GetInstance<ITutorial>();
+			var hand = tutorial.GetCurrentStep().helpingHand.Select(p => board.GetIndex(p.x, p.y)).ToArray();
+			Assert.Equal(0, tutorial.stepIndex);
+			var forced = Assert.Single(Moves.Legal(player)).move;
+			Assert.Equal(hand.Order(), new[] { forced.origin, forced.target }.Order());
+
+			player.Tap(hand[0]);
+			player.Tap(hand[1]);
+			Assert.True(player.RunUntilInput());
+
+			// The player's swap collected four Color0; the game swapped the next step's cells itself.
+			Assert.Equal(new[] { "tutorial_w0_01_watch", "tutorial_w0_01_objective" }, shown);
+			Assert.Equal(2, player.game.GetInstance<IRound>().moves);
+			Assert.InRange(player.game.GetInstance<IObjectives>().GetProgress().amountCollected, 4, 19);
+			Assert.True(Moves.Legal(player).Count > 1);
 		}
 	}
 }
