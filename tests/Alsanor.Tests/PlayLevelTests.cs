@@ -135,4 +135,37 @@ namespace Alsanor.Tests
 			Assert.True(Moves.Legal(player).Count > 1);
 		}
 	}
+
+	/// <summary>
+	/// A level lost: world 0, level 8 (forty Color3 items) played with its last move left.
+	/// </summary>
+	public class LevelLostTests
+	{
+		[Fact]
+		public void OutOfMovesTheLevelIsLostAndGivingUpTakesALifeAndSavesTheUser()
+		{
+			HeadlessStart.Prepare();
+			var player = new HeadlessPlayer(0, 7);
+			Assert.True(player.RunUntilInput());
+			var user = player.app.GetInstance<IUser>();
+			int livesBefore = user.lives;
+			bool saved = false;
+			player.app.GetInstance<SaveUserSignal>().AddListener(localOnly => saved = true);
+			player.game.GetInstance<IRound>().maxMoves = 1;
+
+			Moves.Swap(player, Moves.AnyLegal(player));
+			Assert.False(player.RunUntilInput());
+
+			// The lost screen offers more moves; no life is taken yet.
+			Assert.Equal(PhaseType.Losing, player.game.GetInstance<IGamePhases>().currentType);
+			Assert.Equal(LossReasonId.OutOfMoves, player.app.GetInstance<IUIState>().lost.lossReason);
+			Assert.Equal(livesBefore, user.lives);
+			saved = false;
+			// Giving up on the lost screen, as ExtraMovesMediator does.
+			player.app.GetInstance<HandleGiveUpSignal>().Dispatch();
+			Assert.Equal(livesBefore - 1, user.lives);
+			Assert.True(saved);
+			Assert.Equal(LastRoundStatistics.Result.Lost, player.game.GetInstance<ILastRoundStatistics>().result);
+		}
+	}
 }
