@@ -163,7 +163,7 @@ namespace Alsanor.Tests
 			Assert.True(level.RunUntilInput());
 			var players = level.game.GetInstance<IBossBattle>().players;
 			Assert.Equal(3, level.game.GetInstance<IBossBattle>().colorCombo.Count);
-			Assert.Equal((150, 0), (players[PlayerTypeId.Boss].hitpoints, players[PlayerTypeId.Boss].damage));
+			Assert.Equal((200, 0), (players[PlayerTypeId.Boss].hitpoints, players[PlayerTypeId.Boss].damage));
 			Assert.Equal(PlayerTypeId.User, level.game.GetInstance<IRound>().currentPlayerType);
 
 			Moves.Swap(level, Moves.AnyLegal(level));
