@@ -11,9 +11,9 @@ using Xunit;
 namespace Alsanor.Tests
 {
 	/// <summary>
-	/// Every test run keeps the game's persistent data (credentials, entity tags, PlayerPrefs) and the SBS server's
-	/// data in a temporary folder of its own, removed when the run ends. The SBS server answers on a free loopback
-	/// port, where SBS_BASE_URL points the game's client.
+	/// Every test run keeps the game's persistent data (credentials, entity tags, PlayerPrefs), the SBS server's data
+	/// and the tests' temporary folders in a temporary folder of its own, removed when the run ends. The SBS server
+	/// answers on a free loopback port, where SBS_BASE_URL points the game's client.
 	/// </summary>
 	internal static class TestRunFolder
 	{
@@ -23,6 +23,8 @@ namespace Alsanor.Tests
 			string dir = Directory.CreateTempSubdirectory("alsanor-run").FullName;
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dir, "persistent"));
 			Environment.SetEnvironmentVariable("SBS_SERVER_DIR", Path.Combine(dir, "sbs-server"));
+			// The tests' own temporary folders go there too.
+			Environment.SetEnvironmentVariable("TMPDIR", dir);
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			string baseUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/sbs";
