@@ -6,7 +6,6 @@ using Alsanor.Foundation.Json;
 using Alsanor.Futurama;
 using Alsanor.Services;
 using Alsanor.Services.KeyValueStore;
-using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using Xunit;
 
@@ -47,12 +46,10 @@ namespace Alsanor.Tests
 		/// <summary>The headless app context.</summary>
 		private IInjectionBinder App()
 		{
-			HeadlessStart.Prepare();
-			var view = new HeadlessAppView();
-			view.Awake();
+			var app = HeadlessApp.Start(0);
 			// The headless services put the secure storage in the engine's data folder.
 			Utils.StoragePaths.SecureStoragePath = _dir;
-			return ((CrossContext)view.context).injectionBinder;
+			return app;
 		}
 
 		/// <summary>A service of the Services object, bound as BindServices binds it.</summary>
