@@ -559,7 +559,7 @@ namespace Alsanor.Futurama
 
         void OnAdFinished()
         {
-            int amount = _prizes[_prize].quantity;
+            int amount;
 
             if (_diamondWheelActive)
             {
@@ -584,6 +584,7 @@ namespace Alsanor.Futurama
                 }
 
                 _prize = settingsConfig.diamondWheel.GetRandomPrizeIndexFromValue(itemValue);
+                amount = _prizes[_prize].quantity;
 
                 view.currentWheel.devilText = localizationService.GetText(RandomlyChooseOne("ui_cashspin_whilespinning_1", "ui_cashspin_whilespinning_2"));
             }
@@ -592,6 +593,7 @@ namespace Alsanor.Futurama
                 FadeInMusic();
 
                 _prize = settingsConfig.adSpin.GetRandomPrizeIndex(ref _prizes);
+                amount = _prizes[_prize].quantity;
                 if (_eventActive)
                 {
                     amount *= 2;
