@@ -241,6 +241,7 @@ namespace Alsanor.Futurama
 			// Clears the old world's map and unloads its bundle before loading, so stale entries
 			// are never looked up.
 			defaultAudioRegistry.extraAudioMap = null;
+			defaultAudioRegistry.UpdateLookupDictionary();
 			if (_audioAssetBundle != null) {
 				_audioAssetBundle.Unload (true);
 			}
@@ -249,6 +250,7 @@ namespace Alsanor.Futurama
 			if ( _currentWorldIndex >= MIN_WORLD_INDEX_FOR_EXTRA_AUDIO_REGISTRY ) 
 			{
 				var path = GetResourcePath (_currentWorldIndex);
+				var worldIndex = _currentWorldIndex;
 				var resourceObject = Resources.Load(path) as GameObject;
 				// if the asset is in Resources folder we load the local asset is faster on mobile
 				if (resourceObject != null && resourceObject.GetComponent<AudioBundleV1>() != null) {
@@ -257,13 +259,21 @@ namespace Alsanor.Futurama
 				} else {
 					_assetService.LoadResource (path, (gameObject) => 
 						{
-							SetExtraAudioMapFrom (gameObject, path);
+							if (worldIndex == _currentWorldIndex) {
+								SetExtraAudioMapFrom (gameObject, path);
+							}
 							// The loaded object is only a carrier for the map and is destroyed
 							// once the map is taken.
 							Destroy( gameObject );
 						}, 
 						() => Log.WarningFormat( "AUDIO SERVICE: COULD NOT LOAD RESOURCE {0}", path ),
-						( bundle ) => _audioAssetBundle = bundle
+						( bundle ) => {
+							if (worldIndex == _currentWorldIndex) {
+								_audioAssetBundle = bundle;
+							} else if (bundle != null) {
+								bundle.Unload (true);
+							}
+						}
 					);
 				}
 			} else {
