@@ -84,6 +84,9 @@ namespace UnityEngine
 			}
 			PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = m, at = Time.time + time });
 		}
+
+		/// <summary>Drops this script's pending invokes of the method of that name.</summary>
+		public void CancelInvoke(string methodName) => PlayerLoop.invokes.RemoveAll(i => i.owner == (object)this && i.method.Name == methodName);
 	}
 
 	/// <summary>Finds and calls Unity messages by name on scripts, as the engine does, whatever their accessibility.</summary>

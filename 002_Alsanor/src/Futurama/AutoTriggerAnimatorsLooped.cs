@@ -19,6 +19,11 @@ namespace Alsanor.Futurama {
             RefreshInterval ();
         }
 
+        void OnDisable ()
+        {
+            CancelInvoke ("StartAnimation");
+        }
+
         void RefreshInterval()
         {
             // For example, min 1 and max 5 with a draw of 0.5 give 3 seconds.
