@@ -17,6 +17,11 @@ namespace Alsanor.Futurama {
             RefreshInterval();
         }
 
+        void OnDisable()
+        {
+            CancelInvoke("StartParticle");
+        }
+
         void RefreshInterval() {
             float intervall = (maxIntervall - minIntervall) * SeededRandom.NextFloat() + minIntervall;
             Invoke("StartParticle", intervall);
