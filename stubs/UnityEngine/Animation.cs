@@ -141,6 +141,10 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
 
+		/// <summary>Without a controller no transition runs: false, and the next state is empty.</summary>
+		public bool IsInTransition(int layerIndex) => false;
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
+
 		/// <summary>Nothing plays without a controller, so there is nothing to stop.</summary>
 		public void Stop() { }
 	}

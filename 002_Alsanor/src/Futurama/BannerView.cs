@@ -30,10 +30,11 @@ namespace Alsanor.Futurama
 			{
 				yield return new WaitForSeconds (startDelay);
 				animator.SetTrigger(animationTrigger);
-				// Length is read right after the trigger, so it may still belong to the state that
-				// was playing before the transition.
-				yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo 
-					(0).length);
+				// Length is read one frame after the trigger, from the state being entered
+				// if the transition is still running.
+				yield return null;
+				yield return new WaitForSeconds((animator.IsInTransition(0) ? animator.GetNextAnimatorStateInfo(0) : animator.GetCurrentAnimatorStateInfo 
+					(0)).length);
 			}
 
 			if (callback != null) {
