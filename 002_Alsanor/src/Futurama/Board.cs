@@ -117,13 +117,13 @@ namespace Alsanor.Futurama
             {
                 allIndicesByScreenPositionBottomLeftToTop.Add(i);
 
-                if (i % width == (width - oddCell))
+                if (i % width == (width - 1 - evenCell))
                 {
                     i = i - (width - evenCell);
                 }
                 else if (i % width == (width - 1 - oddCell))
                 {
-                    i = i - width * 2;
+                    i = i - width * 2 - evenCell;
                 }
             }
         }
