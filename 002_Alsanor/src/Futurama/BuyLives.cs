@@ -91,7 +91,7 @@ namespace Alsanor.Futurama
 			// Read before the lives are overwritten, so tracking gets the count from before the
 			// purchase.
 			int livesBeforeStep = user.lives;
-			TrackBuyLives(user.lives, pricing.livesRefillPrice, livesBeforeStep);
+			TrackBuyLives(lives.maxLives - livesBeforeStep, pricing.livesRefillPrice, livesBeforeStep);
 
 			UpdatedLastRoundStatistics();
 
