@@ -611,6 +611,7 @@ namespace Alsanor.Futurama
             StopAllCoroutines();
 
             cardBackContainer.transform.RemoveAllChildren();
+            _cardBacks.Clear();
             openPackParticleSystem.SetActive(false);
         }
     }
