@@ -157,9 +157,11 @@ namespace Alsanor.Futurama
       if (index < _collections.Count)
       {
         CollectionViewData data = _collections[index];
-        // Handlers are added here as well as at creation, so a fresh cell is subscribed twice and
-        // a reused cell gains another subscription each time it is bound.
+        // Handlers are removed and added again here, so each cell keeps a single subscription
+        // however often it is bound.
         collectionOverviewGo.Init (data, false);
+        collectionOverviewGo.onCollectReward -= OnCollectingReward;
+        collectionOverviewGo.onCardPressed -= OnCardPressed;
         collectionOverviewGo.onCollectReward += OnCollectingReward;
         collectionOverviewGo.onCardPressed += OnCardPressed;
       }
