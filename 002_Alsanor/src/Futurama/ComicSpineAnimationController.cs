@@ -170,6 +170,7 @@ namespace Alsanor.Futurama
         {
             _animationRunning = true;
             _meshRenderer.enabled = true;
+            _animation.state.Complete -= OnOutAnimComplete;
 
             // Step clips are named with two digits, so step 3 looks for "03" and its idle
             // "03_loop".
