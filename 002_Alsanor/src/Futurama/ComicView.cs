@@ -188,6 +188,7 @@ namespace Alsanor.Futurama
             foreach (ComicNavigationItem item in navigationItems) {
                 Destroy(item.gameObject);
             }
+            _navigationItems = new ComicNavigationItem[0];
 
             if (_comicBundle != null) {
                 // Unload(false) releases the bundle but keeps objects already loaded from it,
