@@ -144,6 +144,17 @@ namespace Alsanor.Tests
 		}
 
 		[Fact]
+		public void WithNoConfigsCachedOrBundledTheStartStillAsksTheServer()
+		{
+			var configs = _services.AddComponent<ConfigService>();
+			configs.fetchConfigFromServer = true;
+			// Start runs with the next frame: neither read finds a config here, and the fetch goes out all the same.
+			UnityEngine.PlayerLoop.RunFrame(1f / 60f);
+			Assert.Equal(ServiceState.WaitingForServer, configs.state);
+			RunUntil(() => configs.state != ServiceState.WaitingForServer);
+		}
+
+		[Fact]
 		public void APurchaseTheStoreOrTheServerRefusesGrantsNothing()
 		{
 			var app = App();

@@ -144,15 +144,18 @@ namespace Alsanor.Futurama
 			}
 			Log.Info("CONFIG : READING CONFIGS FROM FILE");
 			// On failure the cache is cleared and the ids are read again. The second result is not
-			// checked, and Start then reads "general" directly.
+			// checked, and Start then reads "general" only if it was loaded.
 			if (!this.ReadConfigs())
 			{
 				Log.Warning("CONFIG : LOCAL DATA CORRUPTED -> SWITCHING TO BUNDLED VERSION", string.Empty);
 				this._sbsConfigService.ClearConfigsCache();
 				this.ReadConfigs();
 			}
-			JSONNode jSONNode = this.configs["general"];
-			this.configVersion = jSONNode.GetInt("configVersion", 0);
+			JSONNode jSONNode;
+			if (this.configs.TryGetValue("general", out jSONNode))
+			{
+				this.configVersion = jSONNode.GetInt("configVersion", 0);
+			}
 			this.FetchConfigs();
 		}
 
