@@ -370,11 +370,12 @@ namespace Alsanor.Futurama
         public void Show(bool animate)
         {
             gameObject.SetActive(true);
+            // Stopping coroutines keeps an earlier hide from deactivating the view after this
+            // show.
+            StopAllCoroutines();
+            _isAnimating = false;
             if (animate)
             {
-                // Stopping coroutines keeps an earlier hide from deactivating the view after this
-                // show.
-                StopAllCoroutines();
                 StartCoroutine(AnimateShow());
             }
             else if (_animator != null)
