@@ -102,8 +102,9 @@ namespace Alsanor.Futurama
 			// removed through the quota.
 			OrderDomainValues (csp.domains [varIdx]);
 
-			for(int i = 0; i < csp.domains [varIdx].Count; i++) {
-				ColorId value = csp.domains [varIdx] [i];
+			var values = new List<ColorId> (csp.domains [varIdx]);
+			for(int i = 0; i < values.Count; i++) {
+				ColorId value = values [i];
 				if(_stopwatch.ElapsedMilliseconds > vo.timeLimit) {
 					return false;
 				}
