@@ -96,7 +96,7 @@ namespace Alsanor.Futurama
                 boosticon.transform.SetParent(boostsContainer.transform, false);
                 boosticon.transform.localPosition = Vector3.zero;
                 var view = boosticon.GetComponent<ExtraMovesBoostView>();
-				view.Init(boostType, string.Empty);
+				view.Init(boostType, captionText);
 			}
         }
 
