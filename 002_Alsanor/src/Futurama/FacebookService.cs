@@ -227,7 +227,9 @@ namespace Alsanor.Futurama {
             if (FB.IsLoggedIn) {
                 HandleTrackingCall("login");
                 OnLoggedIn();
-                _socialIdentityService.AssociateFacebookId(GetUserId(), string.Empty);
+                if (_socialIdentityService != null) {
+                    _socialIdentityService.AssociateFacebookId(GetUserId(), string.Empty);
+                }
             } else if (_persistentData.data.isLoggedIn) {
                 _nextLoginAttempt = Time.time + LOGIN_RETRY_DELAY;
             }
