@@ -46,6 +46,7 @@ namespace Alsanor.Futurama
                         {
 
                         Log.Info("FRIENDS SCORE SERVICE : REQUEST FAILED WITH EXCEPTION " + error.Message);
+                        callback(null);
                     },
                         null);
             }
