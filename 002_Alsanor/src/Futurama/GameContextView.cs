@@ -9,8 +9,8 @@ namespace Alsanor.Futurama
     public class GameContextView : ContextView, IGameContextView
     {
         /// <summary>
-        /// Added to the anchor's current position, so a second shift without an unshift in between
-        /// moves the camera another (-300, 20).
+        /// Added to the anchor's default position, so a second shift without an unshift in between
+        /// leaves the camera where it is.
         /// </summary>
         private readonly Vector2 landscapeOffset = new Vector2(-300f,20f);
         private readonly float cameraSizeLandscape = 720f;
@@ -136,7 +136,7 @@ namespace Alsanor.Futurama
 		{
 			if(shiftCamera)
 			{
-				Vector3 newPosition = boardCameraAnchor.transform.localPosition;
+				Vector3 newPosition = defaultPosition;
 				newPosition.x += landscapeOffset.x;
 				newPosition.y += landscapeOffset.y;
 
