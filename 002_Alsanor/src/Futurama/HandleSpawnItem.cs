@@ -272,8 +272,8 @@ namespace Alsanor.Futurama
 					}
 				}
 			}
-			//recalculate probability for the new item list if items were removed:
-			if (itemsToSpawn.Count != spawningSet.Count) {
+			//recalculate probability for the current item list:
+			if (itemsToSpawn.Count > 0) {
 				int accumulatedProbability = 0;
 				foreach (var item in itemsToSpawn) {
 					accumulatedProbability += item.probability;
