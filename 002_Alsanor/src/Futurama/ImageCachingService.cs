@@ -74,7 +74,7 @@ namespace Alsanor.Futurama
 			var texture = new Texture2D(4, 4); // data does not matter, data is set in texture.LoadImage for pngs and jpgs
 			texture.LoadImage(data);
 
-			if (image == null) 
+			if (image == null || (int)image.sprite.rect.width != texture.width || (int)image.sprite.rect.height != texture.height)
 		    {
 				// could not fit image to current line, create new one
 				if (_xoffset + texture.width > _texture.width)
@@ -110,9 +110,8 @@ namespace Alsanor.Futurama
 				};
 		    }
 
-			// When an id already has a slot, the new pixels are written into the old rect, so a
-			// changed image must keep the same size as the one it replaces or SetPixels gets a
-			// pixel count that does not match the rect.
+			// When an id already has a slot of the same size, the new pixels are written into the
+			// old rect; an image of a different size gets a new slot above.
 			image.hash = hash;
 			// copy pixels
 			var pixels = texture.GetPixels();
@@ -121,6 +120,7 @@ namespace Alsanor.Futurama
 			_texture.SetPixels((int)bounds.x, (int)bounds.y, (int)bounds.width, (int)bounds.height, pixels);
 			// Apply uploads the whole atlas to the GPU on every image added.
 			_texture.Apply();
+			Destroy(texture);
 
 		    return image;
 		}
