@@ -54,6 +54,7 @@ namespace Alsanor.Futurama
 					break;
 				}
 			}
+			path.isLoop &= addedPath == path && path.indices[0] == index;
 			// merging paths
 			if(addedPath != null && path != addedPath && addedPath.indices[0] == index) {
 				for(var i = 0; i < addedPath.indices.Count; i++) {
