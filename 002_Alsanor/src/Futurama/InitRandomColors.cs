@@ -111,7 +111,7 @@ namespace Alsanor.Futurama
 					// Keys take a colour from the chests present on the board, and the item
 					// counter moves the key from the random bucket to its chosen colour.
 					itemColor.id = chests.chestHitpointsOnTheBoard.RandomKey();
-					itemCounter.RemoveItem(string.Format("{0}_{1}", ItemTypeId.Key, ColorId.Random));
+					itemCounter.RemoveItem(string.Format("{0}_{1}", ItemTypeId.Key, (int) ColorId.Random));
 					itemCounter.AddItem(string.Format("{0}_{1}", ItemTypeId.Key, (int) itemColor.id));
 				}
 			}
