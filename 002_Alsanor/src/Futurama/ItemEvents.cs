@@ -26,12 +26,12 @@ namespace Alsanor.Futurama
             public bool keepDefaultAnimationsRunning { get; set; }
 
             /// <summary>
-            /// Replaces delay with the item's base delay when it has one, and otherwise leaves
+            /// Adds the item's base delay to delay when it has one, and otherwise leaves
             /// delay as it is.
             /// </summary>
             public void AddBaseDelay(Entity item) {
                 if (item.HasComponent(CId.ItemEventsBaseDelay)) {
-                    delay = item.GetComponent<Delay>(CId.ItemEventsBaseDelay).delay;
+                    delay += item.GetComponent<Delay>(CId.ItemEventsBaseDelay).delay;
                 }
             }
         }
