@@ -2173,12 +2173,12 @@ namespace Alsanor.Futurama
         }
 
         /// <summary>
-        /// NextInt(0, 2) gives 0 or 1 if the upper bound is exclusive. In that case case 2 never
-        /// runs and rainbow never comes up.
+        /// NextInt(0, 3) gives 0, 1 or 2 with an exclusive upper bound, so bomb, bullet and
+        /// rainbow can all come up.
         /// </summary>
         public void InitRandomSuperdrone(Entity item, int index)
         {
-            int randomSuperdrone = SeededRandom.NextInt(0, 2);
+            int randomSuperdrone = SeededRandom.NextInt(0, 3);
             switch (randomSuperdrone)
             {
                 case 0:
