@@ -83,6 +83,14 @@ namespace Alsanor.Tests
 			// Past the last live level of the index there is no level.
 			Assert.Null(levels.GetLevelFromConfig("world0", 8));
 		}
+
+		[Fact]
+		public void ALevelPastTheWorldsLastLeavesTheCurrentLevelAsItWas()
+		{
+			var levels = _app.GetInstance<ILevelDataProvider>();
+			levels.SetCurrentLevel(8);
+			Assert.Equal(("w0_01", 0), (levels.currentLevel.name, levels.currentLevelIndex));
+		}
 	}
 
 	/// <summary>

@@ -243,9 +243,13 @@ namespace Alsanor.Futurama
         {
             // Negative levels are clamped to 0.
             index = Math.Max (0, index);
+            var level = GetLevelFromConfig (currentWorldId, index);
+            if (level == null) {
+                return;
+            }
             Log.Info ("Level changed to " + index);
             currentLevelProgress.level = index;
-            currentLevel = GetLevelFromConfig (currentWorldId, currentLevelIndex);
+            currentLevel = level;
             _currentLevelOldName = currentLevel.name;
             // The updated progress is handed to settings so the current level is kept there too.
             settings.progressive.SetCurrentLevel (currentLevelProgress);
