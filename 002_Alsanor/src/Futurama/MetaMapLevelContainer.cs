@@ -59,6 +59,7 @@ namespace Alsanor.Futurama {
 		public void InitLevelNodes(MetaMapMediator.WorldInfo worldInfo)
 		{
 			GetLevelCache();
+			bossNodelNode.gameObject.SetActive(true);
 
 			_worldIndex = worldInfo.worldIndex;
 			// Worlds of up to 30 levels use a single group with the boss last; longer worlds split
@@ -108,11 +109,12 @@ namespace Alsanor.Futurama {
 		{
 			int levelCount = worldInfo.levelCount;
 			bossNodelNode.Init(_worldIndex, levelCount - 1,
-			                   worldInfo.firstLevelNumber + levelCount - 1, worldInfo.levels[levelCount - 1], worldInfo.stars[levelCount - 1], -1);
+			                   worldInfo.firstLevelNumber + levelCount - 1, worldInfo.levels[levelCount - 1],
+			                   (levelCount - 1 >= worldInfo.stars.Count ? 0 : worldInfo.stars[levelCount - 1]), -1);
 			
 			bossNodeHalf.Init(_worldIndex, BIG_WORLD_PART02 - 1, 
 			                  worldInfo.firstLevelNumber + BIG_WORLD_PART02 - 1, worldInfo.levels[BIG_WORLD_PART02 - 1],
-			                  worldInfo.stars[BIG_WORLD_PART02 - 1], -1);
+			                  (BIG_WORLD_PART02 - 1 >= worldInfo.stars.Count ? 0 : worldInfo.stars[BIG_WORLD_PART02 - 1]), -1);
 			
 			bossNodeHalf.gameObject.SetActive(true);
 			bossNodeHalfConnection.SetActive(true);
@@ -160,7 +162,7 @@ namespace Alsanor.Futurama {
 				if (worldLevelIndex < 0) {
 					worldLevelIndex = 0;
 				}
-				int level = firstLevelNumber - 1 + levelCount - i + offsetDirection;
+				int level = firstLevelNumber + worldLevelIndex - worldLevelIndexOffset;
 				int starsCount = worldLevelIndex >= worldInfo.stars.Count ? 0 : worldInfo.stars[worldLevelIndex];
 				// Only the last node placed draws the link out of its group; the others link
 				// inside the grid.
