@@ -111,7 +111,7 @@ namespace Alsanor.Futurama
 		{
 			// The modal is recorded only once for each hard-mode flag and world, and that guard
 			// also keeps repeat saves out.
-			if (!user.progressMarkers.IsModalSet(user.GetCurrentHardMode(), levelDataProvider.currentWorldIndex, uiState.modal.modalData))
+			if (uiState.modal.modalData != null && !user.progressMarkers.IsModalSet(user.GetCurrentHardMode(), levelDataProvider.currentWorldIndex, uiState.modal.modalData))
 			{
 				user.progressMarkers.AddModal(user.GetCurrentHardMode(), levelDataProvider.currentWorldIndex, uiState.modal.modalData);
 				saveUser.Dispatch(false);
@@ -133,7 +133,7 @@ namespace Alsanor.Futurama
 
 		private void TrackFunnel()
 		{
-			if(uiState.modal != null) {
+			if(uiState.modal != null && uiState.modal.modalData != null) {
 				int progress = levelDataProvider.currentLevelProgress.ToInt();
 				// Example: progress 7 gives funnel id 698, which puts the modal two steps before
 				// the slot for that level.
