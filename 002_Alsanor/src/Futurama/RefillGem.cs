@@ -219,6 +219,7 @@ namespace Alsanor.Futurama
 					//only normal gems have a standard spawn chance of 100 - all others need to take the percentages into account
 					if (itemType == ItemTypeId.Dirt) {
 						spawnChances = GetNormalizedDirtChances ();
+						spawnChanceSum = 100;
 					} else {
 						// A sum of 100 keeps colours from being added to a forced pick.
 						spawnChances [key] = 100;
@@ -301,7 +302,7 @@ namespace Alsanor.Futurama
 				totalMinValue += singleTypeMinValue;
 				totalItemCounter += itemCounter[type.ToString()];
 				if (objectives.typeWinningConditions.ContainsKey(type) && type == selectedDropType) {
-					isValidForSpawn = (objectives.typeWinningConditions[type] <= roundStats.GetAmountCollected(type) + itemCounter[type.ToString()]);
+					isValidForSpawn = (objectives.typeWinningConditions[type] > roundStats.GetAmountCollected(type) + itemCounter[type.ToString()]);
 				}
 			}
 
