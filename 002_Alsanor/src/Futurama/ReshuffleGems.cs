@@ -92,8 +92,9 @@ namespace Alsanor.Futurama {
 			// swap fixed colored items to a random position
 			foreach (var item in fixedColorItems) {
 				// Random() may pick the same target for several fixed items.
-				var randomIndex = randomColorItems.Random();
-				SwapPosition(item, randomIndex);
+				if (leftOvers.Count > 0) {
+					SwapPosition(item, leftOvers.Random());
+				}
 			}
 
 			// distribute the remaining colors, requiring a match if none was created
