@@ -36,8 +36,8 @@ namespace Alsanor.Futurama {
         #endregion
 
         /// <summary>
-        /// Set from positions in ships.shipsData and wrapped by its Count when moving next or
-        /// previous.
+        /// Set from positions in the listed carousel ships and wrapped by the ships.shipsData Count
+        /// when moving next or previous.
         /// </summary>
         int _currentShipIndex;
 
@@ -84,7 +84,7 @@ namespace Alsanor.Futurama {
                 var unlockType = ships.shipsData[i].unlockType;
 
                 if (user.shipData.currentShipSkin == shipId) {
-                    _currentShipIndex = i;
+                    _currentShipIndex = shipViewData.Count;
                 }
 
                 var unlocked = user.shipData.unlockedShipSkins.Contains(shipId);
