@@ -143,11 +143,13 @@ namespace Alsanor.Futurama
 			for (int i = tabCount - 1; i >= 0; --i)
 			{
 				List<ShopItem> shopItemList = GetShopItemsForTab(tabList[i]);
-				// hasPaymentButton is overwritten on every pass, so after the loop it holds the
-				// value for the tab at index 0.
-				itemsList = GetViewDataForShopItems(shopItemList, out hasPaymentButton);
+				// hasPaymentButton takes the value of the current tab only, so after the loop it
+				// describes the tab that is shown.
+				bool tabHasPaymentButton;
+				itemsList = GetViewDataForShopItems(shopItemList, out tabHasPaymentButton);
 				if (_currentTab == tabList[i])
 				{
+					hasPaymentButton = tabHasPaymentButton;
 					_currenctShopItems = shopItemList;
 					currentTabDataList = itemsList;
 					// The current tab has nothing to show. This happens, for example, when all of
