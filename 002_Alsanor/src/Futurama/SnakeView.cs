@@ -45,7 +45,7 @@ namespace Alsanor.Futurama {
             // Step 0 is the starting point, so tweening begins with step 1.
             for (int stepIndex = 1; stepIndex < path.Count; stepIndex++) {
                 yield return new WaitForSeconds(_stepDuration);
-                _bodyPartView.transform.DOMove(path[stepIndex].targetPosition, _stepDuration); 
+                _bodyPartView.transform.DOLocalMove((Vector3)path[stepIndex].targetPosition - transform.localPosition, _stepDuration);
             }
             yield return new WaitForSeconds(_stepDuration);
             _bodyPartView.SetActive(false);
