@@ -262,12 +262,14 @@ namespace Alsanor.Futurama
 					uiState.modal.worldId = levelDataProvider.currentWorldId;
 					uiState.modal.callback = null;
 					managedViewEvent.Dispatch (UI_EVENT_START_MODAL);
-				} else {
+				} else if (levelComic == null || !user.hasStoryEnabled
+				    || user.progressMarkers.IsComicSet(user.GetCurrentHardMode(), worldIndex, levelComic)
+				    || !levelComic.ComicAssetsAvailable(assetService)) {
 					managedViewEvent.Dispatch (UI_EVENT_START_GAME);
 				}
 
 				// The comic is shown only with story enabled and when it has not been seen in the
-				// current hard mode. Its callback dispatches the start event again.
+				// current hard mode. Its callback dispatches the start event.
 				if (levelComic != null && !showModal
 				    && user.hasStoryEnabled
 				    && !user.progressMarkers.IsComicSet(user.GetCurrentHardMode(), worldIndex, levelComic)) {
