@@ -156,6 +156,17 @@ namespace Alsanor.Futurama
 			{
 				ShopBundle bundle = shop.shopBundles[pricing.starterPack.bundleId];
 
+				view.buttonText = paymentService.GetPrice(bundle.productId);
+
+				string oldPrice = paymentService.GetOriginalPrice(bundle.productId, bundle.discount);
+				if (!string.IsNullOrEmpty(oldPrice))
+				{
+					view.oldPriceText = oldPrice;
+				}
+				view.showOldPrice = !string.IsNullOrEmpty(oldPrice);
+
+				view.discountAmountText = string.Format(localizationService.GetText("ui_starterpack_discount_amount"), bundle.discount);
+
 				view.InitContent(bundle.rewards);
 
 				view.ShowErrorMessage(false);
