@@ -63,6 +63,8 @@ namespace Alsanor.Futurama
             // Reset because an earlier swipe may have moved the panel off screen.
             swipeOutPanel.localPosition = Vector3.zero;
             tweenTransform.localPosition = new Vector3 (tweenTransform.localPosition.x, this.hiddenY);
+			if (_sequence != null)
+				_sequence.Kill();
 			_sequence = DOTween.Sequence();
             // Waits one second before sliding in.
             _sequence.AppendInterval(1);
