@@ -40,7 +40,7 @@ namespace Alsanor.Futurama
 			UpdateTriesHistory(shouldUpdateTriesHistory);
 
 			bool minWorldConditionFulfilled = settings.adaptiveDifficulty.globalStartingAt.world <= levelDataProvider.currentWorldIndex;
-			bool minLevelConditionFulfilled = settings.adaptiveDifficulty.globalStartingAt.level <= levelDataProvider.currentLevelIndex;
+			bool minLevelConditionFulfilled = settings.adaptiveDifficulty.globalStartingAt.world < levelDataProvider.currentWorldIndex || settings.adaptiveDifficulty.globalStartingAt.level <= levelDataProvider.currentLevelIndex;
 			bool reachedNecessaryLevel = minWorldConditionFulfilled && minLevelConditionFulfilled;
 
 			bool hasEnoughTries = user.levelAttemptsHistory.Count >= settings.adaptiveDifficulty.globalAmountTriesForAverage;
