@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Alsanor.Foundation.Json;
+using Alsanor.Foundation.Json.Mutable;
 using Alsanor.Futurama;
 using Alsanor.Player;
 using Alsanor.Services.Core.Data;
@@ -177,6 +178,20 @@ namespace Alsanor.Tests
 				+ "\"currentEventLastTimestamp\":1,\"lastEventId\":4}}", 5);
 
 			Assert.Equal(4, user.events.currentEventId);
+		}
+
+		[Fact]
+		public void AServerCopyWithNoAttemptsHistoryIsStillMerged()
+		{
+			var server = new User();
+			server.SetScore(0, 0, 100);
+			var data = server.ExportToNetwork();
+			data.Remove("levelAttemptsHistory");
+			var user = new User();
+			user.SetScore(0, 0, 50);
+
+			user.UpdateNetwork(data);
+			Assert.Equal(new List<int> { 100 }, user.levelScores[0]);
 		}
 	}
 

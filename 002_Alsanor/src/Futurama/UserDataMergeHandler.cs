@@ -65,17 +65,18 @@ namespace Alsanor.Futurama
             var data = serverData;
             // The longer attempts list wins as a whole, and on equal length the server list is
             // kept. For example, local [3,1,4] and server [2,5] give [3,1,4].
-            if (localData.Count > serverData.Count)
+            if (serverData == null || (localData != null && localData.Count > serverData.Count))
             {
                 data = localData;
             }
 
             var result = new List<int>();
 
-            foreach (var tryCount in data)
-            {
-                result.Add(tryCount.AsInt());
-            }
+            if (data != null)
+                foreach (var tryCount in data)
+                {
+                    result.Add(tryCount.AsInt());
+                }
 
             return result;
         }
