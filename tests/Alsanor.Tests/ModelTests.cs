@@ -163,6 +163,16 @@ namespace Alsanor.Tests
 		}
 
 		[Fact]
+		public void AFirstVersionSaveWithNoLevelScoredIsMigrated()
+		{
+			var user = Migrate("{\"levelScores\":[],\"progressMarkers\":[\"intro\"]}", 1);
+
+			// No level played yet: progress stands before the first level.
+			Assert.Equal(new Progress { world = 0, level = -1 }, user.levelProgress);
+			Assert.True(user.progressMarkers.IsSetInNormal("intro"));
+		}
+
+		[Fact]
 		public void AVersion4SaveKeepsItsCardsAndRewardBarExtension()
 		{
 			var user = Migrate("{\"levelScores\":[[1200]],\"collections\":{\"unlockedCards\":{\"card_1\":2},\"rewardBarExtension\":1}}", 4);

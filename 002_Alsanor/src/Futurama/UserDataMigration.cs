@@ -72,8 +72,8 @@ namespace Alsanor.Futurama
                 var levelScores = data.GetCollection("levelScores");
                 // Progress is taken from the last world and its last level score, e.g. 3 worlds
                 // with 5 scores in the last gives world 2, level 4.
-                var world = levelScores.Count - 1;
-                var level = levelScores[world].AsCollection().Count - 1;
+                var world = Math.Max(levelScores.Count - 1, 0);
+                var level = levelScores.Count > 0 ? levelScores[world].AsCollection().Count - 1 : -1;
 
                 data.Add("levelProgress", new Progress { hardMode = 0, world = world, level = level }.Serialize());
                 data.Add("hardModeActive", false);
