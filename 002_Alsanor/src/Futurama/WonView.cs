@@ -146,7 +146,7 @@ namespace Alsanor.Futurama
         /// </summary>
         public void SetStars(int value, bool animate)
         {
-            _audioService.Play(AudioId.LevelWon, CharacterId.Default);
+            if(_audioService != null) _audioService.Play(AudioId.LevelWon, CharacterId.Default);
             if(animate) {
                 StartCoroutine(DoAnimateStars(value));
             } else {
@@ -181,7 +181,7 @@ namespace Alsanor.Futurama
 
                 yield return new WaitForSeconds(timeBeforeShake);
                 animator.SetTrigger(shakeAnimationId);
-                _audioService.Play(AudioId.VictoryStar, CharacterId.Default, i);
+                if(_audioService != null) _audioService.Play(AudioId.VictoryStar, CharacterId.Default, i);
 
                 yield return new WaitForSeconds(timeBeforeNextStar);
             }
