@@ -373,9 +373,8 @@ namespace Alsanor.Futurama
 			}
 			if (index < positionForLevel.Length)
 			{
-				// positionForLevel holds frame numbers, so dividing by frame rate and clip length
-				// gives normalised time; for example frame 60 at 30 fps in a 10 s clip gives 0.2.
-				return positionForLevel[index] / _animationComponent.clip.frameRate / _animationComponent.clip.length;
+				// positionForLevel already holds normalised positions on the path.
+				return positionForLevel[index];
 			}
 			else
 			{
