@@ -81,6 +81,7 @@ namespace Alsanor.Futurama
 		public bool isAnimatingUnlock { get; set; }
 
 		private bool _loading = false;
+		private string _loadingWorldId;
 
 		private void Awake()
 		{
@@ -130,6 +131,7 @@ namespace Alsanor.Futurama
 
 			LogOtherScenesStillLoaded(worldId);
 
+			_loadingWorldId = worldId;
 			var async = SceneManager.LoadSceneAsync(worldId, LoadSceneMode.Additive);
 			yield return async;
 
@@ -142,7 +144,7 @@ namespace Alsanor.Futurama
 			if (_worldMapRoot != null) {
 				// all fine, setup worldmap
 				SetupWorldmap();
-				// Set only on success; OnDisable unloads the scene only when this is set.
+				// Set only on success; once set up, OnDisable unloads the scene by this name.
 				_worldId = worldId;
 
 			} else {
@@ -411,10 +413,30 @@ namespace Alsanor.Futurama
 				_nodesContainer = null;
 			}
 
-			if (_worldId != null) {
+			if (_loading && _worldMapRoot == null) {
+				UnloadLoadingScene();
+			} else if (_worldId != null) {
 				SceneManager.UnloadScene(_worldId);
 			}
+			_loading = false;
 			_worldMapRoot = null;
+		}
+
+		private void UnloadLoadingScene()
+		{
+			string sceneId = _loadingWorldId;
+			if (SceneManager.GetSceneByName(sceneId).isLoaded) {
+				SceneManager.UnloadScene(sceneId);
+				return;
+			}
+			UnityEngine.Events.UnityAction<Scene, LoadSceneMode> onLoaded = null;
+			onLoaded = (scene, mode) => {
+				if (scene.name == sceneId) {
+					SceneManager.sceneLoaded -= onLoaded;
+					SceneManager.UnloadScene(sceneId);
+				}
+			};
+			SceneManager.sceneLoaded += onLoaded;
 		}
 
 		private void OnLevelClicked(int index)
