@@ -227,7 +227,7 @@ namespace Alsanor.Services.ConfigService.ABTesting
 
 		/// <summary>
 		/// An entry longer than two characters with exactly one dash is an inclusive range, "10-19"
-		/// gives 10..19. A one-character entry is a single value. Otherwise both limits stay -1.
+		/// gives 10..19. A non-empty entry without a dash is a single value. Otherwise both limits stay -1.
 		/// int.Parse throws on non-numeric parts.
 		/// </summary>
 		private void abTestBucketLimits(string bucketString, out int bucketStart, out int bucketEnd)
@@ -242,8 +242,12 @@ namespace Alsanor.Services.ConfigService.ABTesting
 					bucketStart = int.Parse(array[0]);
 					bucketEnd = int.Parse(array[1]);
 				}
+				else if (array.Length == 1)
+				{
+					bucketStart = bucketEnd = int.Parse(bucketString);
+				}
 			}
-			else if (bucketString.Length == 1)
+			else if (bucketString.Length > 0 && bucketString.IndexOf('-') < 0)
 			{
 				bucketStart = bucketEnd = int.Parse(bucketString);
 			}
@@ -257,9 +261,9 @@ namespace Alsanor.Services.ConfigService.ABTesting
 				{
 					JSONObject abTest = abConfig[i].AsDictionary();
 					JSONArray groups = abTest["groups"].AsCollection();
-					// Uses "position" as an integer here, so the test must carry it for its group
-					// to be looked up.
-					string groupName = _abGroups[abTest["position"].AsInt()];
+					// Uses the same position as loading, falling back to the test's index in
+					// abConfig.
+					string groupName = _abGroups[getTestPosition(i, abTest)];
 					patchGameConfigForGroupName(gameConfig, groups, groupName);
 				}
 			}
