@@ -33,8 +33,8 @@ namespace Alsanor.Services.Core
 			// services.
 			Networking = new SbsNetworking(this);
 			// Replaces the process-wide callback, so every HTTPS request in the process is checked
-			// by this validator, and the TLS chain and policy errors are ignored.
-			System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => certificateValidator.IsCertificateValid(certificate);
+			// by this validator, and must also pass the TLS chain and policy checks.
+			System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => errors == System.Net.Security.SslPolicyErrors.None && certificateValidator.IsCertificateValid(certificate);
 		}
 
 		public SbsCore()
