@@ -237,7 +237,7 @@ namespace Alsanor.Solvovio
 				return;
 
 			// A replaced item's view is hidden so only the new item's view remains.
-			itemEvents.events.Add(new ItemEvents.Event { id = ItemEventId.Hide, delay = stepDelay});
+			oldItem.EnsureComponent<ItemEvents>(CId.ItemEvents).events.Add(new ItemEvents.Event { id = ItemEventId.Hide, delay = stepDelay});
 		}
 	}
 }
