@@ -72,7 +72,9 @@ namespace Alsanor.Solvovio
 				var overflow = GetOverflowNeighbors(amount, activatedIndex, usableIndices);
 				while (usableIndices.Count < amount && overflow.Count > 0)
 				{
-					FindUsableIndices(amount, overflow.Dequeue(), usableIndices);
+					var nextIndex = overflow.Dequeue();
+					if (!usableIndices.Contains(nextIndex))
+						FindUsableIndices(amount, nextIndex, usableIndices);
 				}
 			}
 
