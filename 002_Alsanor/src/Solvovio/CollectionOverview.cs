@@ -247,7 +247,7 @@ namespace Alsanor.Solvovio
 
         /// <summary>
         /// Unsubscribes card presses so pooled cards don't call into a cell that no longer holds
-        /// them; the _cards list itself is not emptied here.
+        /// them; the _cards list is then emptied.
         /// </summary>
         public void Clear()
         {
@@ -255,6 +255,7 @@ namespace Alsanor.Solvovio
                 card.onPressed -= OnCardPressed;
                 card.ReturnImageToPool();
             }
+            _cards.Clear();
         }
     }
 }
