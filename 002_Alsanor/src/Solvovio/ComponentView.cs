@@ -118,12 +118,12 @@ namespace Alsanor.Solvovio
 
 		private GameObject CreateLayer(int index)
 		{
-			// Reuses the first existing sprite renderer; otherwise creates a layer under the first
-			// child.
+			// Reuses the first existing sprite renderer if no layer holds it yet; otherwise creates a
+			// layer under the first child.
 			var initSpriteRenderer = GetComponentInChildren<SpriteRenderer>();
 			GameObject layer;
 
-			if (initSpriteRenderer == null)
+			if (initSpriteRenderer == null || _layers.Values.Contains(initSpriteRenderer.gameObject))
 			{
 				layer = _prefabService.CreateInstance("Prefabs/Game/BoardItemLayer");
 				layer.transform.parent = transform.GetChild(0).transform;
