@@ -78,10 +78,9 @@ namespace Alsanor.Solvovio
                 return;
             }
 
-            // Each call to GetTargets asks for this many cells even though one machine spawns at
-            // most vendingMachineCharges, e.g. 3 machines with 2 charges ask for 6 each; Process
-            // then takes only the last 2 of them.
-            int numSpawnTargets = machines.Count * settings.vendingMachineCharges;
+            // Each call to GetTargets asks for only as many cells as one machine can spawn, which
+            // is vendingMachineCharges.
+            int numSpawnTargets = settings.vendingMachineCharges;
             // One shuffled list is shared by all machines, and GetTargets removes the cells it
             // picks, so two machines never pick the same cell.
             IList<int> indices = board.allIndices.ToList().Shuffle();
@@ -219,8 +218,7 @@ namespace Alsanor.Solvovio
             List<int> rotationDirections = new List<int>();
             for(int i = 0; i < numSpawns; i++)
             {
-                // Pops from the end of the list, so when more targets were found than are used,
-                // the last ones found are taken.
+                // Pops from the end of the list, so the targets are used last found first.
                 int targetIndex = targets.Pop();
                 Entity spawn;
                 if(machine.configType == "#")
