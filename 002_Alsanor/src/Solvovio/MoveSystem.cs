@@ -58,7 +58,7 @@ namespace Alsanor.Solvovio
                 {
                     // Pulls an upcoming wait 60% toward the current time, e.g. time 1.0 with a
                     // wait at 2.0 gives 1.4, which shortens the pause after lag.
-                    nextStep.targetTime = (1 - transitionFactor) * movePath.currentTime + transitionFactor * nextStep.targetTime;
+                    nextStep.targetTime = (1 - transitionFactor) * (movePath.currentTime - movePath.delay) + transitionFactor * nextStep.targetTime;
                 }
             }
             // The path is done: snap to the last target so no leftover error remains, then bounce
