@@ -97,12 +97,10 @@ namespace Alsanor.Solvovio{
             int itemCount = this._shopItemData.Count;
             float cellHeight = 0;
             // During the tutorial scrolling is turned off so the highlighted item stays where the
-            // overlay expects it; nothing here turns it back on.
-            if (isTutorial){
-                var scroller = scrollListTransform.GetComponent<ScrollRect>();
-                if (scroller != null)
-                    scroller.enabled = false;
-            }
+            // overlay expects it; outside the tutorial it is turned back on.
+            var scroller = scrollListTransform.GetComponent<ScrollRect>();
+            if (scroller != null)
+                scroller.enabled = !isTutorial;
             ShopItemView tutorialItem = null;
             int tutorialItemIndex = -1;
             for (int i=0; i<itemCount;i++){
