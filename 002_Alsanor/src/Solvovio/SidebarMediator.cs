@@ -26,6 +26,7 @@ namespace Alsanor.Solvovio
             base.TearDown();
             
             view.onSwitchTab -= OnSwitchTab;
+            view.onSwitchTabFinished -= OnSwitchTabFinished;
         }
 
         protected override void OnShow()
