@@ -315,6 +315,7 @@ namespace Alsanor.Solvovio
 				// FindIndex returns -1 for an unknown id, which would make the later list lookups
 				// throw.
 				_currentCharacterIndex = settings.epilogueArtGallery.characters.FindIndex(character => character.id == characterId);
+				collectionId = settings.epilogueArtGallery.characters[_currentCharacterIndex].collectionId;
 			}
 
 			if (IsCurrentCharacterLocked())
