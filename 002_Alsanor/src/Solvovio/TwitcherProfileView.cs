@@ -106,8 +106,9 @@ namespace Alsanor.Solvovio
                 var itemData = _itemData[index];
                 itemData.characterSprite = fakeFriendsImageLibrary.GetSpriteByName(itemData.author);
                 
-                // The handler is added each time a cell is handed out, so a reused cell can
-                // collect the same handler more than once.
+                // The handler is removed before being added each time a cell is handed out, so a
+                // reused cell holds it only once.
+                item.onShareClicked -= OnShareClicked;
                 item.onShareClicked += OnShareClicked;
                 item.shareButtonText = shareButtonText;
                 item.Init(itemData);
