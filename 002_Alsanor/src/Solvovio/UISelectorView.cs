@@ -59,10 +59,15 @@ namespace Alsanor.Solvovio
 					_selectorItems.Add (selectorView);
 				}
 
+				selectorView.gameObject.SetActive (true);
 				selectorView.selector = this;
 				// Even indexes get the darker background, which gives alternating stripes. The
 				// default selectedItem of -1 matches no row.
 				selectorView.Init (i, itemName, i == _selectedItem, i % 2 == 0);
+			}
+
+			for (int i = _items.Count; i < _selectorItems.Count; i++) {
+				_selectorItems [i].gameObject.SetActive (false);
 			}
 		}
 
