@@ -329,6 +329,10 @@ namespace Alsanor.Solvovio
             _comicView.gameObject.SetActive(false);
             _modalView.gameObject.SetActive(false);
             _levelBackground.SetActive(true);
+            if(hideWorldmap)
+            {
+                _worldmapRoot.SetActive(false);
+            }
         }
     }
 }
