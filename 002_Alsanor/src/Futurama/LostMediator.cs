@@ -89,9 +89,9 @@ namespace Alsanor.Futurama
 
         protected override void TearDown()
         {
-            // onCollections is added in WireUp but not removed here.
             view.onRetry -= Restart;
             view.onQuit -= Quit;
+            view.onCollections -= OnCollections;
             updateAppUI.RemoveListener(RefreshView);
         }
 
