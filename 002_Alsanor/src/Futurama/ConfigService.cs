@@ -151,10 +151,10 @@ namespace Alsanor.Futurama
 				this._sbsConfigService.ClearConfigsCache();
 				this.ReadConfigs();
 			}
-			JSONNode jSONNode;
-			if (this.configs.TryGetValue("general", out jSONNode))
+			JSONNode general;
+			if (this.configs.TryGetValue("general", out general))
 			{
-				this.configVersion = jSONNode.GetInt("configVersion", 0);
+				this.configVersion = general.GetInt("configVersion", 0);
 			}
 			this.FetchConfigs();
 		}
@@ -180,20 +180,20 @@ namespace Alsanor.Futurama
 		private bool ReadConfigs()
 		{
 			bool result = true;
-			Dictionary<string, JSONNode> dictionary = new Dictionary<string, JSONNode>();
-			foreach (string current in this.CONFIG_IDS)
+			Dictionary<string, JSONNode> loaded = new Dictionary<string, JSONNode>();
+			foreach (string configId in this.CONFIG_IDS)
 			{
-				Timer.Mark("ConfigService.ReadConfigs " + current);
+				Timer.Mark("ConfigService.ReadConfigs " + configId);
 				try
 				{
-					JSONNode config = this._sbsConfigService.GetConfig(current);
+					JSONNode config = this._sbsConfigService.GetConfig(configId);
 					if (config != null)
 					{
-						dictionary[current] = config;
+						loaded[configId] = config;
 					}
 					else
 					{
-						Log.Error("CONFIG : CONFIG NOT FOUND <" + current + ">", string.Empty);
+						Log.Error("CONFIG : CONFIG NOT FOUND <" + configId + ">", string.Empty);
 						result = false;
 						break;
 					}
@@ -201,19 +201,19 @@ namespace Alsanor.Futurama
 				catch (Exception ex)
 				{
 					Log.Error(ex.ToString(), ex.ToString());
-					Log.Error("CONFIG : CONFIG NOT FOUND <" + current + ">\n", ex.ToString());
+					Log.Error("CONFIG : CONFIG NOT FOUND <" + configId + ">\n", ex.ToString());
 					result = false;
 				}
 				Timer.MarkEnd();
 			}
 			if (result)
 			{
-				this.configs = dictionary;
+				this.configs = loaded;
 				// This is set on every successful read, including the first one in Start.
 				this.updatePending = true;
-				JSONNode jSONNode = this.configs["general"];
-				this.enforceUpdate = jSONNode.GetBoolean("forceUpdate", false);
-				this.configVersion = jSONNode.GetInt("configVersion", 0);
+				JSONNode general = this.configs["general"];
+				this.enforceUpdate = general.GetBoolean("forceUpdate", false);
+				this.configVersion = general.GetInt("configVersion", 0);
 				Log.Info("CONFIG : SUCESSFULLY READ CONFIG VERSION  = " + this.configVersion);
 			}
 			else
@@ -252,23 +252,23 @@ namespace Alsanor.Futurama
 				{
 					return false;
 				}
-				JSONNode jSONNode = data["config"];
+				JSONNode config = data["config"];
 				IEnumerator<string> enumerator = this.CONFIG_IDS.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					string current = enumerator.Current;
-					if (!jSONNode.HasKey(current))
+					string configId = enumerator.Current;
+					if (!config.HasKey(configId))
 					{
 						return false;
 					}
 				}
 				return true;
-			}).QueueOnMainThread(delegate(Alsanor.Services.ConfigService.SbsConfigLoader.FetchResult obj)
+			}).QueueOnMainThread(delegate(Alsanor.Services.ConfigService.SbsConfigLoader.FetchResult result)
 			{
 				// Every outcome returns to Idle so a later resume can fetch again. Only a
 				// successful reread reports NewDataAvailable.
 				this.state = ServiceState.Idle;
-				switch (obj)
+				switch (result)
 				{
 				case Alsanor.Services.ConfigService.SbsConfigLoader.FetchResult.Success:
 					if (this.ReadConfigs())

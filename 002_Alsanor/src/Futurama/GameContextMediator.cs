@@ -127,9 +127,9 @@ namespace Alsanor.Futurama
             return view;
 		}
 
-		private void OnPrepareOrientationChange(ScreenOrientation obj)
+		private void OnPrepareOrientationChange(ScreenOrientation orientation)
 		{
-			var shiftCamera = (obj == ScreenOrientation.LandscapeLeft || obj == ScreenOrientation.LandscapeRight) && 
+			var shiftCamera = (orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight) && 
 							  !(levelDataProvider.currentLevelIndex == 0 && levelDataProvider.currentWorldIndex == 0);
 			view.ShiftCamera(shiftCamera);
 		}

@@ -739,13 +739,13 @@ namespace Alsanor.Futurama
 			}
 		}
 
-		void ParseBossBattle(JSONNode jSONNode)
+		void ParseBossBattle(JSONNode node)
 		{
 			// An empty object means no boss; bossBattle then keeps its previous value, which is
 			// null on a new Level.
-			if (jSONNode != null && jSONNode.AsDictionary().Count > 0)
+			if (node != null && node.AsDictionary().Count > 0)
 			{
-				bossBattle = new BossBattle(jSONNode);
+				bossBattle = new BossBattle(node);
 			}
 		}
 
@@ -979,12 +979,12 @@ namespace Alsanor.Futurama
 			{
 			}
 
-			public BossBattle(JSONNode jSONNode)
+			public BossBattle(JSONNode node)
 			{
-				colorComboLength = jSONNode.GetInt(COLOR_COMBO_LENGTH_KEY, defaultValue: 0);
-				bossHitpoints = jSONNode.GetInt(BOSS_HITPOINTS_KEY, defaultValue: 0);
-				bossCharacter = EnumUtils.ParseEnum<CharacterId>(jSONNode.GetString(BOSS_CHARACTER_KEY));
-				playerHitpoints = jSONNode.GetInt(PLAYER_HITPOINTS_KEY, defaultValue: 0);
+				colorComboLength = node.GetInt(COLOR_COMBO_LENGTH_KEY, defaultValue: 0);
+				bossHitpoints = node.GetInt(BOSS_HITPOINTS_KEY, defaultValue: 0);
+				bossCharacter = EnumUtils.ParseEnum<CharacterId>(node.GetString(BOSS_CHARACTER_KEY));
+				playerHitpoints = node.GetInt(PLAYER_HITPOINTS_KEY, defaultValue: 0);
 			}
 
 			public int colorComboLength { get; set; }

@@ -202,24 +202,24 @@ namespace Alsanor.Futurama
 			}
 		}
 
-		private bool IsTouching (Vector3 pos, WorldMapNode obj)
+		private bool IsTouching (Vector3 pos, WorldMapNode node)
 		{
 			Matrix4x4 v = Camera.main.worldToCameraMatrix;
 			Matrix4x4 p = Camera.main.projectionMatrix;
-			float distance = Vector3.Distance(obj.transform.position, Camera.main.transform.position);
-			bool flag = false;
+			float distance = Vector3.Distance(node.transform.position, Camera.main.transform.position);
+			bool touching = false;
 			// Nodes further than 100 units from the camera are never hit. The 25px margin widens
 			// the projected box on every side.
 			if (distance <= 100f)
 			{
-				Vector3 vector = this.ProjectIntoScreenSpace(v, p, obj.topLeft.transform.position);
-				Vector3 vector2 = this.ProjectIntoScreenSpace(v, p, obj.bottomRight.transform.position);
-				flag = (pos.x > vector.x - 25f 
-					&& pos.x < vector2.x + 25f 
-					&& pos.y > vector2.y - 25f 
-					&& pos.y < vector.y + 25f);
+				Vector3 topLeft = this.ProjectIntoScreenSpace(v, p, node.topLeft.transform.position);
+				Vector3 bottomRight = this.ProjectIntoScreenSpace(v, p, node.bottomRight.transform.position);
+				touching = (pos.x > topLeft.x - 25f 
+					&& pos.x < bottomRight.x + 25f 
+					&& pos.y > bottomRight.y - 25f 
+					&& pos.y < topLeft.y + 25f);
 			}
-			return flag;
+			return touching;
 		}
 
 		private Vector3 ProjectIntoScreenSpace (Matrix4x4 V, Matrix4x4 P, Vector3 pos)

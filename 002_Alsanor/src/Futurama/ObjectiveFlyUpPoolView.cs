@@ -136,16 +136,16 @@ namespace Alsanor.Futurama
             return objectiveFlyUp;
         }
 
-        private void OnObjectiveFlyUpCleanUp(ObjectiveFlyUp obj)
+        private void OnObjectiveFlyUpCleanUp(ObjectiveFlyUp flyUp)
         {
             // After CleanUp, completed instances are left for CleanUp to destroy rather than
             // returned to the pool.
             if (!_shouldCleanUp)
             {
-                _activeObjectiveFlyUps.Remove(obj);
-                _objectiveFlyUpPool.Push(obj);
+                _activeObjectiveFlyUps.Remove(flyUp);
+                _objectiveFlyUpPool.Push(flyUp);
 				
-                obj.gameObject.SetActive(false);
+                flyUp.gameObject.SetActive(false);
                 RefreshGameObjectName();
             }
  

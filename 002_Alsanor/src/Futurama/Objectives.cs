@@ -71,10 +71,10 @@ namespace Alsanor.Futurama
 
             if (typeWinningConditions.ContainsKey(id))
             {
-                int num = roundStats.GetAmountCollected(id);
+                int collected = roundStats.GetAmountCollected(id);
                 int req = typeWinningConditions[id];
 
-                isObjective = req > num;
+                isObjective = req > collected;
             }
             return isObjective;
         }

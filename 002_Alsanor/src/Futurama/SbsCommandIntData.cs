@@ -106,15 +106,15 @@ namespace Alsanor.Futurama
 
 			public override JSONNode Serialize()
 			{
-				JSONNode jSONNode = base.Serialize();
+				JSONNode serialized = base.Serialize();
 				// The list order matches what Update reads (int first, boost name second), so a
 				// serialized command can be read back.
-				MutableJSONNode.Add(jSONNode, ARGUMENTS_KEY, new List<object>
+				MutableJSONNode.Add(serialized, ARGUMENTS_KEY, new List<object>
 				{
 					this.argument,
 					this.boostType.ToString()
 				});
-				return jSONNode;
+				return serialized;
 			}
 		}
 
@@ -148,12 +148,12 @@ namespace Alsanor.Futurama
 
 		public override JSONNode Serialize()
 		{
-			JSONNode jSONNode = base.Serialize();
-			MutableJSONNode.Add(jSONNode, ARGUMENTS_KEY, new List<int>
+			JSONNode serialized = base.Serialize();
+			MutableJSONNode.Add(serialized, ARGUMENTS_KEY, new List<int>
 			{
 				this.argument
 			});
-			return jSONNode;
+			return serialized;
 		}
 	}
 }

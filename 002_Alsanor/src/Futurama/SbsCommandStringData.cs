@@ -50,12 +50,12 @@ namespace Alsanor.Futurama
 
 		public override JSONNode Serialize()
 		{
-			JSONNode jSONNode = base.Serialize();
-			Alsanor.Foundation.Json.Mutable.MutableJSONNode.Add(jSONNode, ARGUMENTS_KEY, new List<string>
+			JSONNode serialized = base.Serialize();
+			Alsanor.Foundation.Json.Mutable.MutableJSONNode.Add(serialized, ARGUMENTS_KEY, new List<string>
 			{
 				this.argument
 			});
-			return jSONNode;
+			return serialized;
 		}
 	}
 }

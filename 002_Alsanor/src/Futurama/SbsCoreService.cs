@@ -82,10 +82,10 @@ namespace Alsanor.Futurama
 			this.state = AuthState.Authenticating;
 			// 30 matches SYNC_USER_TIMEOUT. The callbacks run on the main thread, so state changes
 			// happen there.
-			Alsanor.Services.SBS.Authentication.AuthenticateAsync(30).QueueOnMainThread(delegate(bool obj)
+			Alsanor.Services.SBS.Authentication.AuthenticateAsync(30).QueueOnMainThread(delegate(bool authenticated)
 			{
 				UserContext userContext = Alsanor.Services.SBS.Authentication.GetUserContext();
-				bool flag = obj;
+				bool flag = authenticated;
 				// A false result leaves NotAuthenticated, and Update retries at the next deadline.
 				this.state = ((!flag) ? AuthState.NotAuthenticated : AuthState.Authenticated);
 				if (flag)

@@ -157,18 +157,18 @@ namespace Alsanor.Futurama
             // Cleared before parsing so that updating the same step again does not append
             // duplicate hand positions.
             this.helpingHand.Clear();
-            JSONArray data2 = data.GetCollection(HELPING_HAND, null);
-            if (data2 != null)
+            JSONArray helpingHandData = data.GetCollection(HELPING_HAND, null);
+            if (helpingHandData != null)
             {
                 int i = 0;
-                int count = data2.Count;
+                int count = helpingHandData.Count;
                 while (i < count)
                 {
-                    JSONNode jSONNode = data2[i];
+                    JSONNode position = helpingHandData[i];
                     helpingHand.Add(new Vector2<int>
                     {
-                        x = jSONNode.GetInt("x", 0),
-                        y = jSONNode.GetInt("y", 0)
+                        x = position.GetInt("x", 0),
+                        y = position.GetInt("y", 0)
                     });
                     i++;
                 }
@@ -191,10 +191,10 @@ namespace Alsanor.Futurama
             this.boostEnabled = data.GetBoolean(BOOST_ENABLED, this.boostEnabled);
             this.repeatEndless = data.GetBoolean(REPEAT_ENDLESS, this.repeatEndless);
             this.deliverySpawningPositions.Clear();
-            JSONArray data3 = data.GetCollection(DELIVERY_SPAWN_POS, null);
-            if (data3 != null)
+            JSONArray deliverySpawnData = data.GetCollection(DELIVERY_SPAWN_POS, null);
+            if (deliverySpawnData != null)
             {
-                foreach (var item in data3)
+                foreach (var item in deliverySpawnData)
                 {
                     this.deliverySpawningPositions.Add(item.AsInt());
                 }
@@ -208,8 +208,8 @@ namespace Alsanor.Futurama
         /// </summary>
         public string GetItemType(int x, int y)
         {
-            string text = this.types[y].AsString();
-            return text.Substring(x, 1);
+            string row = this.types[y].AsString();
+            return row.Substring(x, 1);
         }
 
         public string GetRefillColor(int x)
@@ -224,15 +224,15 @@ namespace Alsanor.Futurama
 
             // Each call for a column moves one row up the refill list. With 3 refill rows, column
             // 2 reads row 2, then row 1, then row 0, and after that it returns null.
-            int num = this._refillCounter[x] + 1;
-            this._refillCounter[x] = num;
-            int index = this.refillColors.Count - num;
+            int rowsUsed = this._refillCounter[x] + 1;
+            this._refillCounter[x] = rowsUsed;
+            int index = this.refillColors.Count - rowsUsed;
             // Once a column has used up its refill rows the index goes negative and the result is
             // null. Throws if refillColors is null.
             if (index > -1 && this.refillColors.Count > 0 && index < this.refillColors.Count)
             {
-                string text = this.refillColors[index].AsString();
-                result = text.Substring(x, 1);
+                string row = this.refillColors[index].AsString();
+                result = row.Substring(x, 1);
                 // A "-" in a refill row means no fixed colour for that cell, so the caller gets
                 // the same null as for a used-up column.
                 if (result == "-")

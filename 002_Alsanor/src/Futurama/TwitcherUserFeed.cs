@@ -94,10 +94,10 @@ namespace Alsanor.Futurama
         /// </summary>
         public void Add(int id, DateTime time)
         {
-            int num = (int) (time - REFERENCE_DATE).TotalSeconds;
+            int seconds = (int) (time - REFERENCE_DATE).TotalSeconds;
             // With an empty list GetLatestTimestamp returns int.MinValue, and +1 does not
             // overflow, so the given time wins.
-            this.items.Add(new Item {id = id, time = Math.Max(num, this.GetLatestTimestamp() + 1)});
+            this.items.Add(new Item {id = id, time = Math.Max(seconds, this.GetLatestTimestamp() + 1)});
         }
 
         public void AddDailyTwitch(int id, DateTime time)
@@ -115,16 +115,16 @@ namespace Alsanor.Futurama
         /// </summary>
         private int GetLatestTimestamp()
         {
-            int num = int.MinValue;
-            foreach (Item current in this.items)
+            int latest = int.MinValue;
+            foreach (Item item in this.items)
             {
-                if (current.time > num)
+                if (item.time > latest)
                 {
-                    num = current.time;
+                    latest = item.time;
                 }
             }
 
-            return num;
+            return latest;
         }
 
         /// <summary>
@@ -138,13 +138,13 @@ namespace Alsanor.Futurama
             {
                 if (data.HasKey("content"))
                 {
-                    JSONArray collection = data.GetCollection("content", null);
-                    foreach (var item in collection)
+                    JSONArray content = data.GetCollection("content", null);
+                    foreach (var item in content)
                     {
-                        Item item2 = new Item();
-                        item2.id = item.GetInt(ID_KEY, 0);
-                        item2.time = item.GetInt(TIME_KEY, 0);
-                        this.items.Add(item2);
+                        Item feedItem = new Item();
+                        feedItem.id = item.GetInt(ID_KEY, 0);
+                        feedItem.time = item.GetInt(TIME_KEY, 0);
+                        this.items.Add(feedItem);
                     }
                 }
 
@@ -160,13 +160,13 @@ namespace Alsanor.Futurama
                 this.dailyTwitchOSNotificationTimes.Clear();
                 if (data.HasKey(DAILY_TWITCH_OS_NOTIFICATION_TIME_KEY))
                 {
-                    JSONArray collection2 =
+                    JSONArray notificationTimes =
                         data.GetCollection(DAILY_TWITCH_OS_NOTIFICATION_TIME_KEY, null);
-                    if (collection2 != null)
+                    if (notificationTimes != null)
                     {
-                        foreach (var item4 in collection2)
+                        foreach (var ticks in notificationTimes)
                         {
-                            this.dailyTwitchOSNotificationTimes.Add(new DateTime(item4.AsLong()));
+                            this.dailyTwitchOSNotificationTimes.Add(new DateTime(ticks.AsLong()));
                         }
                     }
                 }
@@ -179,33 +179,33 @@ namespace Alsanor.Futurama
         /// </summary>
         public JSONNode Export()
         {
-            JSONNode jSONNode = JSON.Factory.CreateObjectAsNode();
-            JSONArray array = JSON.Factory.CreateArray();
+            JSONNode node = JSON.Factory.CreateObjectAsNode();
+            JSONArray content = JSON.Factory.CreateArray();
             using (List<Item>.Enumerator enumerator = this.items.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
-                    Item current = enumerator.Current;
-                    JSONNode jSONNode2 = JSON.Factory.CreateObjectAsNode();
-                    jSONNode2.Add(ID_KEY, current.id);
-                    jSONNode2.Add(TIME_KEY, current.time);
-                    array.Add(jSONNode2);
+                    Item item = enumerator.Current;
+                    JSONNode itemNode = JSON.Factory.CreateObjectAsNode();
+                    itemNode.Add(ID_KEY, item.id);
+                    itemNode.Add(TIME_KEY, item.time);
+                    content.Add(itemNode);
                 }
             }
 
-            jSONNode.Add("content", array);
-            jSONNode.Add(LAST_DAILY_TWITCH_TIME_KEY, this.lastDailyTwitchTime.Ticks);
-            jSONNode.Add(LAST_DAILY_TWITCH_ID_KEY, this.lastDailyTwitchId);
-            jSONNode.Add(LAST_TWITCH_OPEN_TIME_KEY, this.lastTwitchOpenTime.Ticks);
-            jSONNode.Add(ETAG_KEY, this.eTag);
-            long[] array2 = new long[this.dailyTwitchOSNotificationTimes.Count];
+            node.Add("content", content);
+            node.Add(LAST_DAILY_TWITCH_TIME_KEY, this.lastDailyTwitchTime.Ticks);
+            node.Add(LAST_DAILY_TWITCH_ID_KEY, this.lastDailyTwitchId);
+            node.Add(LAST_TWITCH_OPEN_TIME_KEY, this.lastTwitchOpenTime.Ticks);
+            node.Add(ETAG_KEY, this.eTag);
+            long[] notificationTicks = new long[this.dailyTwitchOSNotificationTimes.Count];
             for (int i = 0; i < this.dailyTwitchOSNotificationTimes.Count; i++)
             {
-                array2[i] = this.dailyTwitchOSNotificationTimes[i].Ticks;
+                notificationTicks[i] = this.dailyTwitchOSNotificationTimes[i].Ticks;
             }
 
-            jSONNode.Add(DAILY_TWITCH_OS_NOTIFICATION_TIME_KEY, array2);
-            return jSONNode;
+            node.Add(DAILY_TWITCH_OS_NOTIFICATION_TIME_KEY, notificationTicks);
+            return node;
         }
     }
 }

@@ -208,14 +208,14 @@ namespace Alsanor.Futurama
 			return highestPlayableLevel;
 		}
 
-		private void SetCoverTransparency(float obj)
+		private void SetCoverTransparency(float alpha)
 		{
 			// Zero or negative alpha leaves the image's enabled state unchanged.
-			if (obj > 0)	{
+			if (alpha > 0)	{
 				worldMapCover.enabled = true;
 			}
-			obj = Mathf.Clamp01(obj);
-			worldMapCover.color = new Color(0f, 0f, 0f, obj);
+			alpha = Mathf.Clamp01(alpha);
+			worldMapCover.color = new Color(0f, 0f, 0f, alpha);
 		}
 
 		private void OnSetupComplete()

@@ -92,9 +92,9 @@ namespace Alsanor.Services.ConfigService.ABTesting
 			string testName = abTest["name"].AsString();
 			// Falls back to the test's index in abConfig when "position" is missing or not an
 			// integer.
-			int num = getTestPosition(defaultPosition, abTest);
-			setGroupForABTest(abTest, groups, testName, num);
-			return num;
+			int position = getTestPosition(defaultPosition, abTest);
+			setGroupForABTest(abTest, groups, testName, position);
+			return position;
 		}
 
 		private void setGroupForABTest(JSONObject abTest, JSONArray groups, string testName, int testPosition)
@@ -142,10 +142,10 @@ namespace Alsanor.Services.ConfigService.ABTesting
 		{
 			foreach (JSONNode group in groups)
 			{
-				string text = abGroupNameWhenGroupBucketInside(group.AsDictionary(), groupBucket);
-				if (text != null)
+				string groupName = abGroupNameWhenGroupBucketInside(group.AsDictionary(), groupBucket);
+				if (groupName != null)
 				{
-					return text;
+					return groupName;
 				}
 			}
 			return "0";
@@ -350,12 +350,12 @@ namespace Alsanor.Services.ConfigService.ABTesting
 		/// </summary>
 		protected virtual uint bucketForDigest(char[] digest, int divider)
 		{
-			uint num = 0u;
+			uint bucket = 0u;
 			for (int i = 0; i < 32; i++)
 			{
-				num = (uint)((int)(num * 16) + CryptoUtils.HexCharToHexInt(digest[i])) % (uint)divider;
+				bucket = (uint)((int)(bucket * 16) + CryptoUtils.HexCharToHexInt(digest[i])) % (uint)divider;
 			}
-			return num;
+			return bucket;
 		}
 	}
 }
