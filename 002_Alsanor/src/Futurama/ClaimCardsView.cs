@@ -52,9 +52,7 @@ namespace Alsanor.Futurama
                 depth--;
                 RectTransform parentRectTrans = GetComponent<RectTransform>();
                 int cardDepth = Mathf.CeilToInt(depth / 2f);
-                // 140 is the same spacing as DISTANCE_BETWEEN_CARDS_X, so moved cards line up with
-                // freshly laid ones.
-                Vector2 target = new Vector2(direction * cardDepth * 140, parentRectTrans.anchoredPosition.y);
+                Vector2 target = new Vector2(direction * cardDepth * DISTANCE_BETWEEN_CARDS_X, parentRectTrans.anchoredPosition.y);
                 parentRectTrans.DOAnchorPos(target, duration).SetEase(Ease.InOutQuad);
 
                 float scaleValue = 1f - cardDepth * 0.1f;

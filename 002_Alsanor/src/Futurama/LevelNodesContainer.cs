@@ -210,14 +210,14 @@ namespace Alsanor.Futurama
 			bool touching = false;
 			// Nodes further than 100 units from the camera are never hit. The 25px margin widens
 			// the projected box on every side.
-			if (distance <= 100f)
+			if (distance <= DISTANCE_TO_BE_CLICKABLE)
 			{
 				Vector3 topLeft = this.ProjectIntoScreenSpace(v, p, node.topLeft.transform.position);
 				Vector3 bottomRight = this.ProjectIntoScreenSpace(v, p, node.bottomRight.transform.position);
-				touching = (pos.x > topLeft.x - 25f 
-					&& pos.x < bottomRight.x + 25f 
-					&& pos.y > bottomRight.y - 25f 
-					&& pos.y < topLeft.y + 25f);
+				touching = (pos.x > topLeft.x - LEVEL_NODE_TOUCH_TOLORANCE 
+					&& pos.x < bottomRight.x + LEVEL_NODE_TOUCH_TOLORANCE 
+					&& pos.y > bottomRight.y - LEVEL_NODE_TOUCH_TOLORANCE 
+					&& pos.y < topLeft.y + LEVEL_NODE_TOUCH_TOLORANCE);
 			}
 			return touching;
 		}

@@ -66,7 +66,7 @@ namespace Alsanor.Futurama
 				{
 					this.Authenticate();
 				}
-				this._nextAuthenticate = time + 10f;
+				this._nextAuthenticate = time + AUTHENTICAT_RETRY_INTERVALL;
 			}
 		}
 

@@ -136,9 +136,9 @@ namespace Alsanor.Futurama
             this.items.Clear();
             if (data != null)
             {
-                if (data.HasKey("content"))
+                if (data.HasKey(CONTENT_KEY))
                 {
-                    JSONArray content = data.GetCollection("content", null);
+                    JSONArray content = data.GetCollection(CONTENT_KEY, null);
                     foreach (var item in content)
                     {
                         Item feedItem = new Item();
@@ -193,7 +193,7 @@ namespace Alsanor.Futurama
                 }
             }
 
-            node.Add("content", content);
+            node.Add(CONTENT_KEY, content);
             node.Add(LAST_DAILY_TWITCH_TIME_KEY, this.lastDailyTwitchTime.Ticks);
             node.Add(LAST_DAILY_TWITCH_ID_KEY, this.lastDailyTwitchId);
             node.Add(LAST_TWITCH_OPEN_TIME_KEY, this.lastTwitchOpenTime.Ticks);

@@ -58,7 +58,7 @@ namespace Alsanor.Services.ConfigService.ABTesting
 		{
 			if (!changed || _abGroups == null)
 			{
-				_abGroups = new string[255];
+				_abGroups = new string[AB_GROUPS_MAX];
 				loadGroupsForABConfig(abConfig);
 				changed = true;
 			}
