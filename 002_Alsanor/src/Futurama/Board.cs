@@ -20,7 +20,7 @@ namespace Alsanor.Futurama
         /// Shared placeholder returned for empty or out-of-range cells so callers can query
         /// components without null checks; compare against it with IsNullEntity.
         /// </summary>
-        private Entity _nonItem = new Entity((int)CId.count);
+        private Entity _nonItem = new Entity(CId.count);
 
         private IList<LayerId> _layerIds = new List<LayerId>();
 

@@ -448,7 +448,7 @@ namespace Alsanor.Futurama
                 // Subtracting offset keeps depth equal to the card's position in the list, so
                 // MoveCardUp steps it inward correctly.
                 moveCardUp.depth = i - offset;
-                moveCardUp.direction = (float) ((i % 2 != 0) ? -1 : 1);
+                moveCardUp.direction = (i % 2 != 0) ? -1 : 1;
 
                 yield return new WaitForSeconds(DELAY_BETWEEN_CARDS);
             }

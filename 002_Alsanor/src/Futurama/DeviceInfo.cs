@@ -88,8 +88,8 @@ namespace Alsanor.Futurama
                     {
                         // Pixels divided by dots per inch gives the physical size, e.g. 1080 px /
                         // 420 dpi = 2.57 in.
-                        var widthInInch = (float)WidthPixels / XDPI;
-                        var heightInInch = (float)HeightPixels / YDPI;
+                        var widthInInch = WidthPixels / XDPI;
+                        var heightInInch = HeightPixels / YDPI;
 
                         //use Pythagoras if x and y defined
                         ScreenSizeInch = Mathf.Sqrt((widthInInch * widthInInch) + (heightInInch * heightInInch));

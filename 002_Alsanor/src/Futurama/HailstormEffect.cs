@@ -128,13 +128,13 @@ namespace Alsanor.Futurama
 			// The dominant axis gets a full ±1 and the other axis ±0.3.
 			if (Math.Abs(horizontal) > Math.Abs(vertical))
 			{
-				effectAnimator.SetFloat(HORIZONTAL_PARAMETER_NAME, (float) (Math.Sign(horizontal)));
+				effectAnimator.SetFloat(HORIZONTAL_PARAMETER_NAME, Math.Sign(horizontal));
 				effectAnimator.SetFloat(VERTICAL_PARAMETER_NAME, Math.Sign(vertical) * STOP_VALUE);
 			}
 			else
 			{
 				effectAnimator.SetFloat(HORIZONTAL_PARAMETER_NAME, Math.Sign(horizontal) * STOP_VALUE);
-				effectAnimator.SetFloat(VERTICAL_PARAMETER_NAME, (float) Math.Sign(vertical));
+				effectAnimator.SetFloat(VERTICAL_PARAMETER_NAME, Math.Sign(vertical));
 			}
 			_currentIndex++;
 		}
@@ -159,7 +159,7 @@ namespace Alsanor.Futurama
 
 			foreach (AcceptHailstormBoost.HailstormHitData.AffectedItem data in dataList)
 			{
-				var affectedItemGameObject = (GameObject) Instantiate(affectedItemPrefab);
+				var affectedItemGameObject = Instantiate(affectedItemPrefab);
 				affectedItemGameObject.transform.SetParent(boardView.transform);
                 affectedItemGameObject.transform.localPosition = ToUISpace(new Vector3(data.position.x, data.position.y));
 				affectedItemGameObject.transform.localScale = Vector3.one;

@@ -260,13 +260,9 @@ namespace Alsanor.Futurama
 
 			// New items start their move from board cell (3, 4) and fly to their target index.
 			int from = board.GetIndex (3, 4);
-			InitItemSignal initItem = this.initItem;
-			Entitas.Entity item = gem;
-			string typeId = type;
-			int sourceIndex = from;
 			InitItemOptionsVO initOptional = new InitItemOptionsVO ();
 			initOptional.initFromLevelData = false;
-			initItem.Dispatch (item, typeId, sourceIndex, initOptional);
+			initItem.Dispatch (gem, type, from, initOptional);
 
 			MoveItemData data = new MoveItemData ();
 			data.duration = spawnDuration;

@@ -57,10 +57,10 @@ namespace Alsanor.Futurama
 
 		private string GetItemType(string layerId, string defValue = null)
 		{
-			int x = (int)board.GetGridX(index);
+			int x = board.GetGridX(index);
 			// Level rows are offset by the board's scroll, so a cell at grid row 2 with
 			// scrollOffset 5 reads level row 7.
-			int y = (int)board.GetGridY(index) + (int)board.scrollOffset;
+			int y = board.GetGridY(index) + board.scrollOffset;
 			return level.GetFromLayer(layerId, "types", x, y) ?? defValue;
 		}
 

@@ -23,7 +23,7 @@ namespace Alsanor.Futurama
 		{
 			pathAtIndex.Clear();
 			foreach(var index in board.allIndices) {
-				var field = board.GetItemAt(LayerId.Fields, index) as Entity;
+				var field = board.GetItemAt(LayerId.Fields, index);
 				if(field.HasComponent(CId.Conveying)) {
 					if (!pathAtIndex.ContainsKey(index)) {
 						ConstructPath(index);
@@ -67,7 +67,7 @@ namespace Alsanor.Futurama
 		Conveying TryAddToPath(int index, ConveyorPath path)
 		{
 			Conveying column = null;
-			var entity = board.GetItemAt(LayerId.Fields, index) as Entity;
+			var entity = board.GetItemAt(LayerId.Fields, index);
 			if(entity.HasComponent(CId.Conveying)) {
 				column = entity.GetComponent<Conveying>(CId.Conveying);
 				column.path = path;
@@ -90,7 +90,7 @@ namespace Alsanor.Futurama
 			var conveyorCoverIndex = -1;
 			for(int i = 0, count = neighborIndices.Count; i < count; i++) {
 				var neighborIndex = neighborIndices[i];
-				var neighbor = board.GetItemAt(LayerId.Fields, neighborIndex) as Entity;
+				var neighbor = board.GetItemAt(LayerId.Fields, neighborIndex);
 				if(neighbor.HasComponent(CId.Conveying)) {
 					conveyorCoverIndex = neighborIndex;
 					numberOfConveyerNeighbors++;

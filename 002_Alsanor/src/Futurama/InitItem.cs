@@ -176,8 +176,8 @@ namespace Alsanor.Futurama
             ColorId colorId = defaultColor;
 
             if (options.initFromLevelData) {
-                int x = (int)board.GetGridX(index);
-                int y = (int)board.GetGridY(index) + (int)board.scrollOffset;
+                int x = board.GetGridX(index);
+                int y = board.GetGridY(index) + board.scrollOffset;
                 string color = level.GetFromLayer("items", "colors", x, y);
                 bool isRandom = color == "?";
                 // The level stores a colour suffix, turned into a name by prefixing "Color", so
@@ -194,8 +194,8 @@ namespace Alsanor.Futurama
             int direction = 7;
 
             if (options.initFromLevelData) {
-                int x = (int)board.GetGridX(index);
-                int y = (int)board.GetGridY(index) + (int)board.scrollOffset;
+                int x = board.GetGridX(index);
+                int y = board.GetGridY(index) + board.scrollOffset;
                 string entry = level.GetFromLayer("items", "colors", x, y);
                 bool isRandom = entry == "?";
                 // int.Parse throws on a non-numeric entry, so cannon-gem cells must hold a number

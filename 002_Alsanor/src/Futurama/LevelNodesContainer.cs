@@ -228,7 +228,7 @@ namespace Alsanor.Futurama
 			// depth/100, so hits line up with the bent image.
 			pos = V.MultiplyPoint(pos);
 			float f = pos.z / 100f;
-			pos += new Vector3(0f, (float)_worldMapBending._BendAmount, 0f) * f * f;
+			pos += new Vector3(0f, _worldMapBending._BendAmount, 0f) * f * f;
 			pos = P.MultiplyPoint(pos);
 			return new Vector3(Screen.width / 2 * (pos.x + 1f), Screen.height / 2 * (pos.y + 1f), pos.z);
 		}

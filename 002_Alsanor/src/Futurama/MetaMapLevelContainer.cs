@@ -219,7 +219,7 @@ namespace Alsanor.Futurama {
 					continue;
 				}
 
-				friend = GameObject.Instantiate(friendPrefab) as GameObject;
+				friend = GameObject.Instantiate(friendPrefab);
 				friendView = friend.GetComponent<MetaMapFriendView>();
 				friendView.SetPicture(GetPicture(friendData.pictureSpriteId));
 				friendView.SetHardMode(friendWorldProgress.hardMode);

@@ -203,7 +203,7 @@ namespace Alsanor.Futurama
 
         private ObjectiveView CreateObjectiveView(IList<string> iconNames)
         {
-            var instance = (GameObject) Instantiate(objectiveIconPrefab);
+            var instance = Instantiate(objectiveIconPrefab);
             instance.transform.SetParent(gameObject.transform, false);
 
             var objectiveView = instance.GetComponent<ObjectiveView>();

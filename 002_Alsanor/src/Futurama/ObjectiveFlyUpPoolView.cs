@@ -127,7 +127,7 @@ namespace Alsanor.Futurama
 
         private ObjectiveFlyUp CreateNewFlyUpItemInstance()
         {
-            var instance = (GameObject) Instantiate(objectiveFlyUpPrefab);
+            var instance = Instantiate(objectiveFlyUpPrefab);
             instance.transform.SetParent(transform);
             instance.transform.localPosition = Vector3.zero;
             instance.transform.localScale = Vector3.one;

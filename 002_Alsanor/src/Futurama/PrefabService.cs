@@ -103,7 +103,7 @@ namespace Alsanor.Futurama
                 return null;
             }
 
-            GameObject instance = (GameObject)GameObject.Instantiate(prefab);
+            GameObject instance = GameObject.Instantiate(prefab);
             return instance;
         }
 

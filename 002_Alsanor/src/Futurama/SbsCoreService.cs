@@ -85,10 +85,9 @@ namespace Alsanor.Futurama
 			Alsanor.Services.SBS.Authentication.AuthenticateAsync(30).QueueOnMainThread(delegate(bool authenticated)
 			{
 				UserContext userContext = Alsanor.Services.SBS.Authentication.GetUserContext();
-				bool flag = authenticated;
 				// A false result leaves NotAuthenticated, and Update retries at the next deadline.
-				this.state = ((!flag) ? AuthState.NotAuthenticated : AuthState.Authenticated);
-				if (flag)
+				this.state = ((!authenticated) ? AuthState.NotAuthenticated : AuthState.Authenticated);
+				if (authenticated)
 				{
 					ErrorAnalytics.UpdateSbsInfo(userContext.device_id, userContext.user_id);
 					Alsanor.Tracking.Tracking.sbsUserId = userContext.user_id;

@@ -31,7 +31,7 @@ namespace Alsanor.Futurama {
                 _bodyPartView.transform.localPosition = (Vector3)path[0].targetPosition - transform.localPosition;
 
                 StartCoroutine(PlayEffect(path));
-                duration = (float)(path.Count) * _stepDuration + FINISHING_DELAY;
+                duration = path.Count * _stepDuration + FINISHING_DELAY;
             }
 
             return duration;

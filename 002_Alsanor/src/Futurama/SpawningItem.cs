@@ -95,8 +95,8 @@ namespace Alsanor.Futurama
 
             // Writes the enum name under "t", matching what Update parses back.
             serialization.Add ("t", type.ToString ());
-            serialization.Add (HITPOINTS_KEY, hitpoints as object);
-            serialization.Add ("p", probability as object);
+            serialization.Add (HITPOINTS_KEY, hitpoints);
+            serialization.Add ("p", probability);
 
             return serialization;
         }

@@ -128,7 +128,7 @@ namespace Alsanor.Futurama
 					{
 						// The typing sound lasts 0.025 s per character of the localized text, so
 						// 40 characters give 1 second.
-						float duration = 0.025f * (float)text.Length;
+						float duration = 0.025f * text.Length;
 
 						audioService.Play(AudioId.TextTyping, CharacterId.Default, -1, 0f, duration);
 					}

@@ -142,7 +142,7 @@ namespace Alsanor.Futurama
             var rectTransform = scaler.GetComponent<RectTransform> ();
             var worldViewCamera = GameObject.Find("GameCamera").GetComponent<Camera>();
 
-            Vector3 viewportPos = worldViewCamera.WorldToViewportPoint ((Vector2)position); 
+            Vector3 viewportPos = worldViewCamera.WorldToViewportPoint (position); 
 
             return new Vector3(
                 (viewportPos.x - 0.5f) * rectTransform.rect.width,

@@ -18,7 +18,7 @@ namespace Alsanor.Futurama
             {
                 // time counts seconds from REFERENCE_DATE. For example, 86400 maps to one day
                 // after it.
-                get { return REFERENCE_DATE.AddSeconds((double) this.time); }
+                get { return REFERENCE_DATE.AddSeconds(this.time); }
             }
         }
 

@@ -148,7 +148,7 @@ namespace Alsanor.Futurama {
 			// Null data, a null sprite or a repeated id add nothing, but the container rotation
 			// below is still applied.
 			if (friendData != null && friends.ContainsKey (friendData.id) == false && sprite != null) {
-				GameObject newFriendView = (GameObject)Instantiate(userPicPrefab);
+				GameObject newFriendView = Instantiate(userPicPrefab);
 				newFriendView.transform.SetParent(friendsContainer.transform);
 				newFriendView.transform.localPosition = Vector3.zero;
 				// Starts at scale zero and tweens to 1 over one second.
@@ -219,7 +219,7 @@ namespace Alsanor.Futurama {
 			if (active) {
 				// create particles the first time
 				if (!activeNodeParticles) {
-					activeNodeParticles = (GameObject)Instantiate(particlePrefab);
+					activeNodeParticles = Instantiate(particlePrefab);
 				}
 
 				if (activeNodeParticles) {

@@ -17,7 +17,7 @@ namespace Alsanor.Futurama
 
 		private void CreateDrone()
 		{
-			_drone = Instantiate(dronePrefab) as GameObject;
+			_drone = Instantiate(dronePrefab);
 			// Autoplay is turned off and stopped so only the clip chosen in Init runs.
 			_drone.GetComponent<Animation>().playAutomatically = false;
 			_drone.GetComponent<Animation>().Stop();

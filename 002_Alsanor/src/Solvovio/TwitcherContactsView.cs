@@ -51,7 +51,7 @@ public class TwitcherContactsView : TwitcherBaseView, ITableViewDataSource, ITwi
 		{
 			// The click handler is hooked only on new cells, so a reused cell is never subscribed
 			// twice.
-			itemView = (Instantiate(itemViewPrefab) as TwitchContactItemView);
+			itemView = Instantiate(itemViewPrefab);
 			itemView.onCharacterClicked += OnCharacterClicked;
 		}
 

@@ -218,7 +218,7 @@ namespace Alsanor.Services.ConfigService.ABTesting
 			int bucketStart;
 			int bucketEnd;
 			abTestBucketLimits(groupBucketRange, out bucketStart, out bucketEnd);
-			if ((long)bucketStart <= (long)group && (long)group <= bucketEnd)
+			if (bucketStart <= group && group <= bucketEnd)
 			{
 				return true;
 			}
