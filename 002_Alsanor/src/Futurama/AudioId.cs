@@ -152,7 +152,7 @@ namespace Alsanor.Futurama
     ObjectiveComplete = 144,
     ScoreStarReached = 145,
 
-    // Continue Step #1
+    // Hailstorm boost and companion cancel
     BoostHailstormStop = 146,
     BoostHailstormMoving = 147,
     BoostHailstormSucking = 148,
