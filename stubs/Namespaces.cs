@@ -11,27 +11,7 @@ namespace VoBSystems.AudioService.Api
 {
 }
 
-namespace UnityExtensions
-{
-}
-
 namespace PXML
-{
-}
-
-namespace Signals
-{
-}
-
-namespace Futurama.Service
-{
-}
-
-namespace Futurama.Scripts.Logic.Signals
-{
-}
-
-namespace Foundation.Tasks
 {
 }
 
