@@ -8,8 +8,9 @@ namespace Alsanor.Futurama
 {
 
     /// <summary>
-    /// Companion ability that dissolves the activated row in full and alternating columns of the
-    /// rows above and below, then hands the affected cells to a delayed animation.
+    /// Companion ability that dissolves the activated row and one row beside it in full (the row
+    /// above for odd x, the row below for even x) and alternating columns of the other, then hands
+    /// the affected cells to a delayed animation.
     /// </summary>
     public class ActivateRowBursterCompanion : ActivateCompanion
     {
@@ -47,8 +48,8 @@ namespace Alsanor.Futurama
                 List<int> affectedIndices = new List<int>();
 
                 // Row above gets odd columns only when x is odd; row below gets even columns only
-                // when x is even. Example: x = 3 dissolves the whole row y, odd columns of y - 1
-                // and nothing of y + 1.
+                // when x is even. Example: x = 3 dissolves rows y - 1 and y in full and the odd
+                // columns of y + 1.
                 DissolveRow(x, y, affectedIndices, dissolveEven: true);
                 DissolveRow(x, y - 1, affectedIndices, dissolveOdd: x % 2 == 1);
 

@@ -8,7 +8,7 @@ namespace Alsanor.Futurama
 {
     /// <summary>
     /// Cells are stored row-major in one list per layer, so index = y * width + x; odd columns sit
-    /// half a cell lower on screen.
+    /// half a cell higher on screen.
     /// </summary>
     public class Board : IBoard
     {

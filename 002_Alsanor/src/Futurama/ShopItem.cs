@@ -180,8 +180,8 @@ namespace Alsanor.Futurama
 				var stringId = bundleId.Split ('_');
 				if (stringId.Length > 0) 
 				{
-					// Unlike Update, this does not uppercase the prefix, so the bundle id's prefix
-					// must already match a View name.
+					// Unlike Update, this does not uppercase the prefix, but ParseEnum ignores case,
+					// so the bundle id's prefix must match a View name apart from case.
 					view = EnumUtils.ParseEnum<View> (stringId [0]);
 				}
 			} 
