@@ -123,8 +123,8 @@ namespace Alsanor.Futurama
         private void OnIdConflictDataAvailable(IdConflictData idConflictData)
         {
             // Only OldIdStateVsNewIdState shows a level in its text, so other conflict types ignore the
-            // data.
-            if (_identityConflict.ConflictType == ConflictType.OldIdStateVsNewIdState) view.chooseNewText = localizationService.GetText("ui_identityconflict_switch_to_existing", _identityConflict.NewPassport.UserName, idConflictData.newIdGlobalLevelIndex);
+            // data, and so does a choice already made, which cleared the conflict.
+            if (_identityConflict != null && _identityConflict.ConflictType == ConflictType.OldIdStateVsNewIdState) view.chooseNewText = localizationService.GetText("ui_identityconflict_switch_to_existing", _identityConflict.NewPassport.UserName, idConflictData.newIdGlobalLevelIndex);
         }
 
         private void OnChooseCurrentId()
@@ -217,9 +217,10 @@ namespace Alsanor.Futurama
             }
             else
             {
-                // Any other result leaves the current account in place, so input is opened again
-                // and the player can choose once more.
+                // Any other result leaves the current account in place, so the loading screen ends
+                // and input is opened again.
                 Log.Error("SOCIAL ID : WRONG FINAL STATE AFTER USER SWITCH " + result, string.Empty);
+                loadingScreenService.FinishLoading();
                 _inputBlocked = false;
             }
 
