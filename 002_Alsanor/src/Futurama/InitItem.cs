@@ -121,8 +121,8 @@ namespace Alsanor.Futurama
                     break;
                 case ItemConfig.cannonGemType:
                     colorId = GetColorId(options.colorId);
-                    // Cannon gems read both colour and direction from the same "colors" layer
-                    // entry, so that cell's entry must parse as a colour name and as an integer.
+                    // Cannon gems read their colour from the "colors" layer and their direction
+                    // from the "options" layer, as cannons do.
                     direction = GetDirection();
                     itemFactory.InitCannonGem(item, index, colorId, direction);
                     break;
@@ -196,10 +196,10 @@ namespace Alsanor.Futurama
             if (options.initFromLevelData) {
                 int x = board.GetGridX(index);
                 int y = board.GetGridY(index) + board.scrollOffset;
-                string entry = level.GetFromLayer("items", "colors", x, y);
+                string entry = level.GetFromLayer("items", "options", x, y);
                 bool isRandom = entry == "?";
                 // int.Parse throws on a non-numeric entry, so cannon-gem cells must hold a number
-                // or "?".
+                // or "?" in their options.
                 direction = isRandom ? 7 : int.Parse(entry);
             }
 
