@@ -69,14 +69,14 @@ namespace Alsanor.Futurama
 
 		public override void RefreshView ()
 		{
-			view.titleText = localizationService.GetText(string.Format("ui_offer_{0}_title", offers.currentOffer.id));
-
 			if (!offers.offerAvailable)
 			{
 				//this should never happen! but still... is there is an offer shown! print error and log and do nothing!
 				Log.Error("SHOWING OFFER SCREEN WITHOUT OFFER AVIALABLE! THIS SHOULD NEVER HAPPEN!", string.Empty);
 				return;
 			}
+
+			view.titleText = localizationService.GetText(string.Format("ui_offer_{0}_title", offers.currentOffer.id));
 
 			view.captionText = localizationService.GetText(string.Format("ui_offer_{0}_description", offers.currentOffer.id));
 			view.buttonText = paymentService.GetPrice(offers.currentBundle.productId);
