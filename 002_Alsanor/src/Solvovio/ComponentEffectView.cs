@@ -32,7 +32,7 @@ namespace Alsanor.Solvovio
 			if (itemEvent.id == ItemEventId.LastHurrah)
 			{
 				// From LastHurrah on, effects run three times faster and reported durations shrink
-				// to a third.
+				// to a third, until the piece goes back to the pool.
 				_effectSpeed = 3.0f;
 			}
 
@@ -57,6 +57,11 @@ namespace Alsanor.Solvovio
 			}
 
 			return duration;
+		}
+
+		public override void Reset()
+		{
+			_effectSpeed = 1.0f;
 		}
 
 		private bool ShouldCleanUpAfterRunning(ItemEvents.Event itemEvent)
