@@ -39,7 +39,9 @@ namespace Alsanor.Solvovio
         {
             if (IsAcceptingInput()) {
 
-                // Any negative index means close the panel.
+                // Any negative index means close the panel; so does the open tab tapped again, as the
+                // view closes it then.
+                if (tabIndex == _previousTab) tabIndex = -1;
                 if (tabIndex >= 0) {
                     if (_previousTab < 0) {
                         uiState.sidebar.open = true;
@@ -53,6 +55,7 @@ namespace Alsanor.Solvovio
                     uiState.sidebar.open = false;
                     audioService.Play(AudioId.SideBarClosed);
                 }
+                _previousTab = tabIndex;
 
                 // The callback runs only if the view actually starts a switch. It ignores requests
                 // while a tween plays. Each registration is paired with the unregister in
