@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using Alsanor.Futurama;
 using Alsanor.Lambda.Control.Concurrent;
 using Alsanor.Lambda.Control.Monad;
+using Alsanor.Lambda.Data;
 using Alsanor.Services.Identity;
+using TMPro;
 using Xunit;
 
 namespace Alsanor.Tests
@@ -167,6 +171,98 @@ namespace Alsanor.Tests
 			Assert.Equal("new", PassBook.LoadPassbook(_dir).RunSynchronously().GetIdentityOf("main").ValueOr(null).UserId);
 			Assert.False(File.Exists(path + ".tmp"));
 			Assert.False(File.Exists(path + ".new"));
+		}
+	}
+
+	/// <summary>
+	/// The account-conflict screen, through IdentityConflictMediator on a mediated conflict screen: the other account's
+	/// level fetched after the player kept this account is ignored, and a switch to the other account that does not
+	/// change the account ends the loading screen it started, so the screen takes input again.
+	/// </summary>
+	public class IdentityConflictScreenTests
+	{
+		[Fact]
+		public void ConflictDataArrivingAfterKeepingIsIgnoredAndAFailedSwitchEndsTheLoadingScreen()
+		{
+			var app = HeadlessApp.Start(0);
+			MetaApp.WireLoadingScreen(app);
+			// The sign-in service as BindServices binds it: it is handed the mediator's callbacks and asked to fetch
+			// the other account's level.
+			var social = Recorder<ISocialIdentityService>.Create();
+			app.Bind<ISocialIdentityService>().ToValue(social);
+			Func<string, object> lastSet = name => ((Recorder<ISocialIdentityService>)(object)social).calls.Last(call => call.name == name).args[0];
+			var uiState = app.GetInstance<IUIState>();
+			var uiFlow = app.GetInstance<IUIFlow>();
+			Action frames = () =>
+			{
+				for (int i = 0; i < 6; i++)
+				{
+					UnityEngine.PlayerLoop.RunFrame(1f);
+				}
+			};
+			// A conflict as the sign-in library hands it to the game: the new passport belongs to another account with
+			// a saved state; the state provider answers a switch with an account it could not verify, which the sign-in
+			// service passes on to the game.
+			Func<IdentityConflict> conflict = () => new IdentityConflict(new IdentityConflictWithContinuation(ConflictType.OldIdStateVsNewIdState,
+				decision => new Async<Either<IdentityResult, IdentityConflictWithContinuation>>(() => Either.Success<IdentityResult, IdentityConflictWithContinuation>(IdentityResult.IdentityUnverified)),
+				Maybe.Just(new Passport { ProviderId = "main", UserId = "u-1", UserName = "John Doe" }),
+				new Passport { ProviderId = "main", UserId = "u-2", UserName = "Jane Doe" }, Maybe.Just("state-2")),
+				result => Unit.Default);
+			// The conflict screen as the UI root makes it from its prefab (the headless root makes none): a managed view
+			// with show and hide animations whose portrait layout is the conflict view; it is mediated, then the world
+			// map's event shows it, and past its show animation it takes input.
+			Func<IdentityConflictView> showScreen = () =>
+			{
+				var layout = new UnityEngine.GameObject("Layout");
+				layout.AddComponent<UnityEngine.RectTransform>();
+				var prefab = layout.AddComponent<IdentityConflictView>();
+				Func<TextMeshProUGUI> label = () =>
+				{
+					var text = new UnityEngine.GameObject("Label");
+					text.transform.SetParent(layout.transform, false);
+					return text.AddComponent<TextMeshProUGUI>();
+				};
+				prefab.titleLabel = label();
+				prefab.infoLabel = label();
+				prefab.chooseCurrentLabel = label();
+				prefab.chooseNewLabel = label();
+				var screen = new UnityEngine.GameObject("IdentityConflict");
+				screen.AddComponent<UnityEngine.RectTransform>();
+				screen.AddComponent<UnityEngine.Animator>();
+				var managed = screen.AddComponent<ManagedView>();
+				managed._portraitScreen = prefab;
+				managed.viewId = "Prefabs/UI/IdentityConflict";
+				app.GetInstance<Strange.Mediators.MediateViewSignal>().Dispatch(managed);
+				app.GetInstance<ManagedViewEventSignal>().Dispatch("!ResolveIdentityConflict");
+				frames();
+				return (IdentityConflictView)managed.currentView;
+			};
+
+			uiState.identityConflict.identityConflict = conflict();
+			var view = showScreen();
+			Assert.Equal("Background>IdentityConflict", uiFlow.screenStack);
+			Assert.Equal("state-2", lastSet("FetchIdConflictData"));
+			// The player keeps this account, and the screen starts its hide animation.
+			view.OnChooseCurrentId();
+			Assert.Equal("Background", uiFlow.screenStack);
+			// The other account's level arrives while the screen is still going: with the choice made there is no
+			// conflict left to show it for, and it is ignored.
+			((Action<IdConflictData>)lastSet("set_idConflictDataAvailable"))(new IdConflictData { newIdGlobalLevelIndex = 12 });
+			frames();
+
+			// A new conflict: the player switches to the other account, and the loading screen holds input.
+			uiState.identityConflict.identityConflict = conflict();
+			view = showScreen();
+			view.OnChooseNewId();
+			frames();
+			Assert.True(app.GetInstance<IUITransitionState>().transitionsActive);
+			// The sign-in service reports the switch's result on the main thread: the account did not change.
+			((Action<IdentityResult>)lastSet("set_conflictResolutionComplete"))(IdentityResult.IdentityUnverified);
+			frames();
+			Assert.False(app.GetInstance<IUITransitionState>().transitionsActive);
+			// The screen takes input again; with the conflict used up, a tap leads to the world map.
+			view.OnChooseCurrentId();
+			Assert.Equal("WorldMap|AppHUD", uiFlow.screenStack);
 		}
 	}
 }
