@@ -345,4 +345,97 @@ namespace Alsanor.Tests
 			Assert.Equal("!ShowHardModeUnlocked", MetaApp.EventsOf(app, pastTheLastWorld));
 		}
 	}
+
+	/// <summary>
+	/// The offer popup, through OfferMediator on a mediated offer screen, when no offer is available: it is filled
+	/// when mediated and again on each payment status change, and without an offer it sets nothing and goes on.
+	/// </summary>
+	public class OfferScreenTests
+	{
+		[Fact]
+		public void WithoutAnOfferTheMediatedScreenAndAPaymentStatusChangeSetNoTitleAndDoNotThrow()
+		{
+			var app = HeadlessApp.Start(0);
+			// The store as BindServices binds it; the headless start has none.
+			app.Bind<IPaymentService>().ToValue(Recorder<IPaymentService>.Create());
+			Assert.False(app.GetInstance<IOffers>().offerAvailable);
+			// The offer screen as its prefab holds it: a managed view around the offer layout with its title label (outside
+			// the layout, so the layout's copy writes to this one).
+			var title = new UnityEngine.GameObject("Title").AddComponent<TMPro.TextMeshProUGUI>();
+			var layout = new UnityEngine.GameObject("OfferLayout");
+			layout.AddComponent<UnityEngine.RectTransform>();
+			layout.AddComponent<OfferView>().title = title;
+			var screen = new UnityEngine.GameObject("Offer").AddComponent<ManagedView>();
+			screen.viewId = "Prefabs/UI/Offer";
+			screen._portraitScreen = layout.GetComponent<OfferView>();
+
+			// Mediating wires the view up, which fills it.
+			app.GetInstance<Strange.Mediators.MediateViewSignal>().Dispatch(screen);
+			Assert.Equal("", title.text);
+			// A payment status change fills it again.
+			app.GetInstance<PaymentServiceStatusChangedSignal>().Dispatch(PaymentService.ProductStatusUpdate.NewDataAvailable);
+			Assert.Equal("", title.text);
+		}
+	}
+
+	/// <summary>
+	/// The world map's sidebar, through SidebarMediator on a mediated sidebar: its tabs tapped open, switch and close
+	/// it, and the UI state and the sounds follow what the panel does.
+	/// </summary>
+	public class SidebarTests
+	{
+		[Fact]
+		public void TheOpenTabTappedAgainClosesTheSidebarAndAnotherTabSwitchesToIt()
+		{
+			var app = HeadlessApp.Start(0);
+			var audio = Recorder<IAudioService>.Create();
+			app.Bind<IAudioService>().ToValue(audio);
+			var sidebar = app.GetInstance<IUIState>().sidebar;
+			// The sidebar as the world map's prefab holds it: a managed view of the world map's screen around the
+			// sidebar layout, with its panel, overlay and the content of tabs 1 and 2.
+			// The layout is a prefab: only the copy the screen shows wakes up.
+			var layout = new UnityEngine.GameObject("SidebarLayout");
+			layout.SetActive(false);
+			layout.AddComponent<UnityEngine.RectTransform>();
+			var view = layout.AddComponent<SidebarView>();
+			view.panel = new UnityEngine.GameObject("Panel").AddComponent<UnityEngine.RectTransform>();
+			view.contentPrefabs = new[] { "Tab0", "Tab1", "Tab2" };
+			Func<string, UnityEngine.GameObject> content = name => new UnityEngine.GameObject(name).AddComponent<UnityEngine.RectTransform>().gameObject;
+			view.contentViews = new[] { null, content("Tab1"), content("Tab2") };
+			view.contentContainer = new UnityEngine.GameObject("Content");
+			view.tabButtons = new SidebarTabButtonView[0];
+			view.rivetsTransform = new UnityEngine.GameObject("Rivets").transform;
+			view.borderTransform = new UnityEngine.GameObject("Border").transform;
+			view.closeToucharea = new UnityEngine.GameObject("CloseArea");
+			view.darkoverlay = new UnityEngine.GameObject("Overlay").AddComponent<UnityEngine.UI.Image>();
+			view.contentGroup = new UnityEngine.GameObject("Group").AddComponent<UnityEngine.CanvasGroup>();
+			var screen = new UnityEngine.GameObject("Sidebar").AddComponent<ManagedView>();
+			// Its screen is found by the world map's prefab id.
+			screen.viewId = "Prefabs/UI/WorldMap";
+			screen._portraitScreen = view;
+			app.GetInstance<Strange.Mediators.MediateViewSignal>().Dispatch(screen);
+			// The world map shown makes the sidebar take input, once its closing slide is over.
+			app.GetInstance<ManagedViewEventSignal>().Dispatch("!ShowWorldMap");
+			UnityEngine.PlayerLoop.RunFrame(1f);
+			var shown = (SidebarView)screen.currentView;
+			Action<int> tap = tab =>
+			{
+				// As a tab button does.
+				shown.OnSwitchTab(tab);
+				// Past the panel's slide, when the sidebar takes input again.
+				UnityEngine.PlayerLoop.RunFrame(1f);
+			};
+
+			tap(1);
+			Assert.True(sidebar.open);
+			tap(2);
+			Assert.True(sidebar.open);
+			// The open tab tapped again closes the panel, and the state with it.
+			tap(2);
+			Assert.False(sidebar.open);
+			Assert.False(view.closeToucharea.activeSelf);
+			Assert.Equal(new[] { AudioId.SideBarOpen, AudioId.SideBarTabSwitch, AudioId.SideBarClosed },
+				((Recorder<IAudioService>)(object)audio).calls.Where(call => call.name == "Play").Select(call => (AudioId)call.args[0]));
+		}
+	}
 }
