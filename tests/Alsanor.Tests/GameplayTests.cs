@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Player;
+using Alsanor.Solvovio;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using Xunit;
@@ -174,6 +175,79 @@ namespace Alsanor.Tests
 			Assert.Equal(2, level.game.GetInstance<IRound>().moves);
 			Assert.True(players[PlayerTypeId.Boss].damage >= 3);
 			Assert.True(players[PlayerTypeId.User].damage >= 3);
+		}
+	}
+
+	/// <summary>
+	/// A cannon gem placed on the board from the level's cells, as the game's start builds the board (InitItem):
+	/// its colour comes from the items' colours and its direction from the items' options, as a cannon's does.
+	/// </summary>
+	public class CannonGemFromLevelDataTests
+	{
+		[Fact]
+		public void ACannonGemTakesItsDirectionFromTheOptionsNotFromItsColour()
+		{
+			HeadlessStart.Prepare();
+			// World 0, level 2 with one cell written as a level file holds a cannon gem: colour 2, direction 4 in its options.
+			var player = new HeadlessPlayer(0, 1, app =>
+			{
+				var level = app.GetInstance<ILevelDataProvider>().currentLevel;
+				level.SetToLayer("items", "types", 3, 3, Utils.ItemConfig.cannonGemType);
+				level.SetToLayer("items", "colors", 3, 3, "2");
+				level.SetToLayer("items", "options", 3, 3, "4");
+			});
+			var board = player.game.GetInstance<IBoard>();
+			var gem = board.GetItemAt(LayerId.Items, board.GetIndex(3, 3 - board.scrollOffset));
+
+			Assert.Equal(ItemTypeId.CannonGem, gem.GetComponent<ItemType>(CId.ItemType).id);
+			Assert.Equal(ColorId.Color2, gem.GetComponent<ItemColor>(CId.ItemColor).id);
+			// The rotate event the gem's view turns its sprite by, not yet rendered.
+			var rotate = gem.GetComponent<ItemEvents>(CId.ItemEvents).events.Single(e => e.id == ItemEventId.Rotate);
+			Assert.Equal(4, rotate.options["direction"]);
+		}
+	}
+
+	/// <summary>
+	/// A board piece (ComponentView with a ComponentEffectView) sent back to the PrefabService's pool and handed out
+	/// again: the last hurrah's faster effects end with the piece's first life.
+	/// </summary>
+	public class PooledPieceEffectTests : SceneServices
+	{
+		[Fact]
+		public void APieceReusedAfterTheLastHurrahReportsItsEffectsFullLength()
+		{
+			// The pieces find the PrefabService on the object tagged Services, which pools them.
+			_services.tag = "Services";
+			var prefabs = _services.AddComponent<PrefabService>();
+			prefabs.poolingEnabled = true;
+			prefabs.poolAnchor = new UnityEngine.GameObject("PrefabServicePool");
+			prefabs.poolAnchor.transform.SetParent(_services.transform, false);
+			// Prefabs are not in the scene: inactive until a copy is woken; kept under the services so the test's end removes them.
+			var effect = new UnityEngine.GameObject("DissolveEffect");
+			effect.SetActive(false);
+			effect.transform.SetParent(_services.transform, false);
+			effect.AddComponent<EffectView>().duration = 0.6f;
+			var prefab = new UnityEngine.GameObject("CannonGemPrefab");
+			prefab.SetActive(false);
+			prefab.transform.SetParent(_services.transform, false);
+			var effects = prefab.AddComponent<ComponentEffectView>();
+			effects.activatedEffects.AddRange(Enumerable.Range(0, (int)ItemEventId.Dissolve + 1).Select(id => new ComponentEffectView.ListContainer()));
+			effects.activatedEffects[(int)ItemEventId.Dissolve].list.Add(effect);
+			// As the PrefabService makes a piece while none is pooled; the copy wakes when activated.
+			var piece = UnityEngine.Object.Instantiate(prefab);
+			piece.SetActive(true);
+			var view = piece.GetComponent<ComponentView>();
+			view.prefabId = "Prefabs/Game/Items/CannonGemPrefab";
+			Func<ItemEventId, float> play = id => view.HandleItemEvents(new List<ItemEvents.Event> { new ItemEvents.Event { id = id } });
+
+			Assert.Equal(0.6f, play(ItemEventId.Dissolve), 3);
+			play(ItemEventId.LastHurrah);
+			Assert.Equal(0.2f, play(ItemEventId.Dissolve), 3);
+			// The level's end sends the piece back to the pool, and the next board takes it out again.
+			view.Remove();
+			Assert.Same(piece, prefabs.GetInstance(view.prefabId));
+
+			Assert.Equal(0.6f, play(ItemEventId.Dissolve), 3);
 		}
 	}
 }
